@@ -49,13 +49,13 @@ namespace WelbeBex.Xplat.UI {
 					result.Image = (Image)downloadResult.Image;
 
 					switch (downloadResult.Source) {
-					case LoadSource.LocalMemory:
+					case LoadSource.MemoryCache:
 						result.CacheSource = ImageCacheSource.Memory;
 						break;
-					case LoadSource.LocalFile:
+					case LoadSource.DiskCache:
 						result.CacheSource = ImageCacheSource.LocalStorage;
 						break;
-					case LoadSource.Network:
+					case LoadSource.Origin:
 						// A network fetch means the image was not served from a cache.
 						result.CacheSource = ImageCacheSource.Uncached;
 						break;

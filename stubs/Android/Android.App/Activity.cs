@@ -5,7 +5,7 @@ namespace Android.App
 {
     public class Activity : ContextThemeWrapper
     {
-        public Activity() : base(null)
+        public Activity() : base(ContextImpl.Device)
         {
             Window = new Window(this);
         }

@@ -3,6 +3,7 @@ namespace Android.Content
 {
     public abstract class Context : Java.Lang.Object
     {
+        public abstract Java.IO.File CacheDir { get; }
     }
 
     public class ContextWrapper : Context
@@ -13,5 +14,7 @@ namespace Android.Content
         }
 
         public Context BaseContext { get; }
+
+        public override Java.IO.File CacheDir => BaseContext.CacheDir;
     }
 }

@@ -33,6 +33,7 @@ namespace Android.Graphics
         public int Width => Sk.Width;
         public int Height => Sk.Height;
         public int Density { get; set; } = 160;
+        public int ByteCount => Sk.ByteCount;
         public bool IsRecycled => Sk == null;
 
         internal static SKImageInfo Info(int width, int height) => new SKImageInfo(width, height, SKImageInfo.PlatformColorType, SKAlphaType.Premul);

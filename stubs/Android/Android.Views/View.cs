@@ -34,15 +34,23 @@ namespace Android.Views
         public int Width => Right - Left;
         public int Height => Bottom - Top;
 
+        public float Alpha { get; set; } = 1;
+
+        public event System.EventHandler<LayoutChangeEventArgs> LayoutChange;
+
         public void Layout(int l, int t, int r, int b)
         {
             var changed = l != Left || t != Top || r != Right || b != Bottom;
+            var (oldLeft, oldTop, oldRight, oldBottom) = (Left, Top, Right, Bottom);
             Left = l;
             Top = t;
             Right = r;
             Bottom = b;
             OnLayout(changed, l, t, r, b);
+            LayoutChange?.Invoke(this, new LayoutChangeEventArgs(l, t, r, b, oldLeft, oldTop, oldRight, oldBottom));
         }
+
+        public ViewPropertyAnimator Animate() => new ViewPropertyAnimator(this);
 
         protected virtual void OnLayout(bool changed, int left, int top, int right, int bottom)
         {
@@ -76,6 +84,44 @@ namespace Android.Views
         protected virtual void DispatchDraw(Canvas canvas)
         {
         }
+    }
+
+    public class LayoutChangeEventArgs : System.EventArgs
+    {
+        public LayoutChangeEventArgs(int left, int top, int right, int bottom, int oldLeft, int oldTop, int oldRight, int oldBottom)
+        {
+            (Left, Top, Right, Bottom, OldLeft, OldTop, OldRight, OldBottom) = (left, top, right, bottom, oldLeft, oldTop, oldRight, oldBottom);
+        }
+
+        public int Left { get; }
+        public int Top { get; }
+        public int Right { get; }
+        public int Bottom { get; }
+        public int OldLeft { get; }
+        public int OldTop { get; }
+        public int OldRight { get; }
+        public int OldBottom { get; }
+    }
+
+    /// <summary>
+    /// Animations end at once: each property is set to its end value when it is given.
+    /// </summary>
+    public class ViewPropertyAnimator : Java.Lang.Object
+    {
+        readonly View view;
+
+        internal ViewPropertyAnimator(View view)
+        {
+            this.view = view;
+        }
+
+        public ViewPropertyAnimator Alpha(float value)
+        {
+            view.Alpha = value;
+            return this;
+        }
+
+        public ViewPropertyAnimator SetDuration(long duration) => this;
     }
 
     public abstract class ViewGroup : View, IViewParent

@@ -118,13 +118,13 @@ namespace WelbeBex.Xplat.UI.Droid
 				var result = ImageCacheSource.None;
 				switch (imageLoadResult.Source)
 				{
-					case LoadSource.Memory:
+					case LoadSource.MemoryCache:
 						result = ImageCacheSource.Memory;
 						break;
-					case LoadSource.LocalStorage:
+					case LoadSource.DiskCache:
 						result = ImageCacheSource.LocalStorage;
 						break;
-					case LoadSource.OriginalSource:
+					case LoadSource.Origin:
 						result = ImageCacheSource.Uncached;
 						break;
 				}
