@@ -17,14 +17,14 @@ namespace WelbeBex.Xplat
 
         public static void DoInBackground(Action task)
         {
-            DoInBackground(AsyncTaskPriority.Normal, task);
+            DoInBackground(AsyncTaskPriority.Default, task);
         }
 
         public static void DoInBackground(AsyncTaskPriority priority, Action task)
         {
             threadPool.Execute(new Runnable(() =>
             {
-                // Normal and any unlisted value keep the default priority.
+                // Default and any unlisted value keep the default priority.
                 ThreadPriority androidPriority = ThreadPriority.Default;
                 switch (priority)
                 {

@@ -18,7 +18,7 @@ namespace WelbeBex.ImageLoader
             Log = logger;
             Options = options;
             Processor = processor;
-            MemoryCache = new MemoryCache<TImage>(this);
+            MemoryCache = new MemoryCache<TImage>();
         }
 
         protected ILogger Log { get; }

@@ -405,6 +405,16 @@ namespace WelbeBex.Xplat.Droid
             WriteToStore(SharedPreferences.Edit().Clear(), synchronously);
         }
 
+        public void ClearSecureStrings()
+        {
+            lock (keyStoreLock)
+            {
+                keyStoreInstance = KeyStore.GetInstance(DefaultType);
+                LoadEmptyKeyStore(keyStorePassword);
+                WriteToStoreSecure(keyStoreInstance);
+            }
+        }
+
         private IntPtr id_load_Ljava_io_InputStream_arrayC;
 
         private void LoadEmptyKeyStore(char[] password)

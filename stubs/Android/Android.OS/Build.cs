@@ -16,9 +16,14 @@ namespace Android.OS
 
     public static class Build
     {
+        public static string Manufacturer => "Generic";
+        public static string Brand => "generic";
+        public static string Model => "Generic Stand-in";
+
         public static class VERSION
         {
             public static BuildVersionCodes SdkInt => BuildVersionCodes.Tiramisu;
+            public static string Release => "13";
         }
     }
 }

@@ -1,7 +1,9 @@
-// Stand-in for android.os.Looper, Handler and HandlerThread: a looper is a queue of actions
-// run in order on the thread that loops it.
+// Stand-in for android.os.Looper, Handler and HandlerThread: a looper is a queue of actions,
+// run in time order on the thread that loops it. The main looper runs on its own "main" thread,
+// where async continuations come back through a SynchronizationContext.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Threading;
 
 namespace Android.OS
@@ -11,8 +13,18 @@ namespace Android.OS
         [ThreadStatic]
         static Looper current;
 
-        readonly Queue<Action> queue = new Queue<Action>();
+        static readonly Lazy<Looper> mainLooper = new Lazy<Looper>(StartMainLooper);
+        static readonly Stopwatch clock = Stopwatch.StartNew();
+
+        readonly PriorityQueue<Action, (long due, long sequence)> queue = new PriorityQueue<Action, (long, long)>();
+        long sequence;
         bool quitting;
+
+        public static Looper MainLooper => mainLooper.Value;
+
+        internal static long UptimeMillis => clock.ElapsedMilliseconds;
+
+        internal bool IsCurrentThread => current == this;
 
         public static void Prepare()
         {
@@ -33,7 +45,24 @@ namespace Android.OS
             }
         }
 
-        internal bool Enqueue(Action action)
+        static Looper StartMainLooper()
+        {
+            var ready = new ManualResetEventSlim();
+            Looper looper = null;
+            var thread = new System.Threading.Thread(() =>
+            {
+                Prepare();
+                looper = current;
+                SynchronizationContext.SetSynchronizationContext(new LooperSynchronizationContext(looper));
+                ready.Set();
+                Loop();
+            }) { IsBackground = true, Name = "main" };
+            thread.Start();
+            ready.Wait();
+            return looper;
+        }
+
+        internal bool Enqueue(Action action, long delayMillis)
         {
             lock (queue)
             {
@@ -41,7 +70,7 @@ namespace Android.OS
                 {
                     return false;
                 }
-                queue.Enqueue(action);
+                queue.Enqueue(action, (UptimeMillis + Math.Max(0, delayMillis), sequence++));
                 Monitor.PulseAll(queue);
                 return true;
             }
@@ -51,11 +80,23 @@ namespace Android.OS
         {
             lock (queue)
             {
-                while (queue.Count == 0 && !quitting)
+                while (!quitting)
                 {
-                    Monitor.Wait(queue);
+                    if (queue.TryPeek(out _, out var next))
+                    {
+                        var wait = next.due - UptimeMillis;
+                        if (wait <= 0)
+                        {
+                            return queue.Dequeue();
+                        }
+                        Monitor.Wait(queue, TimeSpan.FromMilliseconds(wait));
+                    }
+                    else
+                    {
+                        Monitor.Wait(queue);
+                    }
                 }
-                return queue.Count > 0 ? queue.Dequeue() : null;
+                return null;
             }
         }
 
@@ -68,6 +109,36 @@ namespace Android.OS
                 Monitor.PulseAll(queue);
             }
         }
+
+        sealed class LooperSynchronizationContext : SynchronizationContext
+        {
+            readonly Looper looper;
+
+            public LooperSynchronizationContext(Looper looper)
+            {
+                this.looper = looper;
+            }
+
+            public override void Post(SendOrPostCallback d, object state) => looper.Enqueue(() => d(state), 0);
+
+            public override void Send(SendOrPostCallback d, object state)
+            {
+                if (looper.IsCurrentThread)
+                {
+                    d(state);
+                    return;
+                }
+                using var done = new ManualResetEventSlim();
+                looper.Enqueue(() =>
+                {
+                    d(state);
+                    done.Set();
+                }, 0);
+                done.Wait();
+            }
+
+            public override SynchronizationContext CreateCopy() => this;
+        }
     }
 
     public class Handler : Java.Lang.Object
@@ -79,7 +150,9 @@ namespace Android.OS
 
         public Looper Looper { get; }
 
-        public bool Post(Action action) => Looper.Enqueue(action);
+        public bool Post(Action action) => Looper.Enqueue(action, 0);
+
+        public bool PostDelayed(Action action, long delayMillis) => Looper.Enqueue(action, delayMillis);
     }
 
     public class HandlerThread : Java.Lang.Thread
@@ -115,6 +188,32 @@ namespace Android.OS
         {
             Looper.Quit();
             return true;
+        }
+    }
+
+    public enum ThreadPriority
+    {
+        Display = -4,
+        MoreFavorable = -1,
+        Default = 0,
+        LessFavorable = 1,
+        Background = 10,
+    }
+
+    public static class Process
+    {
+        /// <summary>
+        /// Maps the Linux nice level onto the managed thread's priority.
+        /// </summary>
+        public static void SetThreadPriority(ThreadPriority priority)
+        {
+            System.Threading.Thread.CurrentThread.Priority = priority switch
+            {
+                < ThreadPriority.Default => System.Threading.ThreadPriority.AboveNormal,
+                > ThreadPriority.LessFavorable => System.Threading.ThreadPriority.Lowest,
+                > ThreadPriority.Default => System.Threading.ThreadPriority.BelowNormal,
+                _ => System.Threading.ThreadPriority.Normal,
+            };
         }
     }
 }

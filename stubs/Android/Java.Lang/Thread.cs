@@ -1,12 +1,19 @@
-// Stand-in for java.lang.Thread: a managed background thread that runs Run().
+// Stand-in for java.lang.Thread: a managed background thread that runs Run(), or the runnable
+// it was given.
 namespace Java.Lang
 {
     public class Thread : Object
     {
         readonly System.Threading.Thread thread;
+        readonly IRunnable runnable;
 
         public Thread() : this("Thread")
         {
+        }
+
+        public Thread(IRunnable runnable) : this("Thread")
+        {
+            this.runnable = runnable;
         }
 
         public Thread(string name)
@@ -21,8 +28,6 @@ namespace Java.Lang
 
         public virtual void Start() => thread.Start();
 
-        public virtual void Run()
-        {
-        }
+        public virtual void Run() => runnable?.Run();
     }
 }
