@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Android.Graphics;
+using Android.Graphics.Drawables;
 using Android.Widget;
 
 namespace WelbeBex.ImageLoader
@@ -52,11 +53,20 @@ namespace WelbeBex.ImageLoader
                 LoadSource.DiskCache => configuration.DiskCacheLoadAnimationDuration,
                 _ => configuration.OriginLoadAnimationDuration,
             };
-            imageView.SetImageBitmap(result.Image);
             if (fade > TimeSpan.Zero)
             {
-                imageView.Alpha = 0;
-                imageView.Animate().Alpha(1).SetDuration((long)fade.TotalMilliseconds);
+                // The image fades in over whatever the view showed before, the placeholder or
+                // nothing.
+                var transition = new TransitionDrawable(new[] { imageView.Drawable ?? new ColorDrawable(Color.Transparent), new BitmapDrawable(result.Image) })
+                {
+                    CrossFadeEnabled = true,
+                };
+                imageView.SetImageDrawable(transition);
+                transition.StartTransition((int)fade.TotalMilliseconds);
+            }
+            else
+            {
+                imageView.SetImageBitmap(result.Image);
             }
             return result;
         }

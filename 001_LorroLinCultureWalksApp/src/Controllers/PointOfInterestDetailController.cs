@@ -602,7 +602,7 @@ namespace LorroLin.CultureWalks.App.Controllers
                     var ordinal = pointOfInterestIndex + 1;
                     v.Font = Theme.BoldFont(11.5f);
                     v.TextColour = Theme.TextLightColour;
-                    v.HorizontalGravity = HorizontalGravity.Center;
+                    v.HorizontalGravity = HorizontalGravity.Centre;
                     v.Text = ordinal.ToString();
                 });
             }
@@ -657,7 +657,7 @@ namespace LorroLin.CultureWalks.App.Controllers
                 LocationContextIcon = this.CreateView<IImageView>(v =>
                 {
                     v.Image = Images.GetIcon("location-context", new Size(24, 24), 22, Colour.FromString(TourType.Colour));
-                    v.ScaleMode = ImageScaleMode.Center;
+                    v.ScaleMode = ImageScaleMode.None;
                 });
 
                 LocationContextLabel = this.CreateView<ILabel>(v =>
@@ -722,7 +722,7 @@ namespace LorroLin.CultureWalks.App.Controllers
                 {
                     v.BackgroundColour = Theme.SkeletonBackgroundColour;
                     v.SetCornerRadius(10);
-                    v.ScaleMode = ImageScaleMode.Fill;
+                    v.ScaleMode = ImageScaleMode.AspectFill;
 
                     // The style URI path is split on '/' and its first two segments are used in
                     // the static map URL. With fewer than two segments, parts[1] throws.
@@ -748,7 +748,7 @@ namespace LorroLin.CultureWalks.App.Controllers
                         Environment.InvokeOnUIThread(() =>
                         {
                             v.Image = image;
-                            v.ScaleMode = ImageScaleMode.Fit;
+                            v.ScaleMode = ImageScaleMode.AspectFit;
                         });
                     });
                 });
@@ -855,7 +855,7 @@ namespace LorroLin.CultureWalks.App.Controllers
                         DirectionsIcons.Add(this.CreateView<IImageView>(v =>
                         {
                             v.Image = Images.GetIcon("location-context", new Size(24, 24), 22, Colour.FromString(TourType.Colour));
-                            v.ScaleMode = ImageScaleMode.Center;
+                            v.ScaleMode = ImageScaleMode.None;
                         }));
 
                         DirectionsLabels.Add(this.CreateView<ILabel>(v =>

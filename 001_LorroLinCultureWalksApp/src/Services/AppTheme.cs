@@ -47,19 +47,19 @@ public class AppTheme : ITheme
     /// passes an empty style.
     /// </summary>
     public Font LightFont(float size) =>
-        new Font("HelveticaNeue", "Light", new FontSizeValue(size * FontSizeMultiplier, FontSizeUnit.DPI));
+        new Font("HelveticaNeue", "Light", new FontSizeValue(size * FontSizeMultiplier, FontSizeUnit.DeviceIndependentPixels));
 
     public Font RegularFont(float size) =>
-        new Font("HelveticaNeue", "", new FontSizeValue(size * FontSizeMultiplier, FontSizeUnit.DPI));
+        new Font("HelveticaNeue", "", new FontSizeValue(size * FontSizeMultiplier, FontSizeUnit.DeviceIndependentPixels));
 
     public Font RegularItalicFont(float size) =>
-        new Font("HelveticaNeue", "Italic", new FontSizeValue(size * FontSizeMultiplier, FontSizeUnit.DPI));
+        new Font("HelveticaNeue", "Italic", new FontSizeValue(size * FontSizeMultiplier, FontSizeUnit.DeviceIndependentPixels));
 
     public Font MediumFont(float size) =>
-        new Font("HelveticaNeue", "Medium", new FontSizeValue(size * FontSizeMultiplier, FontSizeUnit.DPI));
+        new Font("HelveticaNeue", "Medium", new FontSizeValue(size * FontSizeMultiplier, FontSizeUnit.DeviceIndependentPixels));
 
     public Font BoldFont(float size) =>
-        new Font("HelveticaNeue", "Bold", new FontSizeValue(size * FontSizeMultiplier, FontSizeUnit.DPI));
+        new Font("HelveticaNeue", "Bold", new FontSizeValue(size * FontSizeMultiplier, FontSizeUnit.DeviceIndependentPixels));
 
     /// <summary>
     /// Only some of these colours are used by the properties above.

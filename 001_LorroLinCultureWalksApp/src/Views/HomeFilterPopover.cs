@@ -226,7 +226,7 @@ namespace LorroLin.CultureWalks.App.Views
 
             // The "Selected." prefix lets screen readers announce which filter is active.
             string accesibilityLabel = selected ? "Selected. " + button.Text : button.Text;
-            AccessibilityService.AddAccessibility ( button, accesibilityLabel, AccessibilityAction.Button );
+            AccessibilityService.AddAccessibility ( button, accesibilityLabel, AccessibilityAction.Activate );
         }
 
         void ButtonActioned ( object sender, EventArgs e )

@@ -148,7 +148,7 @@ namespace LorroLin.CultureWalks.App.Views
         void BindButton ( XTextButton button, bool selected )
         {
             string accesibilityLabel = selected ? "Selected. " + button.Text : button.Text;
-            AccessibilityService.AddAccessibility ( button, accesibilityLabel, AccessibilityAction.Button );
+            AccessibilityService.AddAccessibility ( button, accesibilityLabel, AccessibilityAction.Activate );
 
             button.BackgroundColour = selected ? Theme.TextDarkColour : Color.Transparent;
             button.TextColour = selected ? Theme.TextLightColour : Theme.TextDarkColour;

@@ -52,7 +52,7 @@ namespace LorroLin.CultureWalks.App.Views
             base.ConfigureDefaults();
             // Right alignment together with the 16 icon adjustment positions the icon relative to
             // the text.
-            this.Alignment = IconTextButtonAlignment.Right;
+            this.Alignment = IconTextButtonAlignment.RightIconCentredText;
             this.BackgroundColour = this.Theme.LinkButtonBackgroundColour;
             this.HighlightedBackgroundColour = this.Theme.LinkButtonBackgroundColourHighlighted;
             // Only the background colour changes on highlight; text and icon stay the light theme

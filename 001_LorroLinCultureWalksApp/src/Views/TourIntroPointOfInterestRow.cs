@@ -117,7 +117,7 @@ namespace LorroLin.CultureWalks.App.Views
             {
                 v.Font = Theme.BoldFont(8);
                 v.TextColour = Theme.TextDarkColour;
-                v.HorizontalGravity = HorizontalGravity.Center;
+                v.HorizontalGravity = HorizontalGravity.Centre;
                 v.Text = (index + 1).ToString();
                 v.IsHidden = hideDurationDistance;
             });

@@ -202,14 +202,14 @@ namespace LorroLin.CultureWalks.App.Views
                 {
                     v.Font = Theme.BoldFont(9);
                     v.TextColour = Theme.TextLightColour;
-                    v.HorizontalGravity = HorizontalGravity.Center;
+                    v.HorizontalGravity = HorizontalGravity.Centre;
                 });
 
                 NameLabel = CreateView<ILabel>(v =>
                 {
                     v.Font = Theme.MediumFont(10);
                     v.TextColour = Theme.TextLightColour;
-                    v.HorizontalGravity = HorizontalGravity.Center;
+                    v.HorizontalGravity = HorizontalGravity.Centre;
                     v.VerticalGravity = VerticalGravity.Top;
                     v.MaximumLines = 2;
                     v.LineTruncationMode = LineTruncation.Tail;
@@ -254,7 +254,7 @@ namespace LorroLin.CultureWalks.App.Views
             {
                 BindDependencies(this);
 
-                HorizontalGravity = HorizontalGravity.Center;
+                HorizontalGravity = HorizontalGravity.Centre;
                 Font = Theme.RegularFont(10);
                 TextColour = Theme.TextLightColour;
 

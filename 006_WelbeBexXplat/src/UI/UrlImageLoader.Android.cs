@@ -24,16 +24,16 @@ namespace WelbeBex.Xplat.UI {
 				switch (resizeMode)
 				{
 				case Image.ResizeMode.FillExact:
-					resizeOptions.Mode = Graphics.XResizeMode.FillExact;
+					resizeOptions.Mode = Graphics.XResizeMode.Exact;
 					break;
 				case Image.ResizeMode.FillMaintainingAspect:
-					resizeOptions.Mode = Graphics.XResizeMode.FillMaintainingAspect;
+					resizeOptions.Mode = Graphics.XResizeMode.Fill;
 					break;
 				case Image.ResizeMode.FitMaintainingAspect:
-					resizeOptions.Mode = Graphics.XResizeMode.FitMaintainingAspect;
+					resizeOptions.Mode = Graphics.XResizeMode.Fit;
 					break;
 				case Image.ResizeMode.FitMaintainingAspectAndCrop:
-					resizeOptions.Mode = Graphics.XResizeMode.FitMaintainingAspectCrop;
+					resizeOptions.Mode = Graphics.XResizeMode.FitInside;
 					break;
 				}
 				pipeline.Resize(resizeOptions);

@@ -50,7 +50,8 @@ namespace Android.App
         public override Java.IO.File CacheDir => Folder("cache");
         public override Java.IO.File FilesDir => Folder("files");
         public override ContentResolver ContentResolver { get; } = new ContentResolver();
-        public override Content.Res.Resources Resources { get; } = new Content.Res.Resources();
+        public override Content.Res.Resources Resources => Content.Res.Resources.System;
+        public override Content.Res.AssetManager Assets => Content.Res.AssetManager.Bundled;
         public override string PackageName => package.PackageName;
         public override PackageManager PackageManager { get; }
         public override ApplicationInfo ApplicationInfo { get; }

@@ -1,9 +1,16 @@
-// Stand-in for android.content.res.Resources and android.util.DisplayMetrics: the device's
-// screen is 1080x1920 pixels at density 3 (480 dpi).
+// Stand-in for android.content.res: Resources with the device's display metrics (a 1080x1920
+// pixel screen at density 3, 480 dpi), the assets folder (assets/ beside the program) and
+// colour state lists.
+using System;
+using System.IO;
+using System.Linq;
+
 namespace Android.Content.Res
 {
     public class Resources : Java.Lang.Object
     {
+        public static Resources System { get; } = new Resources();
+
         public Android.Util.DisplayMetrics DisplayMetrics { get; } = new Android.Util.DisplayMetrics
         {
             Density = 3,
@@ -12,6 +19,66 @@ namespace Android.Content.Res
             WidthPixels = 1080,
             HeightPixels = 1920,
         };
+    }
+
+    public sealed class AssetManager : Java.Lang.Object
+    {
+        internal static readonly AssetManager Bundled = new AssetManager(Path.Combine(AppContext.BaseDirectory, "assets"));
+
+        readonly string root;
+
+        AssetManager(string root)
+        {
+            this.root = root;
+        }
+
+        /// <summary>
+        /// Throws Java.IO.FileNotFoundException when there's no such asset.
+        /// </summary>
+        public Stream Open(string fileName)
+        {
+            var path = Path.Combine(root, fileName);
+            return File.Exists(path) ? File.OpenRead(path) : throw new Java.IO.FileNotFoundException(fileName);
+        }
+
+        /// <summary>
+        /// The names of the files and folders in an assets folder; empty when there is none.
+        /// </summary>
+        public string[] List(string path)
+        {
+            var directory = Path.Combine(root, path);
+            return Directory.Exists(directory) ? Directory.EnumerateFileSystemEntries(directory).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal).ToArray() : Array.Empty<string>();
+        }
+    }
+
+    public class ColorStateList : Java.Lang.Object
+    {
+        readonly int[][] states;
+        readonly int[] colors;
+
+        public ColorStateList(int[][] states, int[] colors)
+        {
+            this.states = states;
+            this.colors = colors;
+        }
+
+        public int DefaultColor => colors.Length > 0 ? colors[^1] : 0;
+
+        public static ColorStateList ValueOf(Graphics.Color color) => new ColorStateList(new[] { new int[0] }, new[] { color.ToArgb() });
+
+        /// <summary>
+        /// The colour of the first state set that the view's states all satisfy; a negative
+        /// state means that state must be off.
+        /// </summary>
+        public int GetColorForState(int[] stateSet, int defaultColor)
+        {
+            for (var i = 0; i < states.Length; i++)
+            {
+                if (states[i].All(s => s > 0 ? stateSet.Contains(s) : !stateSet.Contains(-s)))
+                    return colors[i];
+            }
+            return defaultColor;
+        }
     }
 }
 
@@ -24,5 +91,28 @@ namespace Android.Util
         public int DensityDpi { get; set; }
         public int WidthPixels { get; set; }
         public int HeightPixels { get; set; }
+    }
+
+    public enum ComplexUnitType
+    {
+        Px = 0,
+        Dip = 1,
+        Sp = 2,
+        Pt = 3,
+        In = 4,
+        Mm = 5,
+    }
+
+    public static class TypedValue
+    {
+        public static float ApplyDimension(ComplexUnitType unit, float value, DisplayMetrics metrics) => unit switch
+        {
+            ComplexUnitType.Dip => value * metrics.Density,
+            ComplexUnitType.Sp => value * metrics.ScaledDensity,
+            ComplexUnitType.Pt => value * metrics.DensityDpi / 72f,
+            ComplexUnitType.In => value * metrics.DensityDpi,
+            ComplexUnitType.Mm => value * metrics.DensityDpi / 25.4f,
+            _ => value,
+        };
     }
 }

@@ -11,10 +11,16 @@ namespace Android.Content
 
     public abstract class Context : Java.Lang.Object
     {
+        public const string AccessibilityService = "accessibility";
+
+        public virtual Java.Lang.Object GetSystemService(string name)
+            => name == AccessibilityService ? new Android.Views.Accessibility.AccessibilityManager() : null;
+
         public abstract Java.IO.File CacheDir { get; }
         public abstract Java.IO.File FilesDir { get; }
         public abstract ContentResolver ContentResolver { get; }
         public abstract Res.Resources Resources { get; }
+        public abstract Res.AssetManager Assets { get; }
         public abstract string PackageName { get; }
         public abstract PM.PackageManager PackageManager { get; }
         public abstract PM.ApplicationInfo ApplicationInfo { get; }
@@ -42,6 +48,7 @@ namespace Android.Content
         public override Java.IO.File FilesDir => BaseContext.FilesDir;
         public override ContentResolver ContentResolver => BaseContext.ContentResolver;
         public override Res.Resources Resources => BaseContext.Resources;
+        public override Res.AssetManager Assets => BaseContext.Assets;
         public override string PackageName => BaseContext.PackageName;
         public override PM.PackageManager PackageManager => BaseContext.PackageManager;
         public override PM.ApplicationInfo ApplicationInfo => BaseContext.ApplicationInfo;

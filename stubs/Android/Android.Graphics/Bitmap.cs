@@ -108,6 +108,8 @@ namespace Android.Graphics
             }
         }
 
+        public Bitmap Copy(Config config, bool isMutable) => new Bitmap(Sk.Copy()) { Density = Density };
+
         public int GetPixel(int x, int y) => (int)(uint)Sk.GetPixel(x, y);
 
         public void Recycle() => Dispose();

@@ -59,6 +59,12 @@ namespace Android.Graphics
 
         public void DrawPath(Path path, Paint paint) => sk.DrawPath(path.Sk, paint.Sk);
 
+        public void DrawText(string text, float x, float y, Paint paint)
+        {
+            using var font = paint.Font;
+            sk.DrawText(text, x, y, font, paint.Sk);
+        }
+
         protected override void Dispose(bool disposing) => sk.Dispose();
     }
 }

@@ -43,6 +43,42 @@ namespace Android.Graphics
 
         public bool FilterBitmap { get; set; }
 
+        public float TextSize { get; set; } = 12;
+
+        public Typeface Typeface { get; private set; }
+
+        public Typeface SetTypeface(Typeface typeface)
+        {
+            Typeface = typeface;
+            return typeface;
+        }
+
+        internal SKFont Font => new SKFont((Typeface ?? Typeface.Default).Sk, TextSize);
+
+        public float MeasureText(string text)
+        {
+            using var font = Font;
+            return font.MeasureText(text ?? "");
+        }
+
+        /// <summary>
+        /// The distance from one line of text to the next.
+        /// </summary>
+        public float FontSpacing
+        {
+            get
+            {
+                using var font = Font;
+                return font.Spacing;
+            }
+        }
+
+        public float Ascent()
+        {
+            using var font = Font;
+            return font.Metrics.Ascent;
+        }
+
         public void SetARGB(int a, int r, int g, int b) => Sk.Color = new SKColor((byte)r, (byte)g, (byte)b, (byte)a);
 
         public void SetStyle(Style style)

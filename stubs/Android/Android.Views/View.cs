@@ -1,13 +1,68 @@
-// Stand-in for android.view.View, ViewGroup and ContextThemeWrapper: a view knows its context,
-// parent and frame, and draws itself and its children onto a Canvas.
+// Stand-in for android.view.View: a view knows its context, parent, frame, layout params and the
+// properties set on it. Measure/layout follow Android's two passes with real MeasureSpec bits;
+// Draw paints the background drawable, then OnDraw, then the children. Clicks and touches come
+// only from input (PerformClick, DispatchTouchEvent), as on a device.
+using System;
 using System.Collections.Generic;
+using System.Threading;
 using Android.Content;
 using Android.Graphics;
+using Android.Graphics.Drawables;
 
 namespace Android.Views
 {
     public interface IViewParent
     {
+        IViewParent Parent { get; }
+
+        void RequestLayout();
+    }
+
+    public enum ViewStates
+    {
+        Visible = 0,
+        Invisible = 4,
+        Gone = 8,
+    }
+
+    public enum ImportantForAccessibility
+    {
+        Auto = 0,
+        Yes = 1,
+        No = 2,
+        NoHideDescendants = 4,
+    }
+
+    public enum OverScrollMode
+    {
+        Always = 0,
+        IfContentScrolls = 1,
+        Never = 2,
+    }
+
+    public enum MeasureSpecMode
+    {
+        Unspecified = 0,
+        Exactly = 1073741824,
+        AtMost = -2147483648,
+    }
+
+    [Flags]
+    public enum GravityFlags
+    {
+        NoGravity = 0,
+        CenterHorizontal = 1,
+        Left = 3,
+        Right = 5,
+        FillHorizontal = 7,
+        CenterVertical = 16,
+        Top = 48,
+        Bottom = 80,
+        FillVertical = 112,
+        Center = 17,
+        Fill = 119,
+        Start = 8388611,
+        End = 8388613,
     }
 
     public class ContextThemeWrapper : ContextWrapper
@@ -17,76 +72,7 @@ namespace Android.Views
         }
     }
 
-    public class View : Java.Lang.Object
-    {
-        public View(Context context)
-        {
-            Context = context;
-        }
-
-        public Context Context { get; }
-        public IViewParent Parent { get; internal set; }
-
-        public int Left { get; private set; }
-        public int Top { get; private set; }
-        public int Right { get; private set; }
-        public int Bottom { get; private set; }
-        public int Width => Right - Left;
-        public int Height => Bottom - Top;
-
-        public float Alpha { get; set; } = 1;
-
-        public event System.EventHandler<LayoutChangeEventArgs> LayoutChange;
-
-        public void Layout(int l, int t, int r, int b)
-        {
-            var changed = l != Left || t != Top || r != Right || b != Bottom;
-            var (oldLeft, oldTop, oldRight, oldBottom) = (Left, Top, Right, Bottom);
-            Left = l;
-            Top = t;
-            Right = r;
-            Bottom = b;
-            OnLayout(changed, l, t, r, b);
-            LayoutChange?.Invoke(this, new LayoutChangeEventArgs(l, t, r, b, oldLeft, oldTop, oldRight, oldBottom));
-        }
-
-        public ViewPropertyAnimator Animate() => new ViewPropertyAnimator(this);
-
-        protected virtual void OnLayout(bool changed, int left, int top, int right, int bottom)
-        {
-        }
-
-        /// <summary>
-        /// The view's top-left corner in its window: its frame offsets added up through its
-        /// parents.
-        /// </summary>
-        public void GetLocationInWindow(int[] outLocation)
-        {
-            outLocation[0] = 0;
-            outLocation[1] = 0;
-            for (var view = this; view != null; view = view.Parent as View)
-            {
-                outLocation[0] += view.Left;
-                outLocation[1] += view.Top;
-            }
-        }
-
-        public virtual void Draw(Canvas canvas)
-        {
-            OnDraw(canvas);
-            DispatchDraw(canvas);
-        }
-
-        protected virtual void OnDraw(Canvas canvas)
-        {
-        }
-
-        protected virtual void DispatchDraw(Canvas canvas)
-        {
-        }
-    }
-
-    public class LayoutChangeEventArgs : System.EventArgs
+    public class LayoutChangeEventArgs : EventArgs
     {
         public LayoutChangeEventArgs(int left, int top, int right, int bottom, int oldLeft, int oldTop, int oldRight, int oldBottom)
         {
@@ -101,6 +87,362 @@ namespace Android.Views
         public int OldTop { get; }
         public int OldRight { get; }
         public int OldBottom { get; }
+    }
+
+    public class View : Java.Lang.Object
+    {
+        static int nextGeneratedId = 1;
+
+        ViewStates visibility;
+        Drawable background;
+        ViewGroup.LayoutParams layoutParameters;
+        IOnClickListener onClickListener;
+        IOnTouchListener onTouchListener;
+        int measuredWidth, measuredHeight;
+        bool enabled = true;
+
+        public View(Context context)
+        {
+            Context = context;
+        }
+
+        public Context Context { get; }
+        public IViewParent Parent { get; internal set; }
+        public bool IsAttachedToWindow { get; private set; }
+
+        public int Left { get; private set; }
+        public int Top { get; private set; }
+        public int Right { get; private set; }
+        public int Bottom { get; private set; }
+        public int Width => Right - Left;
+        public int Height => Bottom - Top;
+
+        public int Id { get; set; } = -1;
+        public Java.Lang.Object Tag { get; set; }
+        public string ContentDescription { get; set; }
+        public float Alpha { get; set; } = 1;
+        public float TranslationX { get; set; }
+        public float TranslationY { get; set; }
+        public float ScaleX { get; set; } = 1;
+        public float ScaleY { get; set; } = 1;
+        public float Elevation { get; set; }
+        public virtual bool Selected { get; set; }
+        public bool Clickable { get; set; }
+        public bool Focusable { get; set; }
+        public ImportantForAccessibility ImportantForAccessibility { get; set; }
+        public OverScrollMode OverScrollMode { get; set; }
+        public bool HorizontalScrollBarEnabled { get; set; } = true;
+        public bool VerticalScrollBarEnabled { get; set; } = true;
+        public int MinimumWidth { get; set; }
+        public int MinimumHeight { get; set; }
+        public int PaddingLeft { get; private set; }
+        public int PaddingTop { get; private set; }
+        public int PaddingRight { get; private set; }
+        public int PaddingBottom { get; private set; }
+        public int ScrollX { get; private set; }
+        public int ScrollY { get; private set; }
+        public bool WillNotDraw { get; private set; }
+        internal bool IsLayoutRequested { get; private set; } = true;
+
+        public virtual bool Enabled
+        {
+            get => enabled;
+            set => enabled = value;
+        }
+
+        public ViewStates Visibility
+        {
+            get => visibility;
+            set
+            {
+                if (visibility != value)
+                {
+                    var wasGone = visibility == ViewStates.Gone || value == ViewStates.Gone;
+                    visibility = value;
+                    if (wasGone)
+                    {
+                        RequestLayout();
+                    }
+                }
+            }
+        }
+
+        public Drawable Background
+        {
+            get => background;
+            set => background = value;
+        }
+
+        public ViewGroup.LayoutParams LayoutParameters
+        {
+            get => layoutParameters;
+            set
+            {
+                layoutParameters = value;
+                RequestLayout();
+            }
+        }
+
+        public event EventHandler Click;
+        public event EventHandler<TouchEventArgs> Touch;
+        public event EventHandler<LayoutChangeEventArgs> LayoutChange;
+
+        public static int GenerateViewId() => Interlocked.Increment(ref nextGeneratedId);
+
+        public void SetBackgroundColor(Color color) => Background = new ColorDrawable(color);
+
+        public void SetBackgroundDrawable(Drawable drawable) => Background = drawable;
+
+        public void SetPadding(int left, int top, int right, int bottom)
+        {
+            (PaddingLeft, PaddingTop, PaddingRight, PaddingBottom) = (left, top, right, bottom);
+            RequestLayout();
+        }
+
+        public void SetMinimumWidth(int minWidth) => MinimumWidth = minWidth;
+
+        public void SetMinimumHeight(int minHeight) => MinimumHeight = minHeight;
+
+        public void SetWillNotDraw(bool willNotDraw) => WillNotDraw = willNotDraw;
+
+        public void SetOnClickListener(IOnClickListener l)
+        {
+            onClickListener = l;
+            Clickable = Clickable || l != null;
+        }
+
+        public void SetOnTouchListener(IOnTouchListener l) => onTouchListener = l;
+
+        public void ScrollTo(int x, int y) => (ScrollX, ScrollY) = (x, y);
+
+        public float GetX() => Left + TranslationX;
+
+        public float GetY() => Top + TranslationY;
+
+        public View FindViewById(int id) => FindViewTraversal(id);
+
+        public T FindViewById<T>(int id) where T : View => FindViewTraversal(id) as T;
+
+        internal virtual View FindViewTraversal(int id) => Id == id ? this : null;
+
+        public virtual void Invalidate()
+        {
+        }
+
+        // Layout
+
+        public int MeasuredWidth => measuredWidth;
+        public int MeasuredHeight => measuredHeight;
+
+        protected int SuggestedMinimumWidth => Math.Max(MinimumWidth, background?.MinimumWidth ?? 0);
+        protected int SuggestedMinimumHeight => Math.Max(MinimumHeight, background?.MinimumHeight ?? 0);
+
+        public virtual void RequestLayout()
+        {
+            IsLayoutRequested = true;
+            Parent?.RequestLayout();
+        }
+
+        public void Measure(int widthMeasureSpec, int heightMeasureSpec) => OnMeasure(widthMeasureSpec, heightMeasureSpec);
+
+        protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
+            => SetMeasuredDimension(GetDefaultSize(SuggestedMinimumWidth, widthMeasureSpec), GetDefaultSize(SuggestedMinimumHeight, heightMeasureSpec));
+
+        protected void SetMeasuredDimension(int measuredWidth, int measuredHeight)
+            => (this.measuredWidth, this.measuredHeight) = (measuredWidth, measuredHeight);
+
+        public static int GetDefaultSize(int size, int measureSpec)
+            => MeasureSpec.GetMode(measureSpec) == MeasureSpecMode.Unspecified ? size : MeasureSpec.GetSize(measureSpec);
+
+        public static int ResolveSize(int size, int measureSpec)
+        {
+            var specSize = MeasureSpec.GetSize(measureSpec);
+            return MeasureSpec.GetMode(measureSpec) switch
+            {
+                MeasureSpecMode.Exactly => specSize,
+                MeasureSpecMode.AtMost => Math.Min(size, specSize),
+                _ => size,
+            };
+        }
+
+        public void Layout(int l, int t, int r, int b)
+        {
+            var changed = l != Left || t != Top || r != Right || b != Bottom;
+            var (oldLeft, oldTop, oldRight, oldBottom) = (Left, Top, Right, Bottom);
+            var sizeChanged = r - l != oldRight - oldLeft || b - t != oldBottom - oldTop;
+            (Left, Top, Right, Bottom) = (l, t, r, b);
+            background?.SetBounds(0, 0, r - l, b - t);
+            if (sizeChanged)
+            {
+                OnSizeChanged(r - l, b - t, oldRight - oldLeft, oldBottom - oldTop);
+            }
+            OnLayout(changed, l, t, r, b);
+            IsLayoutRequested = false;
+            if (changed)
+            {
+                LayoutChange?.Invoke(this, new LayoutChangeEventArgs(l, t, r, b, oldLeft, oldTop, oldRight, oldBottom));
+            }
+        }
+
+        protected virtual void OnSizeChanged(int w, int h, int oldw, int oldh)
+        {
+        }
+
+        protected virtual void OnLayout(bool changed, int left, int top, int right, int bottom)
+        {
+        }
+
+        public void GetLocationInWindow(int[] outLocation)
+        {
+            outLocation[0] = 0;
+            outLocation[1] = 0;
+            for (var view = this; view != null; view = view.Parent as View)
+            {
+                outLocation[0] += view.Left + (int)view.TranslationX - (view == this ? 0 : view.ScrollX);
+                outLocation[1] += view.Top + (int)view.TranslationY - (view == this ? 0 : view.ScrollY);
+            }
+        }
+
+        public void GetLocationOnScreen(int[] outLocation) => GetLocationInWindow(outLocation);
+
+        // Window attachment
+
+        internal void DispatchAttachedToWindow()
+        {
+            if (!IsAttachedToWindow)
+            {
+                IsAttachedToWindow = true;
+                OnAttachedToWindow();
+                ForEachChild(child => child.DispatchAttachedToWindow());
+            }
+        }
+
+        internal void DispatchDetachedFromWindow()
+        {
+            if (IsAttachedToWindow)
+            {
+                ForEachChild(child => child.DispatchDetachedFromWindow());
+                IsAttachedToWindow = false;
+                OnDetachedFromWindow();
+            }
+        }
+
+        internal virtual void ForEachChild(Action<View> action)
+        {
+        }
+
+        protected virtual void OnAttachedToWindow()
+        {
+        }
+
+        protected virtual void OnDetachedFromWindow()
+        {
+        }
+
+        // Drawing
+
+        public virtual void Draw(Canvas canvas)
+        {
+            background?.Draw(canvas);
+            OnDraw(canvas);
+            DispatchDraw(canvas);
+        }
+
+        protected virtual void OnDraw(Canvas canvas)
+        {
+        }
+
+        protected virtual void DispatchDraw(Canvas canvas)
+        {
+        }
+
+        // Input
+
+        public virtual bool PerformClick()
+        {
+            if (onClickListener == null && Click == null)
+            {
+                return false;
+            }
+            onClickListener?.OnClick(this);
+            Click?.Invoke(this, EventArgs.Empty);
+            return true;
+        }
+
+        public virtual bool DispatchTouchEvent(MotionEvent e)
+        {
+            if (!Enabled)
+            {
+                return Clickable;
+            }
+            if (onTouchListener != null && onTouchListener.OnTouch(this, e))
+            {
+                return true;
+            }
+            if (Touch != null)
+            {
+                var args = new TouchEventArgs(true, e);
+                Touch(this, args);
+                if (args.Handled)
+                {
+                    return true;
+                }
+            }
+            return OnTouchEvent(e);
+        }
+
+        public virtual bool OnTouchEvent(MotionEvent e)
+        {
+            if (!Clickable)
+            {
+                return false;
+            }
+            if (e.Action == MotionEventActions.Up)
+            {
+                PerformClick();
+            }
+            return true;
+        }
+
+        public ViewPropertyAnimator Animate() => new ViewPropertyAnimator(this);
+
+        public void SendAccessibilityEvent(Accessibility.EventTypes eventType)
+        {
+        }
+
+        public static class MeasureSpec
+        {
+            const int ModeMask = unchecked((int)0xC0000000);
+
+            public static int MakeMeasureSpec(int size, MeasureSpecMode mode) => (size & ~ModeMask) | ((int)mode & ModeMask);
+
+            public static MeasureSpecMode GetMode(int measureSpec) => (MeasureSpecMode)(measureSpec & ModeMask);
+
+            public static int GetSize(int measureSpec) => measureSpec & ~ModeMask;
+        }
+
+        public interface IOnClickListener
+        {
+            void OnClick(View v);
+        }
+
+        public interface IOnTouchListener
+        {
+            bool OnTouch(View v, MotionEvent e);
+        }
+
+        public class TouchEventArgs : EventArgs
+        {
+            public TouchEventArgs(bool handled, MotionEvent e)
+            {
+                Handled = handled;
+                Event = e;
+            }
+
+            public bool Handled { get; set; }
+
+            public MotionEvent Event { get; }
+        }
     }
 
     /// <summary>
@@ -122,35 +464,5 @@ namespace Android.Views
         }
 
         public ViewPropertyAnimator SetDuration(long duration) => this;
-    }
-
-    public abstract class ViewGroup : View, IViewParent
-    {
-        readonly List<View> children = new List<View>();
-
-        protected ViewGroup(Context context) : base(context)
-        {
-        }
-
-        public int ChildCount => children.Count;
-
-        public View GetChildAt(int index) => index >= 0 && index < children.Count ? children[index] : null;
-
-        public virtual void AddView(View child)
-        {
-            children.Add(child);
-            child.Parent = this;
-        }
-
-        protected override void DispatchDraw(Canvas canvas)
-        {
-            foreach (var child in children)
-            {
-                canvas.Save();
-                canvas.Translate(child.Left, child.Top);
-                child.Draw(canvas);
-                canvas.Restore();
-            }
-        }
     }
 }

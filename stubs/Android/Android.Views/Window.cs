@@ -12,21 +12,10 @@ namespace Android.Views
 
         public View DecorView { get; }
 
-        /// <summary>
-        /// The decor view lays its children out over its whole frame.
-        /// </summary>
-        class DecorViewGroup : ViewGroup
+        class DecorViewGroup : Android.Widget.FrameLayout
         {
             public DecorViewGroup(Context context) : base(context)
             {
-            }
-
-            protected override void OnLayout(bool changed, int left, int top, int right, int bottom)
-            {
-                for (var i = 0; i < ChildCount; i++)
-                {
-                    GetChildAt(i).Layout(0, 0, right - left, bottom - top);
-                }
             }
         }
     }

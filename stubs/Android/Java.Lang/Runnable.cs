@@ -64,3 +64,13 @@ namespace Java.IO
         }
     }
 }
+
+namespace Java.Lang
+{
+    public class RuntimeException : Exception
+    {
+        public RuntimeException(string message) : base(message)
+        {
+        }
+    }
+}

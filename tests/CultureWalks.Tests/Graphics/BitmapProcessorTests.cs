@@ -145,6 +145,7 @@ namespace CultureWalks.Tests.Graphics
             var view = new SolidView(activity, Blue);
             var decor = (ViewGroup)activity.Window.DecorView;
             decor.AddView(view);
+            decor.Measure(View.MeasureSpec.MakeMeasureSpec(30, MeasureSpecMode.Exactly), View.MeasureSpec.MakeMeasureSpec(20, MeasureSpecMode.Exactly));
             decor.Layout(0, 0, 30, 20);
 
             var snapshot = processor.CreateSnapshotFromView(view);

@@ -16,7 +16,12 @@ namespace CultureWalks.Tests.Support
         internal static void Start()
         {
             Environment.SetEnvironmentVariable("ANDROID_DATA", Path.Combine(Path.GetTempPath(), "culturewalks-tests", Guid.NewGuid().ToString("N")));
-            Bootstrapper.Init(new Bootstrapper.Configuration { HostInfo = new AndroidHostInfo() });
+            Bootstrapper.Init(new Bootstrapper.Configuration
+            {
+                HostInfo = new AndroidHostInfo(),
+                BundledImagesBasePath = "Images",
+                BundledFontsBasePath = "Fonts",
+            });
         }
     }
 }

@@ -25,7 +25,7 @@ namespace WelbeBex.Xplat.UI.Droid
 			if (!cache.TryGetValue (fontName, out typeface))
 			{
 				foreach (var fontFile in Application.Context.Assets.List (directory)) {
-					if (Path.GetFileNameWithoutExtension (fontFile) == fontName) {
+					if (System.IO.Path.GetFileNameWithoutExtension (fontFile) == fontName) {
 						try {
 							// The first file whose name matches, ignoring the extension, wins. A
 							// file that fails to load lets the scan continue.

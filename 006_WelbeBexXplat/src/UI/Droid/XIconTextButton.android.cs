@@ -110,7 +110,7 @@ namespace WelbeBex.Xplat.UI.Droid
                     });
                 break;
 
-                case IconTextButtonAlignment.IconThenText:
+                case IconTextButtonAlignment.CentredIconAndText:
                     if (linearLayout == null)
                     {
                         linearLayout = new LinearLayout(Context);

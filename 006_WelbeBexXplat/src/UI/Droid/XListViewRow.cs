@@ -177,7 +177,7 @@ namespace WelbeBex.Xplat.UI.Droid
 			}
 
 			// Hiding an empty subtitle leaves the title centred vertically on its own.
-			this.DetailTextLabel.Visibility = string.IsNullOrEmpty(this.DetailTextLabel.Text) ? ViewStates.Gone : ViewStates.Visible;
+			this.detailTextLabel.Visibility = string.IsNullOrEmpty(this.DetailTextLabel.Text) ? ViewStates.Gone : ViewStates.Visible;
 
 			base.OnMeasure(widthMeasureSpec, heightMeasureSpec);
 		}

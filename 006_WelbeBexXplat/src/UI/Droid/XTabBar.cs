@@ -4,7 +4,7 @@ using Android.Graphics.Drawables;
 using Android.Graphics.Drawables.Shapes;
 using Android.Views;
 using Android.Widget;
-using Colour = S2.Colour;
+using Colour = WelbeBex.Xplat.UI.Colour;
 using GravityFlags = Android.Views.GravityFlags;
 
 namespace WelbeBex.Xplat.UI.Droid
@@ -61,11 +61,11 @@ namespace WelbeBex.Xplat.UI.Droid
             {
                 // API 29 and up gets 4dp of elevation for the separator shadow, older levels 8dp;
                 // with no separator both are 0.
-                Elevation = configuration.ShowsSeparator ? dp(4) : 0;
+                Elevation = configuration.ShowsSeparator ? DroidExtensions.dp(4) : 0;
             }
             else if (APILevel.AtLeast(21))
             {
-                Elevation = configuration.ShowsSeparator ? dp(8) : 0;
+                Elevation = configuration.ShowsSeparator ? DroidExtensions.dp(8) : 0;
             }
 
             nativeBar.SetBackgroundColor(global::Android.Graphics.Color.Transparent);
@@ -184,7 +184,7 @@ namespace WelbeBex.Xplat.UI.Droid
                     view.AddView(badge, LayoutParams.WrapContent, LayoutParams.WrapContent, config =>
                                      {
                                          config.Gravity = GravityFlags.Top;
-                                         config.TopMargin = dp(3);
+                                         config.TopMargin = DroidExtensions.dp(3);
                                      });
                 }
                 badge.TabIndex = index;
@@ -208,7 +208,7 @@ namespace WelbeBex.Xplat.UI.Droid
                 var imageViews = nativeBar.FindDescendants<ImageView>();
                 foreach (ImageView imageView in imageViews)
                 {
-                    imageView.TranslationY = dp(configuration.IconVerticalOffset);
+                    imageView.TranslationY = DroidExtensions.dp(configuration.IconVerticalOffset);
                 }
             }
 
@@ -219,7 +219,7 @@ namespace WelbeBex.Xplat.UI.Droid
                 var labels = nativeBar.FindDescendants<TextView>();
                 foreach (TextView label in labels)
                 {
-                    label.TranslationY = dp(configuration.LabelVerticalOffset);
+                    label.TranslationY = DroidExtensions.dp(configuration.LabelVerticalOffset);
                 }
             }
 
@@ -240,7 +240,7 @@ namespace WelbeBex.Xplat.UI.Droid
                     }
                 }
 
-                badge.TranslationX = horizontalLocation + horizontalInset - dp(3);
+                badge.TranslationX = horizontalLocation + horizontalInset - DroidExtensions.dp(3);
 
                 // Stay within view.
                 if (badge.Width + badge.TranslationX > badgeParent.Width)
@@ -321,15 +321,15 @@ namespace WelbeBex.Xplat.UI.Droid
 
             public Badge(Context context) : base(context)
             {
-                float cornerRadius = dp(10);
+                float cornerRadius = DroidExtensions.dp(10);
                 // Eight radii give all four corners 10dp; with a minimum width of 20dp, a single
                 // digit shows as a round pill.
                 ShapeDrawable shapeDrawable = new ShapeDrawable(new RoundRectShape(new[] { cornerRadius, cornerRadius, cornerRadius, cornerRadius, cornerRadius, cornerRadius, cornerRadius, cornerRadius }, null, null));
                 shapeDrawable.Paint.Color = global::Android.Graphics.Color.ParseColor("#F44336");
                 SetBackgroundDrawable(shapeDrawable);
-                SetPadding(dp(5), 0, dp(5), dp(1));
+                SetPadding(DroidExtensions.dp(5), 0, DroidExtensions.dp(5), DroidExtensions.dp(1));
                 SetTextColor(global::Android.Graphics.Color.White);
-                SetMinWidth(dp(20));
+                SetMinWidth(DroidExtensions.dp(20));
                 Gravity = GravityFlags.Center;
                 Typeface = global::Android.Graphics.Typeface.Create("sans-serif", global::Android.Graphics.TypefaceStyle.Normal);
                 TextSize = 14;
@@ -338,7 +338,7 @@ namespace WelbeBex.Xplat.UI.Droid
 
         void NudgeBadge(Badge badge, bool isSelected, bool animated)
         {
-            var itemOffset = isSelected ? 0 : dp(2);
+            var itemOffset = isSelected ? 0 : DroidExtensions.dp(2);
             if (animated)
             {
                 // The animation runs 100ms and only moves the badge vertically.

@@ -1,7 +1,7 @@
 using System;
 using Android.Graphics;
 using Android.Widget;
-using S2;
+using WelbeBex.Xplat.UI;
 using WelbeBex.Xplat.UI;
 using WelbeBex.Xplat.UI.Droid;
 using LayoutParams = Android.Views.ViewGroup.LayoutParams;

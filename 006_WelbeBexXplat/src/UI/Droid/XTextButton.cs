@@ -1,6 +1,6 @@
 using System.Linq;
-using Colour = S2.Colour;
-using Font = S2.Font;
+using Colour = WelbeBex.Xplat.UI.Colour;
+using Font = WelbeBex.Xplat.UI.Font;
 
 namespace WelbeBex.Xplat.UI.Droid
 {
@@ -132,22 +132,22 @@ namespace WelbeBex.Xplat.UI.Droid
 
             var normal = new GradientDrawable();
             normal.SetColor((int)(Color)backgroundColour);
-            normal.SetCornerRadius(dp(CornerRadius));
-            normal.SetStroke(dp(BorderWidth), BorderColour);
+            normal.SetCornerRadius(DroidExtensions.dp(CornerRadius));
+            normal.SetStroke(DroidExtensions.dp(BorderWidth), BorderColour);
 
             Drawable background;
 
             if (useRippleHighlight)
             {
-                var highlight = new MaskedRippleDrawable(normal, actualHightlightedActionColour, dp(CornerRadius));
+                var highlight = new MaskedRippleDrawable(normal, actualHightlightedActionColour, DroidExtensions.dp(CornerRadius));
                 background = highlight;
             }
             else
             {
                 var highlighted = new GradientDrawable();
                 highlighted.SetColor((int)(Color)actualHightlightedActionColour);
-                highlighted.SetCornerRadius(dp(CornerRadius));
-                highlighted.SetStroke(dp(BorderWidth), BorderColour);
+                highlighted.SetCornerRadius(DroidExtensions.dp(CornerRadius));
+                highlighted.SetStroke(DroidExtensions.dp(BorderWidth), BorderColour);
 
                 var background_list_drawable = new StateListDrawable();
                 background_list_drawable.AddState(new[] { Android.Resource.Attribute.StatePressed }, highlighted);
