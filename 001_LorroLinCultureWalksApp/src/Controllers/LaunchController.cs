@@ -102,7 +102,7 @@ namespace LorroLin.CultureWalks.App.Controllers
             new Alert()
             {
                 // Retry calls InitialiseAsync again, creating a fresh timeout and token source.
-                Mode = AlertMode.PersistentBusy,
+                Mode = AlertMode.Progress,
                 Title = Strings.AlertTitleError,
                 Message = message,
                 PrimaryButton = new Alert.Button()

@@ -2,6 +2,7 @@
 // pixel screen at density 3, 480 dpi), the assets folder (assets/ beside the program) and
 // colour state lists.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 
@@ -10,6 +11,23 @@ namespace Android.Content.Res
     public class Resources : Java.Lang.Object
     {
         public static Resources System { get; } = new Resources();
+
+        /// <summary>
+        /// Library resources the device holds, by name: AppCompat's back arrow.
+        /// </summary>
+        internal static readonly Dictionary<string, int> LibraryDrawables = new Dictionary<string, int> { ["abc_ic_ab_back_material"] = 0x7f080001 };
+
+        public virtual int GetIdentifier(string name, string defType, string defPackage)
+            => defType == "drawable" && LibraryDrawables.TryGetValue(name, out var id) ? id : 0;
+
+        public virtual int GetDimensionPixelSize(int id) => throw new NotFoundException($"Resource ID #0x{id:x}");
+
+        public class NotFoundException : Java.Lang.Exception
+        {
+            public NotFoundException(string message) : base(message)
+            {
+            }
+        }
 
         public Android.Util.DisplayMetrics DisplayMetrics { get; } = new Android.Util.DisplayMetrics
         {

@@ -17,6 +17,8 @@ namespace Android.Content
             => name == AccessibilityService ? new Android.Views.Accessibility.AccessibilityManager() : null;
 
         public abstract Java.IO.File CacheDir { get; }
+
+        public virtual void StartActivity(Intent intent) => Android.App.Device.StartActivity(intent);
         public abstract Java.IO.File FilesDir { get; }
         public abstract ContentResolver ContentResolver { get; }
         public abstract Res.Resources Resources { get; }

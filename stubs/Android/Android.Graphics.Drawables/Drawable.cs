@@ -24,6 +24,8 @@ namespace Android.Graphics.Drawables
 
         public void SetColorFilter(ColorFilter colorFilter) => ColorFilter = colorFilter;
 
+        public void SetColorFilter(Color color, PorterDuff.Mode mode) => ColorFilter = new PorterDuffColorFilter(color, mode);
+
         public virtual void Draw(Canvas canvas)
         {
         }

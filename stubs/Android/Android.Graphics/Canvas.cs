@@ -23,6 +23,14 @@ namespace Android.Graphics
 
         public void Translate(float dx, float dy) => sk.Translate(dx, dy);
 
+        public void Scale(float sx, float sy) => sk.Scale(sx, sy);
+
+        public bool ClipPath(Path path)
+        {
+            sk.ClipPath(path.Sk, antialias: true);
+            return true;
+        }
+
         public void DrawARGB(int a, int r, int g, int b)
         {
             using var paint = new SKPaint { Color = new SKColor((byte)r, (byte)g, (byte)b, (byte)a) };

@@ -13,6 +13,15 @@ namespace Android.Graphics
 
         internal SKPath Sk { get; } = new SKPath();
 
+        public void MoveTo(float x, float y) => Sk.MoveTo(x, y);
+
+        public void LineTo(float x, float y) => Sk.LineTo(x, y);
+
+        public void Close() => Sk.Close();
+
+        public void AddRoundRect(RectF rect, float rx, float ry, Direction dir)
+            => Sk.AddRoundRect(new SKRoundRect(rect.ToSk(), rx, ry), dir == Direction.Cw ? SKPathDirection.Clockwise : SKPathDirection.CounterClockwise);
+
         /// <summary>
         /// radii holds an x and y radius for each corner, clockwise from the top left.
         /// </summary>

@@ -76,6 +76,20 @@ namespace Android.OS
             }
         }
 
+        /// <summary>
+        /// True when nothing is queued to run now; delayed actions not yet due don't count.
+        /// </summary>
+        internal bool IsIdle
+        {
+            get
+            {
+                lock (queue)
+                {
+                    return !queue.TryPeek(out _, out var next) || next.due > UptimeMillis;
+                }
+            }
+        }
+
         Action Next()
         {
             lock (queue)

@@ -11,3 +11,14 @@ namespace Android.Runtime
         public bool Conditional;
     }
 }
+
+namespace Android.Runtime
+{
+    /// <summary>
+    /// Marks a parameter or return value whose int is a bound Java enum.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]
+    public sealed class GeneratedEnumAttribute : Attribute
+    {
+    }
+}

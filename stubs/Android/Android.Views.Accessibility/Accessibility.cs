@@ -8,6 +8,15 @@ namespace Android.Views.Accessibility
         ViewAccessibilityFocused = 32768,
     }
 
+    public enum Action
+    {
+        Focus = 1,
+        ClearFocus = 2,
+        Click = 16,
+        AccessibilityFocus = 64,
+        ClearAccessibilityFocus = 128,
+    }
+
     public class AccessibilityManager : Java.Lang.Object
     {
         public bool IsEnabled => false;

@@ -406,6 +406,33 @@ namespace Android.Views
 
         public ViewPropertyAnimator Animate() => new ViewPropertyAnimator(this);
 
+        public Animations.Animation Animation { get; private set; }
+
+        public void StartAnimation(Animations.Animation animation)
+        {
+            Animation = animation;
+            void Run()
+            {
+                if (Animation == animation)
+                {
+                    Animation = null;
+                    animation.Run();
+                }
+            }
+            if (Android.OS.Looper.MyLooper() is Android.OS.Looper looper)
+                new Android.OS.Handler(looper).Post(Run);
+            else
+                Run();
+        }
+
+        public void ClearAnimation() => Animation = null;
+
+        public ViewOutlineProvider OutlineProvider { get; set; } = ViewOutlineProvider.Background;
+
+        public bool ClipToOutline { get; set; }
+
+        public virtual bool PerformAccessibilityAction(Accessibility.Action action, Android.OS.Bundle arguments) => false;
+
         public void SendAccessibilityEvent(Accessibility.EventTypes eventType)
         {
         }
@@ -446,23 +473,72 @@ namespace Android.Views
     }
 
     /// <summary>
-    /// Animations end at once: each property is set to its end value when it is given.
+    /// Property animations of one view: they start on the looper's next turn, where the end
+    /// values are set, the listener hears start and end, and the end action runs.
     /// </summary>
     public class ViewPropertyAnimator : Java.Lang.Object
     {
         readonly View view;
+        readonly List<Action> endValues = new List<Action>();
+        Java.Lang.IRunnable endAction;
+        Android.Animation.Animator.IAnimatorListener listener;
+        bool scheduled;
 
         internal ViewPropertyAnimator(View view)
         {
             this.view = view;
         }
 
-        public ViewPropertyAnimator Alpha(float value)
+        ViewPropertyAnimator Set(Action apply)
         {
-            view.Alpha = value;
+            endValues.Add(apply);
+            if (!scheduled)
+            {
+                scheduled = true;
+                new Android.OS.Handler(Android.OS.Looper.MyLooper() ?? Android.OS.Looper.MainLooper).Post(Run);
+            }
             return this;
         }
 
+        public ViewPropertyAnimator Alpha(float value) => Set(() => view.Alpha = value);
+
+        public ViewPropertyAnimator TranslationX(float value) => Set(() => view.TranslationX = value);
+
+        public ViewPropertyAnimator TranslationY(float value) => Set(() => view.TranslationY = value);
+
+        public ViewPropertyAnimator ScaleX(float value) => Set(() => view.ScaleX = value);
+
+        public ViewPropertyAnimator ScaleY(float value) => Set(() => view.ScaleY = value);
+
         public ViewPropertyAnimator SetDuration(long duration) => this;
+
+        public ViewPropertyAnimator SetStartDelay(long startDelay) => this;
+
+        public ViewPropertyAnimator SetInterpolator(Animations.IInterpolator interpolator) => this;
+
+        public ViewPropertyAnimator SetListener(Android.Animation.Animator.IAnimatorListener listener)
+        {
+            this.listener = listener;
+            return this;
+        }
+
+        public ViewPropertyAnimator WithEndAction(Java.Lang.IRunnable runnable)
+        {
+            endAction = runnable;
+            return this;
+        }
+
+        public void Start()
+        {
+        }
+
+        void Run()
+        {
+            listener?.OnAnimationStart(null);
+            foreach (var apply in endValues)
+                apply();
+            listener?.OnAnimationEnd(null);
+            endAction?.Run();
+        }
     }
 }

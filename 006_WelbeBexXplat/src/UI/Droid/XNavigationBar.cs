@@ -451,7 +451,7 @@ namespace WelbeBex.Xplat.UI.Droid
 
 					if (item.TitleView != null)
 					{
-						titleHolder.AddView(item.TitleView, new FrameLayout.LayoutParams(
+						titleHolder.AddView(item.TitleView.AsNative(), new FrameLayout.LayoutParams(
 							ViewGroup.LayoutParams.WrapContent,
 							ViewGroup.LayoutParams.WrapContent)
 						{ Gravity = titleGravity });

@@ -5,6 +5,7 @@ using Android.Content;
 using Android.Graphics;
 using Android.Views;
 using Android.Animation;
+using Activity = Android.App.Activity;
 
 using System;
 using System.Diagnostics;

@@ -1,0 +1,209 @@
+// The device's own side of the stand-in (not an Android API): it creates activities and runs
+// their lifecycle on the main looper, keeps the activity stack and the intents started, and
+// lets a host or a test run code on the main thread and wait until it is idle.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Android.Content;
+using Android.OS;
+
+namespace Android.App
+{
+    public static class Device
+    {
+        internal enum LifecycleState
+        {
+            Created,
+            Resumed,
+            Stopped,
+            Destroyed,
+        }
+
+        static readonly List<Activity> stack = new List<Activity>();
+        static readonly List<Intent> startedIntents = new List<Intent>();
+
+        /// <summary>
+        /// The app's Application object, once the host has created it.
+        /// </summary>
+        public static Application Application { get; set; }
+
+        public static Activity TopActivity
+        {
+            get
+            {
+                lock (stack)
+                    return stack.LastOrDefault();
+            }
+        }
+
+        public static IReadOnlyList<Activity> Activities
+        {
+            get
+            {
+                lock (stack)
+                    return stack.ToList();
+            }
+        }
+
+        /// <summary>
+        /// Every intent passed to StartActivity, in order; the app's own activities are also
+        /// started.
+        /// </summary>
+        public static IReadOnlyList<Intent> StartedIntents
+        {
+            get
+            {
+                lock (startedIntents)
+                    return startedIntents.ToList();
+            }
+        }
+
+        public static T RunOnMain<T>(Func<T> work)
+        {
+            if (Looper.MainLooper.IsCurrentThread)
+                return work();
+            T result = default;
+            Exception error = null;
+            using var done = new ManualResetEventSlim();
+            new Handler(Looper.MainLooper).Post(() =>
+            {
+                try
+                {
+                    result = work();
+                }
+                catch (Exception e)
+                {
+                    error = e;
+                }
+                done.Set();
+            });
+            done.Wait();
+            if (error != null)
+                throw new AggregateException(error);
+            return result;
+        }
+
+        public static void RunOnMain(Action work) => RunOnMain(() =>
+        {
+            work();
+            return 0;
+        });
+
+        /// <summary>
+        /// Waits until the main looper has run everything posted to it so far, and what that
+        /// posted in turn, up to the timeout.
+        /// </summary>
+        public static void WaitForIdle(TimeSpan? timeout = null)
+        {
+            var deadline = DateTime.UtcNow + (timeout ?? TimeSpan.FromSeconds(10));
+            while (DateTime.UtcNow < deadline && !RunOnMain(() => Looper.MainLooper.IsIdle))
+                Thread.Sleep(5);
+        }
+
+        /// <summary>
+        /// Checks the condition on the main thread until it holds; false when the timeout passes
+        /// first.
+        /// </summary>
+        public static bool WaitUntil(Func<bool> condition, TimeSpan? timeout = null)
+        {
+            var deadline = DateTime.UtcNow + (timeout ?? TimeSpan.FromSeconds(10));
+            while (!RunOnMain(condition))
+            {
+                if (DateTime.UtcNow >= deadline)
+                    return false;
+                Thread.Sleep(10);
+            }
+            WaitForIdle();
+            return true;
+        }
+
+        /// <summary>
+        /// Creates the activity, then runs OnCreate, OnStart and OnResume on the main looper and
+        /// shows its window; the activity below it is paused and stopped.
+        /// </summary>
+        public static TActivity StartActivity<TActivity>(Intent intent = null) where TActivity : Activity
+            => (TActivity)StartActivity(intent ?? new Intent(Application.Context, typeof(TActivity)));
+
+        /// <summary>
+        /// Records the intent; one naming an activity class is started.
+        /// </summary>
+        public static Activity StartActivity(Intent intent)
+        {
+            lock (startedIntents)
+                startedIntents.Add(intent);
+            if (intent.Component == null || !typeof(Activity).IsAssignableFrom(intent.Component))
+                return null;
+            return RunOnMain(() =>
+            {
+                var below = TopActivity;
+                var activity = (Activity)Activator.CreateInstance(intent.Component);
+                activity.Intent = intent;
+                lock (stack)
+                    stack.Add(activity);
+                activity.PerformCreate(null);
+                activity.State = LifecycleState.Created;
+                activity.PerformStart();
+                activity.PerformResume();
+                activity.State = LifecycleState.Resumed;
+                activity.Window.Show();
+                if (below != null && below.State == LifecycleState.Resumed)
+                {
+                    below.PerformPause();
+                    below.PerformStop();
+                    below.State = LifecycleState.Stopped;
+                    below.Window.Hide();
+                }
+                return activity;
+            });
+        }
+
+        /// <summary>
+        /// The back key, given to the top activity.
+        /// </summary>
+        public static void Back() => RunOnMain(() => TopActivity?.OnBackPressed());
+
+        /// <summary>
+        /// Memory is low: every live activity hears it.
+        /// </summary>
+        public static void LowMemory() => RunOnMain(() =>
+        {
+            foreach (var activity in Activities)
+            {
+                activity.OnLowMemory();
+                activity.OnTrimMemory(TrimMemory.RunningLow);
+            }
+        });
+
+        /// <summary>
+        /// Ends an activity on the main looper: paused, stopped and destroyed, with the one below
+        /// it resumed again.
+        /// </summary>
+        internal static void Finish(Activity activity) => new Handler(Looper.MainLooper).Post(() =>
+        {
+            bool wasTop;
+            lock (stack)
+            {
+                wasTop = stack.LastOrDefault() == activity;
+                stack.Remove(activity);
+            }
+            if (activity.State == LifecycleState.Resumed)
+            {
+                activity.PerformPause();
+                activity.PerformStop();
+            }
+            activity.Window.Hide();
+            activity.PerformDestroy();
+            activity.State = LifecycleState.Destroyed;
+            activity.MarkDestroyed();
+            var below = TopActivity;
+            if (wasTop && below != null && below.State == LifecycleState.Stopped)
+            {
+                below.PerformStart();
+                below.PerformResume();
+                below.State = LifecycleState.Resumed;
+                below.Window.Show();
+            }
+        });
+    }
+}
