@@ -147,6 +147,7 @@ namespace Android.App
                 activity.PerformResume();
                 activity.State = LifecycleState.Resumed;
                 activity.Window.Show();
+                activity.Window.PerformTraversal();
                 if (below != null && below.State == LifecycleState.Resumed)
                 {
                     below.PerformPause();
@@ -159,9 +160,64 @@ namespace Android.App
         }
 
         /// <summary>
+        /// The views of the top activity's window that a person can see: shown, not faded out,
+        /// and of some size once laid out.
+        /// </summary>
+        static IEnumerable<Android.Views.View> VisibleViews(Android.Views.View view)
+        {
+            if (view.Visibility != Android.Views.ViewStates.Visible || view.Alpha <= 0 || (!view.IsLayoutRequested && (view.Width <= 0 || view.Height <= 0)))
+                yield break;
+            yield return view;
+            if (view is Android.Views.ViewGroup group)
+                for (var i = 0; i < group.ChildCount; i++)
+                    foreach (var child in VisibleViews(group.GetChildAt(i)))
+                        yield return child;
+        }
+
+        static string Label(Android.Views.View view) => view is Android.Widget.TextView text && !string.IsNullOrWhiteSpace(text.Text)
+            ? text.Text
+            : !string.IsNullOrWhiteSpace(view.ContentDescription) ? $"[{view.ContentDescription.Trim()}]" : null;
+
+        /// <summary>
+        /// The screen as text: each visible text, and each content description in brackets, in
+        /// the order the views are drawn.
+        /// </summary>
+        public static IReadOnlyList<string> Screen() => RunOnMain(() =>
+            TopActivity == null ? new List<string>() : VisibleViews(TopActivity.Window.DecorView).Select(Label).Where(l => l != null).ToList());
+
+        /// <summary>
+        /// A finger tap (down and up) on the centre of the topmost visible view whose text or
+        /// content description is the given text; false when there is none.
+        /// </summary>
+        public static bool Tap(string text)
+        {
+            var tapped = RunOnMain(() =>
+            {
+                var decor = TopActivity?.Window.DecorView;
+                var target = decor == null ? null : VisibleViews(decor).LastOrDefault(v => v is Android.Widget.TextView t && t.Text == text
+                    || v.ContentDescription != null && (v.ContentDescription == text || v.ContentDescription.Trim().StartsWith(text)));
+                if (target == null)
+                    return false;
+                var location = new int[2];
+                target.GetLocationInWindow(location);
+                var (x, y) = (location[0] + target.Width / 2f, location[1] + target.Height / 2f);
+                var now = (long)Looper.UptimeMillis;
+                decor.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(now, now, Android.Views.MotionEventActions.Down, x, y, Android.Views.MetaKeyStates.None));
+                decor.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(now, now + 50, Android.Views.MotionEventActions.Up, x, y, Android.Views.MetaKeyStates.None));
+                return true;
+            });
+            WaitForIdle();
+            return tapped;
+        }
+
+        /// <summary>
         /// The back key, given to the top activity.
         /// </summary>
-        public static void Back() => RunOnMain(() => TopActivity?.OnBackPressed());
+        public static void Back()
+        {
+            RunOnMain(() => TopActivity?.OnBackPressed());
+            WaitForIdle();
+        }
 
         /// <summary>
         /// Memory is low: every live activity hears it.

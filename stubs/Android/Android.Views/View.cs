@@ -183,7 +183,21 @@ namespace Android.Views
             }
         }
 
-        public event EventHandler Click;
+        EventHandler click;
+
+        /// <summary>
+        /// Listening for clicks makes the view clickable, as setting a listener does on Android.
+        /// </summary>
+        public event EventHandler Click
+        {
+            add
+            {
+                click += value;
+                Clickable = true;
+            }
+            remove => click -= value;
+        }
+
         public event EventHandler<TouchEventArgs> Touch;
         public event EventHandler<LayoutChangeEventArgs> LayoutChange;
 
@@ -360,12 +374,12 @@ namespace Android.Views
 
         public virtual bool PerformClick()
         {
-            if (onClickListener == null && Click == null)
+            if (onClickListener == null && click == null)
             {
                 return false;
             }
             onClickListener?.OnClick(this);
-            Click?.Invoke(this, EventArgs.Empty);
+            click?.Invoke(this, EventArgs.Empty);
             return true;
         }
 

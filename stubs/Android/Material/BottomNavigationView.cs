@@ -1,6 +1,6 @@
-// Stand-in for Material's bottom navigation bar: a menu of items shown as a row of tappable
-// tabs (title, icon and content description kept), with the selected item and the
-// select/reselect events a tap or SelectedItemId raises.
+// Stand-in for Material's bottom navigation bar: its first child is the menu view, a row with
+// one item view (a FrameLayout holding the icon and the label) per menu item. A tap on an item,
+// or setting SelectedItemId, raises the select or reselect event.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,16 +12,18 @@ using Android.Widget;
 
 namespace Google.Android.Material.Navigation
 {
-    public abstract class NavigationBarView : LinearLayout
+    public abstract class NavigationBarView : FrameLayout
     {
         public const int LabelVisibilityLabeled = 1;
 
         readonly MenuImpl menu;
+        readonly LinearLayout menuView;
         int selectedItemId = -1;
 
         protected NavigationBarView(Context context) : base(context)
         {
-            Orientation = Orientation.Horizontal;
+            menuView = new LinearLayout(context) { Orientation = Orientation.Horizontal };
+            AddView(menuView, new FrameLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent));
             menu = new MenuImpl(this);
         }
 
@@ -65,20 +67,20 @@ namespace Google.Android.Material.Navigation
             {
                 selectedItemId = item.ItemId;
                 foreach (var other in menu.Items)
-                    other.TabView.Selected = other == item;
+                    other.ItemView.Selected = other == item;
             }
         }
 
         internal void ItemsChanged()
         {
-            RemoveAllViews();
+            menuView.RemoveAllViews();
             foreach (var item in menu.Items)
-                AddView(item.TabView, new LinearLayout.LayoutParams(0, ViewGroup.LayoutParams.MatchParent, 1));
+                menuView.AddView(item.ItemView, new LinearLayout.LayoutParams(0, ViewGroup.LayoutParams.MatchParent, 1));
             if (menu.FindItem(selectedItemId) == null)
             {
                 selectedItemId = menu.Items.FirstOrDefault()?.ItemId ?? -1;
                 if (menu.Items.Count > 0)
-                    menu.Items[0].TabView.Selected = true;
+                    menu.Items[0].ItemView.Selected = true;
             }
         }
 
@@ -139,28 +141,33 @@ namespace Google.Android.Material.Navigation
 
     internal sealed class MenuItemImpl : Java.Lang.Object, IMenuItem
     {
-        readonly TextView tabView;
+        readonly ImageView iconView;
+        readonly TextView labelView;
 
         public MenuItemImpl(NavigationBarView bar, int itemId, string title)
         {
             ItemId = itemId;
-            tabView = new TextView(bar.Context) { Text = title ?? "", Clickable = true, Gravity = GravityFlags.Center };
-            tabView.Click += (sender, e) => bar.Tap(this);
+            ItemView = new FrameLayout(bar.Context) { Clickable = true };
+            iconView = new ImageView(bar.Context);
+            labelView = new TextView(bar.Context) { Text = title ?? "", Gravity = GravityFlags.Center };
+            ItemView.AddView(iconView, new FrameLayout.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent, GravityFlags.Top | GravityFlags.CenterHorizontal));
+            ItemView.AddView(labelView, new FrameLayout.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent, GravityFlags.Bottom | GravityFlags.CenterHorizontal));
+            ItemView.Click += (sender, e) => bar.Tap(this);
         }
 
-        internal TextView TabView => tabView;
+        internal FrameLayout ItemView { get; }
 
         internal IMenuItemOnMenuItemClickListener ClickListener { get; private set; }
 
         public int ItemId { get; }
 
-        public Drawable Icon { get; private set; }
+        public Drawable Icon => iconView.Drawable;
 
-        public Java.Lang.ICharSequence TitleFormatted => new Java.Lang.String(tabView.Text);
+        public Java.Lang.ICharSequence TitleFormatted => new Java.Lang.String(labelView.Text);
 
         public IMenuItem SetTitle(string title)
         {
-            tabView.Text = title ?? "";
+            labelView.Text = title ?? "";
             return this;
         }
 
@@ -168,13 +175,13 @@ namespace Google.Android.Material.Navigation
 
         public IMenuItem SetIcon(Drawable icon)
         {
-            Icon = icon;
+            iconView.SetImageDrawable(icon);
             return this;
         }
 
         public IMenuItem SetContentDescription(string contentDescription)
         {
-            tabView.ContentDescription = contentDescription;
+            ItemView.ContentDescription = contentDescription;
             return this;
         }
 
