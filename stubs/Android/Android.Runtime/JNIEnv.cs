@@ -54,6 +54,24 @@ namespace Android.Runtime
             return handle;
         }
 
+        static readonly ConcurrentDictionary<string, IntPtr> classes = new ConcurrentDictionary<string, IntPtr>();
+
+        internal static IntPtr ClassHandle(string name) => classes.GetOrAdd(name, n => Java.Lang.Class.ForName(n).Handle);
+
+        public static IntPtr NewString(string text) => text == null ? IntPtr.Zero : NewRef(text);
+
+        public static string GetString(IntPtr value, JniHandleOwnership transfer)
+        {
+            var text = Target(value)?.ToString();
+            if (transfer == JniHandleOwnership.TransferLocalRef)
+                DeleteLocalRef(value);
+            return text;
+        }
+
+        public static IntPtr ToLocalJniHandle(IJavaObject value) => value == null ? IntPtr.Zero : NewRef(Target(value.Handle));
+
+        public static IntPtr NewArray<T>(T[] array) => array == null ? IntPtr.Zero : NewRef(array.Select(item => JavaSide.ToJava(item)).ToArray());
+
         internal static object Target(IntPtr handle)
             => handle == IntPtr.Zero ? null : references.TryGetValue(handle, out var value) ? value : throw new ArgumentException($"Invalid JNI handle 0x{handle:x}.");
 
@@ -66,7 +84,23 @@ namespace Android.Runtime
 
         public static IntPtr NewArray(char[] array) => array == null ? IntPtr.Zero : NewRef(array.Clone());
 
+        public static IntPtr NewArray(IJavaObject[] array) => array == null ? IntPtr.Zero : NewRef(array.Select(item => JavaSide.ToJava(item)).ToArray());
+
         public static void CopyArray(IntPtr src, char[] dest) => ((char[])Target(src)).CopyTo(dest, 0);
+
+        /// <summary>
+        /// Copies a Java array back into the managed one; elements still standing for the same
+        /// Java object are kept.
+        /// </summary>
+        public static void CopyArray<T>(IntPtr src, T[] dest)
+        {
+            var source = (object[])Target(src);
+            for (var i = 0; i < dest.Length && i < source.Length; i++)
+            {
+                if (!(dest[i] is IJavaObject peer && Target(peer.Handle) == source[i]))
+                    dest[i] = (T)JavaSide.FromJava(source[i], typeof(T));
+            }
+        }
 
         public static void DeleteLocalRef(IntPtr jobject)
         {

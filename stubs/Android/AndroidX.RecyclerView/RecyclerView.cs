@@ -13,6 +13,8 @@ namespace AndroidX.RecyclerView.Widget
     {
         readonly List<ItemDecoration> decorations = new List<ItemDecoration>();
         readonly List<ViewHolder> holders = new List<ViewHolder>();
+        readonly List<IOnItemTouchListener> itemTouchListeners = new List<IOnItemTouchListener>();
+        IOnItemTouchListener activeTouchListener;
         Adapter adapter;
         bool dataChanged;
 
@@ -52,6 +54,48 @@ namespace AndroidX.RecyclerView.Widget
         {
             decorations.Remove(decor);
             RequestLayout();
+        }
+
+        public void AddOnItemTouchListener(IOnItemTouchListener listener) => itemTouchListeners.Add(listener);
+
+        public void RemoveOnItemTouchListener(IOnItemTouchListener listener) => itemTouchListeners.Remove(listener);
+
+        /// <summary>
+        /// An item touch listener that takes a touch gets the rest of it.
+        /// </summary>
+        public override bool OnInterceptTouchEvent(MotionEvent e)
+        {
+            if (e.Action == MotionEventActions.Down)
+                activeTouchListener = null;
+            if (activeTouchListener != null)
+                return true;
+            foreach (var listener in itemTouchListeners)
+            {
+                if (listener.OnInterceptTouchEvent(this, e))
+                {
+                    activeTouchListener = listener;
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        public override bool OnTouchEvent(MotionEvent e)
+        {
+            if (activeTouchListener == null)
+                return base.OnTouchEvent(e);
+            if (e.Action != MotionEventActions.Down)
+                activeTouchListener.OnTouchEvent(this, e);
+            if (e.Action == MotionEventActions.Up || e.Action == MotionEventActions.Cancel)
+                activeTouchListener = null;
+            return true;
+        }
+
+        public interface IOnItemTouchListener : Android.Runtime.IJavaObject
+        {
+            bool OnInterceptTouchEvent(RecyclerView recyclerView, MotionEvent e);
+            void OnTouchEvent(RecyclerView recyclerView, MotionEvent e);
+            void OnRequestDisallowInterceptTouchEvent(bool disallowIntercept);
         }
 
         public void ScrollToPosition(int position)

@@ -8,18 +8,20 @@ namespace Java.Lang
 {
     public sealed class Class : Object
     {
-        static readonly ConcurrentDictionary<Type, Class> classes = new ConcurrentDictionary<Type, Class>();
+        static readonly ConcurrentDictionary<string, Class> classes = new ConcurrentDictionary<string, Class>();
 
-        Class(Type type)
+        Class(string name)
         {
-            Type = type;
-            Name = type.GetCustomAttribute<Android.Runtime.RegisterAttribute>(false)?.Name ?? type.FullName;
+            Name = name;
         }
-
-        internal Type Type { get; }
 
         public string Name { get; }
 
-        internal static Class ForType(Type type) => classes.GetOrAdd(type, t => new Class(t));
+        internal static Class ForType(Type type)
+            => ForName(type.GetCustomAttribute<Java.Interop.JavaClassAttribute>()?.Name ?? type.GetCustomAttribute<Android.Runtime.RegisterAttribute>(false)?.Name ?? type.FullName);
+
+        public static Class FromType(Type type) => ForType(type);
+
+        internal static Class ForName(string name) => classes.GetOrAdd(name, n => new Class(n));
     }
 }

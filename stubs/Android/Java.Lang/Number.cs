@@ -1,5 +1,7 @@
 // Stand-in for the boxed Java values (java.lang.Integer, Long, Float, Double, Boolean) and the
 // conversions Xamarin.Android gives Java.Lang.Object to and from C# values.
+using Android.Runtime;
+
 namespace Java.Lang
 {
     public abstract class Number : Object
@@ -111,5 +113,10 @@ namespace Java.Lang
         public static explicit operator double(Object value) => ((Number)value).DoubleValue();
         public static explicit operator bool(Object value) => ((Boolean)value).BooleanValue;
         public static explicit operator string(Object value) => value?.ToString();
+
+        /// <summary>
+        /// A throwable seen as a Java object: a peer for the same handle.
+        /// </summary>
+        public static explicit operator Object(Throwable value) => value == null ? null : new Object(value.Handle, JniHandleOwnership.DoNotTransfer);
     }
 }

@@ -29,7 +29,35 @@ namespace Java.Lang
         public int AvailableProcessors() => Environment.ProcessorCount;
     }
 
-    public class Exception : System.Exception
+    public class Throwable : System.Exception, Android.Runtime.IJavaObject
+    {
+        IntPtr handle;
+
+        public Throwable()
+        {
+        }
+
+        public Throwable(string message) : base(message)
+        {
+        }
+
+        public Throwable(string message, System.Exception innerException) : base(message, innerException)
+        {
+        }
+
+        public IntPtr Handle => handle != IntPtr.Zero ? handle : (handle = Android.Runtime.JNIEnv.NewRef(this));
+
+        public void Dispose()
+        {
+        }
+
+        /// <summary>
+        /// A .NET exception as a Java throwable, keeping its message and stack trace text.
+        /// </summary>
+        public static Throwable FromException(System.Exception e) => e as Throwable ?? new Throwable(e.Message, e);
+    }
+
+    public class Exception : Throwable
     {
         public Exception()
         {
