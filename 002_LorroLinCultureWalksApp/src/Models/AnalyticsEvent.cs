@@ -19,6 +19,18 @@ namespace LorroLin.CultureWalks.App.Models
         Featured,
         Community,
         Filter,
+        FilterTourTypeButtonTapped,
+        PointOfInterestSelected,
+        TourSelected,
+        Viewed,
+        Tagging,
+        Event,
+        AppWalksPoi,
+        ViewTourButtonDidTap,
+        PointOfInterestDetailDisplayDidTap,
+        PointOfInterestDetailAudioDidTap,
+        TourMapTagImageTapped,
+        ImageGalleryPageTapped,
     }
 
     /// <summary>

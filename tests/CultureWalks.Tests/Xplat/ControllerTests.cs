@@ -105,7 +105,7 @@ namespace CultureWalks.Tests.Xplat
             Assert.Same(intro, navigation.TopController);
 
             Assert.True(Device.Tap("Navigate up."));
-            Assert.Equal(1, navigation.Controllers.Length);
+            Assert.Single(navigation.Controllers);
             Assert.Equal("disappeared", intro.Calls.Last());
             Assert.Contains("Walks", Device.Screen());
 
