@@ -409,11 +409,11 @@ public class ApplicationActivity : WelbeBex.Xplat.UI.Droid.XAppCompatActivity, V
                 if (controller is WelbeBex.Xplat.UI.INavigationController presentedNav && presentedNav.Controllers.Length > 1)
                 {
                     // This pops a single level, not the whole stack.
-                    presentedNav.PopController();
+                    presentedNav.PopController(true);
                 }
                 else
                 {
-                    controller.DismissController();
+                    controller.DismissController(true);
                 }
                 return;
             }
@@ -422,7 +422,7 @@ public class ApplicationActivity : WelbeBex.Xplat.UI.Droid.XAppCompatActivity, V
                 // root controller is a nav and is deeper than root view
                 if (nav.Controllers.Length > 1)
                 {
-                    nav.PopController();
+                    nav.PopController(true);
                     return;
                 }
             }

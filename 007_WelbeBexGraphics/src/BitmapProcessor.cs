@@ -14,6 +14,7 @@ using Bitmap = Android.Graphics.Bitmap;
 using Paint = Android.Graphics.Paint;
 using Path = Android.Graphics.Path;
 using Size = Android.Util.Size;
+using Stream = System.IO.Stream;
 using Thread = Java.Lang.Thread;
 
 namespace WelbeBex.Graphics {

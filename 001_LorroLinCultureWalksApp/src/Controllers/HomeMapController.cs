@@ -363,7 +363,7 @@ namespace LorroLin.CultureWalks.App.Controllers
                 // We create the images on a different thread to try and avoid locking up the UI.
                 Task.Run(async () =>
                 {
-                    var labelImages = new Dictionary<int, Image>();
+                    var labelImages = new Dictionary<int, WelbeBex.Xplat.UI.Image>();
                     foreach (var kvp in pointCoordinates)
                     {
                         var pointOfInterest = kvp.Key;

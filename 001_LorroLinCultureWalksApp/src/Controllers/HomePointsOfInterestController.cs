@@ -6,7 +6,6 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using LorroLin.CultureWalks.API.Models;
-using LorroLin.CultureWalks.App.Android;
 using LorroLin.CultureWalks.App.Controllers;
 using LorroLin.CultureWalks.App.Models;
 using LorroLin.CultureWalks.App.Services;

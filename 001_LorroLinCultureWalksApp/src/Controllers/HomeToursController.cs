@@ -10,7 +10,6 @@ using Android.Widget;
 using LorroLin.CultureWalks.API.Models;
 using LorroLin.CultureWalks.App.Controllers;
 using LorroLin.CultureWalks.App.Models;
-using LorroLin.CultureWalks.App.Resources;
 using LorroLin.CultureWalks.App.Services;
 using LorroLin.CultureWalks.App.Views;
 using Microsoft.Extensions.Logging;
@@ -261,7 +260,7 @@ namespace LorroLin.CultureWalks.App.Controllers
 
             NavigationItem.TitleView = CreateView<IImageView>(v =>
             {
-                v.Image = Image.FromBundle("cos_logo").TintedImage(WelbeBex.Xplat.UI.Colour.Black);
+                v.Image = WelbeBex.Xplat.UI.Image.FromBundle("cos_logo").TintedImage(WelbeBex.Xplat.UI.Colour.Black);
             });
 
             if (Environment.Settings.DebugModeEnabled)

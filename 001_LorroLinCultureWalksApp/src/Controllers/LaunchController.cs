@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using LorroLin.CultureWalks.App.Resources;
 using LorroLin.CultureWalks.App.Services;
 using Microsoft.Extensions.Logging;
 using WelbeBex.Xplat.UI;

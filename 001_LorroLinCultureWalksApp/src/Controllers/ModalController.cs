@@ -43,10 +43,10 @@ namespace LorroLin.CultureWalks.App.Controllers
             var view = ((XViewController)ContentController).View;
 
             // Respect view load events
-            ContentController.OnViewAppearingShared(isInteractive: false);
-            ContentController.OnViewAppearingNative(isInteractive: false);
-            ContentController.OnViewAppearedShared(isInteractive: false);
-            ContentController.OnViewAppearedNative(isInteractive: false);
+            ContentController.OnViewAppearingShared(animated: false);
+            ContentController.OnViewAppearingNative(animated: false);
+            ContentController.OnViewAppearedShared(animated: false);
+            ContentController.OnViewAppearedNative(animated: false);
 
             return view;
         }
@@ -54,10 +54,10 @@ namespace LorroLin.CultureWalks.App.Controllers
         public override void OnDestroyView()
         {
             // Respect view load events
-            ContentController.OnViewDisappearingShared(isInteractive: false);
-            ContentController.OnViewDisappearingNative(isInteractive: false);
-            ContentController.OnViewDisappearedShared(isInteractive: false);
-            ContentController.OnViewDisappearedNative(isInteractive: false);
+            ContentController.OnViewDisappearingShared(animated: false);
+            ContentController.OnViewDisappearingNative(animated: false);
+            ContentController.OnViewDisappearedShared(animated: false);
+            ContentController.OnViewDisappearedNative(animated: false);
             ContentController.OnViewUnloadedShared();
 
             base.OnDestroyView();

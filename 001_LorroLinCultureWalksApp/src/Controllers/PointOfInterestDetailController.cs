@@ -737,7 +737,7 @@ namespace LorroLin.CultureWalks.App.Controllers
                     // level.
                     var url = FormattableString.Invariant($"https://api.mapbox.com/styles/v1/{parts[0]}/{parts[1]}/static/{PointOfInterest.Longitude:f6},{PointOfInterest.Latitude:f6},15/{sizeMax}x{sizeMax}@2x?logo=false&attribution=false&access_token={Environment.Settings.MapboxToken}");
 
-                    v.SetImageFromURL(url);
+                    v.SetImageFromURL(new Uri(url), null);
                 });
 
                 MiniMapMarkerView = this.CreateView<IImageView>(v =>

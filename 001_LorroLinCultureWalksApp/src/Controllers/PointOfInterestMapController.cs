@@ -84,7 +84,7 @@ namespace LorroLin.CultureWalks.App.Controllers
                 MapView.Style.AddSource(poisSource);
 
                 string pointMarkerId = "point-detail-map-image";
-                Image pointMarker = await Images.LoadLargePointOfInterestMarkerAsync(PointOfInterest);
+                WelbeBex.Xplat.UI.Image pointMarker = await Images.LoadLargePointOfInterestMarkerAsync(PointOfInterest);
                 MapView.Style.AddImage(pointMarkerId, (AndroidGraphics.Bitmap)pointMarker);
 
                 MapSymbolLayer poisSymbolLayer = new MapSymbolLayer("point-detail-map-layer", poisSource)

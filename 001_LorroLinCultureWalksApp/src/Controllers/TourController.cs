@@ -189,10 +189,10 @@ namespace LorroLin.CultureWalks.App.Controllers
                     point.AddProperty("Ordinal", ordinal.ToString());
                     poisFeature.Add(point);
 
-                    Image smallMarker = await Images.LoadSmallPointOfInterestMarkerAsync(TourType.Colour, ordinal);
+                    WelbeBex.Xplat.UI.Image smallMarker = await Images.LoadSmallPointOfInterestMarkerAsync(TourType.Colour, ordinal);
                     mapStyle.AddImage(PointsOrdinalSmallMarkerId + ordinal, (AndroidGraphics.Bitmap)smallMarker);
 
-                    Image largeMarker = await Images.LoadLargePointOfInterestOrdinalMarkerAsync(TourType.Colour, ordinal);
+                    WelbeBex.Xplat.UI.Image largeMarker = await Images.LoadLargePointOfInterestOrdinalMarkerAsync(TourType.Colour, ordinal);
                     mapStyle.AddImage(PointsOrdinalLargeMarkerId + ordinal, (AndroidGraphics.Bitmap)largeMarker);
                 }
 
@@ -226,7 +226,7 @@ namespace LorroLin.CultureWalks.App.Controllers
                 // Label layers.
                 foreach (PointOfInterest pointOfInterest in PointsOfInterest)
                 {
-                    Image label = await Images.LoadLabelAsync(pointOfInterest.Name, TourType.Colour);
+                    WelbeBex.Xplat.UI.Image label = await Images.LoadLabelAsync(pointOfInterest.Name, TourType.Colour);
                     mapStyle.AddImage("point-marker-label-" + pointOfInterest.Id, (AndroidGraphics.Bitmap)label);
                 }
                 // Labels sit just under the small ordinal layer and fade in sharply between zoom

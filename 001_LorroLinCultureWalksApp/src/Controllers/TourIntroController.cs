@@ -257,7 +257,7 @@ namespace LorroLin.CultureWalks.App.Controllers
 				v.MaximumLines = 0;
 				v.Font = Theme.BoldFont(Environment.ScreenWidth > 400 ? 48 : 40);
 				v.TextColour = Theme.TextLightColour;
-				v.SetTextShadow(radius: 10, offsetY: 2, colour: Colour.Black.WithAlpha(0.25));
+				v.SetTextShadow(radius: 10, xOffset: 0, yOffset: 2, colour: Colour.Black.WithAlpha(0.25));
 				v.Text = Tour.Name;
 			});
 
@@ -266,7 +266,7 @@ namespace LorroLin.CultureWalks.App.Controllers
 				v.MaximumLines = 0;
 				v.Font = Theme.RegularFont(24);
 				v.TextColour = Theme.TextLightColour;
-				v.SetTextShadow(radius: 10, offsetY: 2, colour: Colour.Black.WithAlpha(0.25));
+				v.SetTextShadow(radius: 10, xOffset: 0, yOffset: 2, colour: Colour.Black.WithAlpha(0.25));
 				v.Text = Tour.Tagline;
 			});
 
@@ -321,7 +321,7 @@ namespace LorroLin.CultureWalks.App.Controllers
 			PointOfInterestRows = pointsOfInterest
 				.Select(i => new TourIntroPointOfInterestRow(i,
 					index: index++,
-					distanceToNext: Data.GetDistanceToNextPointOfInterest(pointsOfInterest, i),
+					distanceToNextInMetres: Data.GetDistanceToNextPointOfInterest(pointsOfInterest, i),
 					ReferenceEquals(i, pointsOfInterest.Last()),
 					Tour.HideDurationDistance || Tour.Waypoints.Length == 0))
 				.ToArray();
@@ -393,7 +393,7 @@ namespace LorroLin.CultureWalks.App.Controllers
 			var stopWatch = new System.Diagnostics.Stopwatch();
 			
 			stopWatch.Start();
-			await Images.LoadTourImageAsync(HeroImageGradientView!, Tour, final: true);
+			await Images.LoadTourImageAsync(HeroImageGradientView!, Tour, addGradientOverlay: true);
 			stopWatch.Stop();
 			Async.DoAfter(TimeSpan.FromMilliseconds(Math.Max(1500 - stopWatch.ElapsedMilliseconds, 0)), () =>
 			{

@@ -40,7 +40,7 @@ internal abstract class MapFeature
     /// Only string and int are read. Any other TValue, or a missing or JSON-null property, returns
     /// defaultValue.
     /// </summary>
-    public TValue GetProperty<TValue>(string name, TValue defaultValue)
+    public TValue GetProperty<TValue>(string name, TValue defaultValue = default)
     {
         if (HasProperty(name))
         {

@@ -280,7 +280,7 @@ namespace LorroLin.CultureWalks.App.Models
 		{
 			switch (tileMode)
 			{
-				case MapTileMode.Light:
+				case MapTileMode.Streets:
 					// The satellite layers are hidden rather than removed, so a later switch back
 					// only changes visibility.
 					NativeObject.GetLayer(SatelliteMapboxLayerId)?.SetProperties(Com.Mapbox.Mapboxsdk.Style.Layers.PropertyFactory.Visibility("none"));

@@ -1,4 +1,3 @@
-using Android.Icu.Text;
 using Android.OS;
 using Android.Util;
 using Android.Views;

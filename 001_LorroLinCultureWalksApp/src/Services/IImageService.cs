@@ -24,7 +24,7 @@ namespace LorroLin.CultureWalks.App.Services
         /// <summary>
         /// imageIndex selects which of the point's images is loaded.
         /// </summary>
-        Task LoadPointOfInterestImageAsync(IImageView imageView, PointOfInterest pointOfInterest, int imageIndex);
+        Task LoadPointOfInterestImageAsync(IImageView imageView, PointOfInterest pointOfInterest, int imageIndex = 0);
 
         Task<XImage> LoadSmallTourMarkerAsync(Tour tour);
         /// <summary>

@@ -180,7 +180,7 @@ namespace LorroLin.CultureWalks.App.Services
             return bitmap;
         }
 
-        public async Task LoadImageAsync(IImageView imageView, Models.Image image)
+        public async Task LoadImageAsync(IImageView imageView, API.Models.Image image)
         {
             // Points of interest are searched before tours. An image id found in both loads as a
             // point image, and an id found in neither leaves the view untouched.
@@ -201,12 +201,12 @@ namespace LorroLin.CultureWalks.App.Services
             }
         }
 
-        public async Task LoadTourImageAsync(IImageView imageView, Models.Tour tour, bool addGradientOverlay = false)
+        public async Task LoadTourImageAsync(IImageView imageView, API.Models.Tour tour, bool addGradientOverlay = false)
         {
             await LoadImageAsync(imageView, options => Data.GetTourImageUrl(tour, options), addGradientOverlay);
         }
 
-        public async Task LoadPointOfInterestImageAsync(IImageView imageView, Models.PointOfInterest pointOfInterest, int imageIndex)
+        public async Task LoadPointOfInterestImageAsync(IImageView imageView, API.Models.PointOfInterest pointOfInterest, int imageIndex)
         {
             await LoadImageAsync(imageView, options => Data.GetPointOfInterestImageUrl(pointOfInterest, imageIndex, options), false);
         }
@@ -226,7 +226,7 @@ namespace LorroLin.CultureWalks.App.Services
             return image;
         }
 
-        public async Task<Image> LoadSmallTourMarkerAsync(Models.Tour tour)
+        public async Task<Image> LoadSmallTourMarkerAsync(API.Models.Tour tour)
         {
             var scale = 3f;
             var imageSize = (int)(32 * scale);
@@ -356,7 +356,7 @@ namespace LorroLin.CultureWalks.App.Services
             return ((Image)result.Image).AtScale(scale);
         }
 
-        public async Task<Image> LoadLargeTourMarkerAsync(Models.Tour tour)
+        public async Task<Image> LoadLargeTourMarkerAsync(API.Models.Tour tour)
         {
             var scale = 3f;
             var imageSize = (int)(64 * scale);
@@ -371,7 +371,7 @@ namespace LorroLin.CultureWalks.App.Services
             return await LoadLargeMarkerAsync(imageUrl, imageSize, scale, tintColour);
         }
 
-        public async Task<Image> LoadLargePointOfInterestMarkerAsync(Models.PointOfInterest pointOfInterest)
+        public async Task<Image> LoadLargePointOfInterestMarkerAsync(API.Models.PointOfInterest pointOfInterest)
         {
             var scale = 3f;
             var imageSize = (int)(64 * scale);

@@ -4,7 +4,6 @@ using AndroidX.Fragment.App;
 using AndroidX.ViewPager.Widget;
 using ImageViews.Photo;
 using WelbeBex.Xplat;
-using WelbeBex.Xplat.Graphics;
 using LorroLin.CultureWalks.API.Client;
 using WelbeBex.Xplat.UI;
 using WelbeBex.ImageLoader;
@@ -20,7 +19,7 @@ using LorroLin.CultureWalks.API.Models;
 using LorroLin.CultureWalks.App.Controllers;
 using WelbeBex.Xplat.Services;
 using Fragment = AndroidX.Fragment.App.Fragment;
-using Environment = LorroLin.CultureWalks.App.Services.Environment;
+using Environment = LorroLin.CultureWalks.App.Services.IEnvironment;
 using Image = LorroLin.CultureWalks.API.Models.Image;
 
 namespace LorroLin.CultureWalks.App.Support
@@ -74,7 +73,7 @@ namespace LorroLin.CultureWalks.App.Support
 				base.OnCreate(savedInstanceState);
 
 				WindowCompat.SetDecorFitsSystemWindows(Window, false);
-				((AndroidEnvironment)Environment).SetSystemBarTheme(this);
+				((AndroidEnvironment)Environment).SetSystemBarTheme(this, true, false);
 				
 				var args = Intent;
 				// A missing extra gives an empty array. A present but empty string splits to one
@@ -157,7 +156,7 @@ namespace LorroLin.CultureWalks.App.Support
 				{
 					BindCaption(StartIndex);
 
-					AccessibilityService.AddAccessibilityNative(ViewPager,
+					ViewPager.AddAccessibilityNative(
 					                                            ((Android.Widget.TextView)CaptionLabel).Text);
 				});
 				
@@ -266,7 +265,7 @@ namespace LorroLin.CultureWalks.App.Support
             {
 	            BindCaption(position);
 
-				AccessibilityService.AddAccessibilityNative(ViewPager, ((Android.Widget.TextView)CaptionLabel).Text);
+				ViewPager.AddAccessibilityNative(((Android.Widget.TextView)CaptionLabel).Text);
 				TrackImageView(position);
             }
 		}

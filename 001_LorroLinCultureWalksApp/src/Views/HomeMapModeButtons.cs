@@ -63,7 +63,7 @@ namespace LorroLin.CultureWalks.App.Views
         /// data must not be empty, since the first button is selected at the end; SelectedIndex
         /// starts at 0 to match.
         /// </summary>
-        public HomeMapModeButtons ( Data[] data )
+        public HomeMapModeButtons ( params Data[] data )
             : base ( Application.Instance )
         {
             this.BindDependencies ();

@@ -50,7 +50,7 @@ internal class HomeNavigationButtons : TranslucentView
     /// The data array needs at least two entries, because the second button is selected at
     /// start-up.
     /// </summary>
-    public HomeNavigationButtons(Data[] data) : base(EffectMode.LiveDark)
+    public HomeNavigationButtons(params Data[] data) : base(EffectMode.LiveDark)
     {
         this.BindDependencies();
         Configure();

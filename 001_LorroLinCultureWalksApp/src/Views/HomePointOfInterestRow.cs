@@ -113,7 +113,7 @@ class HomePointOfInterestRow : XListViewRow
     void PrepareAccessibility()
     {
         // The row reads as "name. category. " as one item for screen readers.
-        this.SetAccessibilityLabel(NameLabel.Text + ". " + DetailLabel.Text + ". ");
+        ((View)this).SetAccessibilityLabel(NameLabel.Text + ". " + DetailLabel.Text + ". ");
         PrepareAccessibilityNative();
     }
 }

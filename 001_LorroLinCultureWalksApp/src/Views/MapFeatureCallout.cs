@@ -143,7 +143,7 @@ internal class MapFeatureCallout : XContainerView, Android.Views.View.IOnClickLi
         {
             v.BackgroundColour = Theme.SkeletonBackgroundColour;
             if (Tour != null)
-                Images.LoadTourImageAsync(v, Tour, grayscale: false);
+                Images.LoadTourImageAsync(v, Tour, addGradientOverlay: false);
             else
                 Images.LoadPointOfInterestImageAsync(v, PointOfInterest);
         });

@@ -25,7 +25,7 @@ namespace LorroLin.CultureWalks.App.Views
     using Com.Mapbox.Mapboxsdk.Maps;
     using Com.Mapbox.Mapboxsdk.Maps.Widgets;
 
-    using Extensions.Hosting;
+    using Microsoft.Extensions.Hosting;
 
     using Microsoft.Extensions.Logging;
 
@@ -34,8 +34,6 @@ namespace LorroLin.CultureWalks.App.Views
 
     using View = Android.Views.View;
     using Colour = WelbeBex.Xplat.UI.Colour;
-    using WelbeBex.Xplat.UI.Views;
-    using WelbeBex.Xplat.UI.Views.Layout;
 
     using LorroLin.CultureWalks.App.Support;
     using LorroLin.CultureWalks.App.Services;

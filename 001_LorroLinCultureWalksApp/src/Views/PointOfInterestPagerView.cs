@@ -13,7 +13,6 @@ using WelbeBex.Graphics.Icons.FontAwesome;
 using Android.Widget;
 using Color = Android.Graphics.Color;
 using Microsoft.Extensions.Logging;
-using static Android.Content.ClipData;
 using WelbeBex.Xplat.UI.Droid;
 using System;
 using WelbeBex.Xplat.UI;

@@ -8,7 +8,7 @@ using AndroidX.ViewPager2.Widget;
 using WelbeBex.Xplat.UI;
 using WelbeBex.Xplat.UI.Droid;
 using LorroLin.CultureWalks.API.Models;
-using Application = LorroLin.CultureWalks.App.Support.Application;
+using Application = LorroLin.CultureWalks.App.Application;
 using AndroidApp = Android.App.Application;
 using AndroidFragment = AndroidX.Fragment.App.Fragment;
 using AndroidView = Android.Views.View;

@@ -3,7 +3,6 @@ using Android.Widget;
 using Android.Views;
 using WelbeBex.Xplat.UI;
 using WelbeBex.Xplat.UI.Droid;
-using Alignment = WelbeBex.Xplat.UI.Alignment;
 using Colour = WelbeBex.Xplat.UI.Colour;
 using Font = WelbeBex.Xplat.UI.Font;
 using Size = WelbeBex.Xplat.UI.Size;
@@ -165,7 +164,7 @@ namespace LorroLin.CultureWalks.App.Views
             var durationText = this.DurationPill.Text.Replace("–", " to ");
             // Hidden pills still contribute their text to the spoken label.
             var label = this.NameLabel.Text + ". " + this.TaglineLabel.Text + ". " + this.TourType.ShortName + ". " + this.DistancePill.Text + ". " + durationText + ".";
-            this.SetAccessibilityLabel(label);
+            ((View)this).SetAccessibilityLabel(label);
             this.PrepareAccessibilityNative();
         }
 

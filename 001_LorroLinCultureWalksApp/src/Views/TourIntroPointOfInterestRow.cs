@@ -7,9 +7,9 @@ using static LorroLin.CultureWalks.App.Services.IImageServiceExtensions;
 namespace LorroLin.CultureWalks.App.Views
 {
     using static LorroLin.CultureWalks.App.ExtensionsAndUtilities;
-    using static DroidExtensions;
+    using static WelbeBex.Xplat.UI.DroidExtensions;
     using static WelbeBex.Xplat.App.Droid.AndroidExtensions;
-    using Properties = LorroLin.CultureWalks.App.Droid.Resource;
+    using Properties = LorroLin.CultureWalks.App.Resource;
 
     /// <summary>
     /// One tappable list row: ordinal badge, stop name, distance to the next stop and a chevron.
@@ -105,7 +105,7 @@ namespace LorroLin.CultureWalks.App.Views
             Index = index;
 
             // Must run before the CreateView calls, which read Images, Theme and Environment.
-            BindDependencies(this);
+            this.BindDependencies();
 
             OrdinalBackground = CreateView<IImageView>(v =>
             {
@@ -161,7 +161,7 @@ namespace LorroLin.CultureWalks.App.Views
             // Built from label text even when the ordinal and distance are hidden, so they are
             // still read aloud.
             var accessibilityLabel = OrdinalLabel.Text + ". " + NameLabel.Text + ". " + DistanceLabel.Text + ". ";
-            this.SetAccessibilityLabel(accessibilityLabel);
+            ((View)this).SetAccessibilityLabel(accessibilityLabel);
             PrepareAccessibilityNative();
         }
 

@@ -11,7 +11,7 @@ namespace LorroLin.CultureWalks.App.Views
 {
     using static LorroLin.CultureWalks.App.ExtensionsAndUtilities;
     using static WelbeBex.Xplat.App.Droid.AndroidExtensions;
-    using static DroidExtensions;
+    using static WelbeBex.Xplat.UI.DroidExtensions;
 
     /// <summary>
     /// Horizontal strip of stop markers with distance pills between each adjacent pair; the user
@@ -191,7 +191,7 @@ namespace LorroLin.CultureWalks.App.Views
 
             public PointOfInterestView(Android.Content.Context context) : base(context)
             {
-                BindDependencies(this);
+                this.BindDependencies();
 
                 MarkerView = CreateView<IImageView>(v =>
                 {
@@ -212,7 +212,7 @@ namespace LorroLin.CultureWalks.App.Views
                     v.HorizontalGravity = HorizontalGravity.Centre;
                     v.VerticalGravity = VerticalGravity.Top;
                     v.MaximumLines = 2;
-                    v.LineTruncationMode = LineTruncation.Tail;
+                    v.LineTruncationMode = LineTruncation.Ellipsis;
                 });
 
                 ConfigureNative();
@@ -252,7 +252,7 @@ namespace LorroLin.CultureWalks.App.Views
 
             public DistanceLabel(Android.Content.Context context) : base(context)
             {
-                BindDependencies(this);
+                this.BindDependencies();
 
                 HorizontalGravity = HorizontalGravity.Centre;
                 Font = Theme.RegularFont(10);
@@ -322,7 +322,7 @@ namespace LorroLin.CultureWalks.App.Views
 
         void Configure(Tour tour)
         {
-            BindDependencies(this);
+            this.BindDependencies();
 
             Tour = tour;
             // Single throws when a tour stop has no matching point of interest, or more than one.

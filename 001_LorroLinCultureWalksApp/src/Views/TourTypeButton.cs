@@ -5,9 +5,10 @@ namespace LorroLin.CultureWalks.App.Views
 {
     using static LorroLin.CultureWalks.App.ExtensionsAndUtilities;
     using static WelbeBex.Xplat.App.Droid.AndroidExtensions;
-    using static DroidExtensions;
+    using static WelbeBex.Xplat.UI.DroidExtensions;
 
-    using Properties = LorroLin.CultureWalks.App.Droid.Resource;
+    using Properties = LorroLin.CultureWalks.App.Resource;
+    using XColour = WelbeBex.Xplat.UI.Colour;
 
     /// <summary>
     /// A pill-shaped toggle for one tour category; selection swaps between the category colour and
@@ -25,7 +26,7 @@ namespace LorroLin.CultureWalks.App.Views
             TourType = tourType;
 
             // Must run before Configure, which reads Theme for fonts and colours.
-            BindDependencies(this);
+            this.BindDependencies();
             Configure();
         }
 

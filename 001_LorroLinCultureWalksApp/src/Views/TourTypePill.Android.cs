@@ -15,6 +15,7 @@ namespace LorroLin.CultureWalks.App.Views
     using WelbeBex.Xplat;
     using WelbeBex.Xplat.UI;
     using WelbeBex.Xplat.UI.Droid;
+    using DroidExtensions = WelbeBex.Xplat.UI.Droid.DroidExtensions;
     using View = Android.Views.View;
 
     internal class TourTypePill : TranslucentView

@@ -8,6 +8,7 @@ namespace LorroLin.CultureWalks.App.Views
     using EightBitLab.BlurView;
     using WelbeBex.Xplat.UI;
     using WelbeBex.Xplat.UI.Droid;
+    using DroidExtensions = WelbeBex.Xplat.UI.Droid.DroidExtensions;
     using ITheme = Services.ITheme;
 
     internal class TranslucentPillLabel : TranslucentView

@@ -18,6 +18,8 @@ namespace Android.App
 
         public Window Window { get; }
 
+        public Android.Content.Res.Resources.Theme Theme { get; } = new Android.Content.Res.Resources.Theme();
+
         public Intent Intent { get; set; }
 
         public Application Application => Device.Application;
@@ -105,6 +107,18 @@ namespace Android.App
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Android.Content.PM.Permission[] grantResults)
         {
         }
+
+        /// <summary>
+        /// The user answers on the next turn of the main looper, as Device says they will.
+        /// </summary>
+        public void RequestPermissions(string[] permissions, int requestCode) => new Handler(Looper.MainLooper).Post(() =>
+        {
+            Device.LocationPermissionGranted |= Device.GrantsLocationPermissionWhenAsked;
+            var result = Device.GrantsLocationPermissionWhenAsked ? Android.Content.PM.Permission.Granted : Android.Content.PM.Permission.Denied;
+            var grantResults = new Android.Content.PM.Permission[permissions.Length];
+            Array.Fill(grantResults, result);
+            OnRequestPermissionsResult(requestCode, permissions, grantResults);
+        });
 
         internal void PerformCreate(Bundle savedInstanceState) => OnCreate(savedInstanceState);
         internal void PerformStart() => OnStart();

@@ -16,6 +16,17 @@ namespace Android.App
         {
         }
 
+        /// <summary>
+        /// The constructor the runtime calls for the app's [Application] class.
+        /// </summary>
+        protected Application(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : this()
+        {
+        }
+
+        public virtual void OnCreate()
+        {
+        }
+
         public static Context Context => ContextImpl.Device;
     }
 

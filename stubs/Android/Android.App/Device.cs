@@ -24,6 +24,19 @@ namespace Android.App
         static readonly List<Intent> startedIntents = new List<Intent>();
 
         /// <summary>
+        /// Where the device is; null while it has no fix.
+        /// </summary>
+        public static Android.Locations.Location Location { get; set; }
+
+        /// <summary>
+        /// Whether the app holds the location permission, and whether the user grants it when
+        /// the app asks.
+        /// </summary>
+        public static bool LocationPermissionGranted { get; set; }
+
+        public static bool GrantsLocationPermissionWhenAsked { get; set; }
+
+        /// <summary>
         /// The app's Application object, once the host has created it.
         /// </summary>
         public static Application Application { get; set; }

@@ -20,7 +20,52 @@ namespace Android.Content.Res
         public virtual int GetIdentifier(string name, string defType, string defPackage)
             => defType == "drawable" && LibraryDrawables.TryGetValue(name, out var id) ? id : 0;
 
-        public virtual int GetDimensionPixelSize(int id) => throw new NotFoundException($"Resource ID #0x{id:x}");
+        /// <summary>
+        /// The device's dimensions: the action bar's height (56dp).
+        /// </summary>
+        internal const int ActionBarDefaultHeight = 0x7f070001;
+
+        public virtual int GetDimensionPixelSize(int id) => id == ActionBarDefaultHeight
+            ? (int)(56 * DisplayMetrics.Density)
+            : throw new NotFoundException($"Resource ID #0x{id:x}");
+
+        /// <summary>
+        /// The app's theme: its action bar size is the device's.
+        /// </summary>
+        public class Theme : Java.Lang.Object
+        {
+            public bool ResolveAttribute(int resid, Android.Util.TypedValue outValue, bool resolveRefs)
+            {
+                if (resid != Android.Resource.Attribute.ActionBarSize) return false;
+                outValue.ResourceId = ActionBarDefaultHeight;
+                return true;
+            }
+        }
+
+        /// <summary>
+        /// The app's drawable with this id: its name is the field of the app's generated
+        /// Resource.Drawable class that holds the id, and its file res/drawable/NAME.xml beside
+        /// the program, a shape with a solid colour and corner radius.
+        /// </summary>
+        public Android.Graphics.Drawables.Drawable GetDrawable(int id, Theme theme)
+        {
+            var name = AppDomain.CurrentDomain.GetAssemblies()
+                .Select(a => a.GetType(a.GetName().Name + ".Resource+Drawable", false))
+                .Where(t => t != null)
+                .SelectMany(t => t.GetFields())
+                .FirstOrDefault(f => f.IsLiteral && f.GetRawConstantValue() is int value && value == id)?.Name;
+            var file = name == null ? null : Path.Combine(AppContext.BaseDirectory, "res", "drawable", name + ".xml");
+            if (file == null || !File.Exists(file))
+                throw new NotFoundException($"Resource ID #0x{id:x}");
+            var shape = global::System.Xml.Linq.XDocument.Load(file).Root;
+            string Attribute(string element, string attribute) => shape.Element(element)?.Attribute(global::System.Xml.Linq.XName.Get(attribute, "http://schemas.android.com/apk/res/android"))?.Value;
+            var drawable = new Android.Graphics.Drawables.GradientDrawable();
+            if (Attribute("solid", "color") is string colour)
+                drawable.SetColor(Android.Graphics.Color.ParseColor(colour));
+            if (Attribute("corners", "radius") is string radius)
+                drawable.SetCornerRadius(float.Parse(radius.Replace("dp", ""), global::System.Globalization.CultureInfo.InvariantCulture) * DisplayMetrics.Density);
+            return drawable;
+        }
 
         public class NotFoundException : Java.Lang.Exception
         {
@@ -121,8 +166,10 @@ namespace Android.Util
         Mm = 5,
     }
 
-    public static class TypedValue
+    public class TypedValue : Java.Lang.Object
     {
+        public int ResourceId { get; set; }
+
         public static float ApplyDimension(ComplexUnitType unit, float value, DisplayMetrics metrics) => unit switch
         {
             ComplexUnitType.Dip => value * metrics.Density,

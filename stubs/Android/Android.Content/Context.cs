@@ -20,6 +20,13 @@ namespace Android.Content
 
         public virtual void StartActivity(Intent intent) => Android.App.Device.StartActivity(intent);
         public abstract Java.IO.File FilesDir { get; }
+
+        /// <summary>
+        /// The device has no external storage: these are the app's own folders.
+        /// </summary>
+        public Java.IO.File ExternalCacheDir => CacheDir;
+
+        public Java.IO.File GetExternalFilesDir(string type) => FilesDir;
         public abstract ContentResolver ContentResolver { get; }
         public abstract Res.Resources Resources { get; }
         public abstract Res.AssetManager Assets { get; }

@@ -33,6 +33,8 @@ namespace Android.Content
 
         public string Type { get; private set; }
 
+        public Android.Net.Uri Data { get; set; }
+
         internal Type Component { get; }
 
         public Android.OS.Bundle Extras { get; } = new Android.OS.Bundle();
@@ -61,6 +63,14 @@ namespace Android.Content
             return this;
         }
 
+        public static Intent CreateChooser(Intent target, string title)
+        {
+            var chooser = new Intent(ActionChooser);
+            chooser.Extras.PutParcelable(ExtraIntent, target);
+            chooser.Extras.PutString(ExtraTitle, title);
+            return chooser;
+        }
+
         public string GetStringExtra(string name) => Extras.GetString(name);
 
         public int GetIntExtra(string name, int defaultValue) => Extras.GetInt(name, defaultValue);
@@ -76,6 +86,10 @@ namespace Android.OS
         public void PutString(string key, string value) => values[key] = value;
 
         public void PutInt(string key, int value) => values[key] = value;
+
+        public void PutParcelable(string key, Java.Lang.Object value) => values[key] = value;
+
+        public Java.Lang.Object GetParcelable(string key) => values.TryGetValue(key, out var value) ? value as Java.Lang.Object : null;
 
         public string GetString(string key) => values.TryGetValue(key, out var value) ? value as string : null;
 

@@ -3,6 +3,12 @@ using SkiaSharp;
 
 namespace Android.Graphics
 {
+    [System.Flags]
+    public enum SaveFlags
+    {
+        All = 31,
+    }
+
     public class Canvas : Java.Lang.Object
     {
         readonly SKCanvas sk;
@@ -20,6 +26,14 @@ namespace Android.Graphics
         public int Save() => sk.Save();
 
         public void Restore() => sk.Restore();
+
+        public void DrawRoundRect(float left, float top, float right, float bottom, float rx, float ry, Paint paint) => sk.DrawRoundRect(new SKRect(left, top, right, bottom), rx, ry, paint.Sk);
+
+        public void DrawRoundRect(RectF rect, float rx, float ry, Paint paint) => DrawRoundRect(rect.Left, rect.Top, rect.Right, rect.Bottom, rx, ry, paint);
+
+        public int SaveLayer(float left, float top, float right, float bottom, Paint paint, SaveFlags saveFlags) => sk.SaveLayer(new SKRect(left, top, right, bottom), paint?.Sk);
+
+        public void RestoreToCount(int saveCount) => sk.RestoreToCount(saveCount);
 
         public void Translate(float dx, float dy) => sk.Translate(dx, dy);
 

@@ -40,7 +40,7 @@ namespace Android.Graphics
             return new Color((int)(hex.Length == 6 ? value | 0xFF000000 : value));
         }
 
-        public static explicit operator int(Color color) => color.argb;
+        public static implicit operator int(Color color) => color.argb;
 
         public override string ToString() => $"Color [A={A}, R={R}, G={G}, B={B}]";
     }

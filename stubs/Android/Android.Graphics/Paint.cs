@@ -55,6 +55,12 @@ namespace Android.Graphics
 
         internal SKFont Font => new SKFont((Typeface ?? Typeface.Default).Sk, TextSize);
 
+        public void GetTextBounds(string text, int start, int end, Rect bounds)
+        {
+            Font.MeasureText(text.Substring(start, end - start), out var measured, Sk);
+            (bounds.Left, bounds.Top, bounds.Right, bounds.Bottom) = ((int)System.Math.Floor(measured.Left), (int)System.Math.Floor(measured.Top), (int)System.Math.Ceiling(measured.Right), (int)System.Math.Ceiling(measured.Bottom));
+        }
+
         public float MeasureText(string text)
         {
             using var font = Font;

@@ -1,4 +1,4 @@
-// Stand-in for android.graphics.Rect and RectF.
+// Stand-in for android.graphics.Rect, RectF and PointF.
 namespace Android.Graphics
 {
     public sealed class Rect : Java.Lang.Object
@@ -22,6 +22,8 @@ namespace Android.Graphics
 
         public int Width() => Right - Left;
         public int Height() => Bottom - Top;
+
+        public bool Contains(int x, int y) => Left < Right && Top < Bottom && x >= Left && x < Right && y >= Top && y < Bottom;
 
         internal SkiaSharp.SKRect ToSk() => new SkiaSharp.SKRect(Left, Top, Right, Bottom);
 
@@ -54,8 +56,22 @@ namespace Android.Graphics
         public float Width() => Right - Left;
         public float Height() => Bottom - Top;
 
+        public bool Contains(float x, float y) => Left < Right && Top < Bottom && x >= Left && x < Right && y >= Top && y < Bottom;
+
         internal SkiaSharp.SKRect ToSk() => new SkiaSharp.SKRect(Left, Top, Right, Bottom);
 
         public override string ToString() => $"RectF({Left}, {Top}, {Right}, {Bottom})";
+    }
+
+    public sealed class PointF : Java.Lang.Object
+    {
+        public float X;
+        public float Y;
+
+        public PointF(float x, float y)
+        {
+            X = x;
+            Y = y;
+        }
     }
 }

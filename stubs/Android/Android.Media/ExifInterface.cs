@@ -24,7 +24,7 @@ namespace Android.Media
 
         readonly int orientation;
 
-        public ExifInterface(Stream inputStream)
+        public ExifInterface(System.IO.Stream inputStream)
         {
             using var memory = new MemoryStream();
             inputStream.CopyTo(memory);

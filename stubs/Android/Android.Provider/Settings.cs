@@ -1,4 +1,4 @@
-// Stand-in for android.provider.Settings.Secure: the device's Android id is made once and kept
+// Stand-in for android.provider.Settings: the settings screens' intent actions, and Secure: the device's Android id is made once and kept
 // in the data root.
 using System;
 using System.IO;
@@ -7,6 +7,8 @@ namespace Android.Provider
 {
     public static class Settings
     {
+        public const string ActionApplicationSettings = "android.settings.APPLICATION_SETTINGS";
+
         public static class Secure
         {
             public const string AndroidId = "android_id";

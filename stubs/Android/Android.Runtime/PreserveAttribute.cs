@@ -15,9 +15,9 @@ namespace Android.Runtime
 namespace Android.Runtime
 {
     /// <summary>
-    /// Marks a parameter or return value whose int is a bound Java enum.
+    /// Marks a parameter, property or return value whose int is a bound Java enum.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]
+    [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue | AttributeTargets.Property)]
     public sealed class GeneratedEnumAttribute : Attribute
     {
     }

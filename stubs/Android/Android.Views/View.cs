@@ -205,6 +205,8 @@ namespace Android.Views
 
         public void SetBackgroundColor(Color color) => Background = new ColorDrawable(color);
 
+        public void SetBackgroundResource(int resid) => Background = Context.Resources.GetDrawable(resid, null);
+
         public void SetBackgroundDrawable(Drawable drawable) => Background = drawable;
 
         public void SetPadding(int left, int top, int right, int bottom)
@@ -227,7 +229,39 @@ namespace Android.Views
 
         public void SetOnTouchListener(IOnTouchListener l) => onTouchListener = l;
 
-        public void ScrollTo(int x, int y) => (ScrollX, ScrollY) = (x, y);
+        public void ScrollTo(int x, int y)
+        {
+            var (oldX, oldY) = (ScrollX, ScrollY);
+            (ScrollX, ScrollY) = (x, y);
+            if ((oldX, oldY) != (x, y))
+                onScrollChangeListener?.OnScrollChange(this, x, y, oldX, oldY);
+        }
+
+        public interface IOnScrollChangeListener
+        {
+            void OnScrollChange(View v, int scrollX, int scrollY, int oldScrollX, int oldScrollY);
+        }
+
+        public interface IOnApplyWindowInsetsListener
+        {
+            WindowInsets OnApplyWindowInsets(View v, WindowInsets insets);
+        }
+
+        IOnScrollChangeListener onScrollChangeListener;
+
+        public void SetOnScrollChangeListener(IOnScrollChangeListener l) => onScrollChangeListener = l;
+
+        internal IOnApplyWindowInsetsListener OnApplyWindowInsetsListener { get; private set; }
+
+        public void SetOnApplyWindowInsetsListener(IOnApplyWindowInsetsListener listener) => OnApplyWindowInsetsListener = listener;
+
+        public StatusBarVisibility SystemUiVisibility { get; set; }
+
+        public int AccessibilityTraversalBefore { get; set; } = -1;
+
+        public int AccessibilityTraversalAfter { get; set; } = -1;
+
+        public void GetHitRect(Rect outRect) => (outRect.Left, outRect.Top, outRect.Right, outRect.Bottom) = ((int)GetX(), (int)GetY(), (int)GetX() + Width, (int)GetY() + Height);
 
         public float GetX() => Left + TranslationX;
 

@@ -24,6 +24,8 @@ namespace Android.Views
 
         internal bool IsShown { get; private set; }
 
+        internal bool DecorFitsSystemWindows { get; set; } = true;
+
         public Color StatusBarColor { get; private set; }
 
         public Color NavigationBarColor { get; private set; }
@@ -36,6 +38,7 @@ namespace Android.Views
         {
             IsShown = true;
             DecorView.DispatchAttachedToWindow();
+            DecorView.OnApplyWindowInsetsListener?.OnApplyWindowInsets(DecorView, WindowInsets.SystemBars);
             ScheduleTraversal();
         }
 

@@ -277,6 +277,20 @@ namespace Android.Widget
         }
     }
 
+    public abstract class AbsListView : ViewGroup
+    {
+        protected AbsListView(Context context) : base(context)
+        {
+        }
+
+        public new class LayoutParams : ViewGroup.LayoutParams
+        {
+            public LayoutParams(int width, int height) : base(width, height)
+            {
+            }
+        }
+    }
+
     public class ScrollView : FrameLayout
     {
         public ScrollView(Context context) : base(context)

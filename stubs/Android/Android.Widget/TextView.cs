@@ -127,31 +127,8 @@ namespace Android.Widget
         /// <summary>
         /// The text broken into lines no wider than width, words kept whole where they fit.
         /// </summary>
-        List<string> BreakLines(Paint paint, float width)
-        {
-            var result = new List<string>();
-            foreach (var paragraph in (TransformationMethod is Text.Method.PasswordTransformationMethod ? new string('•', text.Length) : text).Split('\n'))
-            {
-                var line = "";
-                foreach (var word in paragraph.Split(' '))
-                {
-                    var candidate = line.Length == 0 ? word : line + " " + word;
-                    if (line.Length > 0 && paint.MeasureText(candidate) > width)
-                    {
-                        result.Add(line);
-                        line = word;
-                    }
-                    else
-                    {
-                        line = candidate;
-                    }
-                }
-                result.Add(line);
-            }
-            if (result.Count > maxLines)
-                result.RemoveRange(maxLines, result.Count - maxLines);
-            return result;
-        }
+        List<string> BreakLines(Paint paint, float width) =>
+            Android.Text.StaticLayout.BreakLines(paint, TransformationMethod is Text.Method.PasswordTransformationMethod ? new string('•', text.Length) : text, width, maxLines);
 
         protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
         {

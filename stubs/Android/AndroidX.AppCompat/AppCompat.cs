@@ -12,6 +12,14 @@ namespace AndroidX.Core.App
 {
     public class ComponentActivity : Android.App.Activity
     {
+        public AndroidX.Lifecycle.Lifecycle Lifecycle { get; } = new AndroidX.Lifecycle.Lifecycle();
+    }
+}
+
+namespace AndroidX.Lifecycle
+{
+    public class Lifecycle : Java.Lang.Object
+    {
     }
 }
 
@@ -37,6 +45,9 @@ namespace AndroidX.Fragment.App
         internal FragmentActivity Activity { get; }
     }
 
+    /// <summary>
+    /// A fragment's view is made when it is added to a container, and destroyed when removed.
+    /// </summary>
     public class Fragment : Java.Lang.Object
     {
         public FragmentActivity Activity { get; internal set; }
@@ -44,6 +55,62 @@ namespace AndroidX.Fragment.App
         public Context Context => Activity;
 
         public Bundle Arguments { get; set; }
+
+        public View View { get; private set; }
+
+        public virtual void OnCreate(Bundle savedInstanceState)
+        {
+        }
+
+        public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
+
+        public virtual void OnDestroyView()
+        {
+        }
+
+        /// <summary>
+        /// Creates the fragment and its view for the container, and adds the view to it.
+        /// </summary>
+        internal View AddTo(FragmentActivity activity, ViewGroup container)
+        {
+            if (Activity == null)
+            {
+                Activity = activity;
+                OnCreate(null);
+            }
+            View = OnCreateView(new LayoutInflater(activity), container, null);
+            if (View != null && container != null)
+                container.AddView(View);
+            return View;
+        }
+
+        internal void RemoveView()
+        {
+            if (View?.Parent is ViewGroup parent)
+                parent.RemoveView(View);
+            OnDestroyView();
+            View = null;
+        }
+    }
+
+    /// <summary>
+    /// A dialog's content is shown over the activity's views, in its decor view, until dismissed.
+    /// </summary>
+    public class DialogFragment : Fragment
+    {
+        public Android.App.Dialog Dialog { get; private set; }
+
+        public virtual Android.App.Dialog OnCreateDialog(Bundle savedInstanceState) => new Android.App.Dialog(Context);
+
+        public void Show(FragmentManager manager, string tag)
+        {
+            Activity = manager.Activity;
+            OnCreate(null);
+            Dialog = OnCreateDialog(null);
+            AddTo(manager.Activity, (ViewGroup)manager.Activity.Window.DecorView);
+        }
+
+        public void Dismiss() => RemoveView();
     }
 }
 

@@ -13,5 +13,24 @@ namespace AndroidX.Core.Content
             blank.Density = 480;
             return new Android.Graphics.Drawables.BitmapDrawable(blank);
         }
+
+        /// <summary>
+        /// The location permissions are granted as the device says; the app holds no others
+        /// that it asks about.
+        /// </summary>
+        public static Android.Content.PM.Permission CheckSelfPermission(Android.Content.Context context, string permission) =>
+            permission.Contains("LOCATION") && Android.App.Device.LocationPermissionGranted ? Android.Content.PM.Permission.Granted : Android.Content.PM.Permission.Denied;
+    }
+}
+
+namespace AndroidX.Core.View
+{
+    /// <summary>
+    /// Stand-in for androidx.core.view.WindowCompat: the window keeps whether its content fits
+    /// inside the system bars.
+    /// </summary>
+    public static class WindowCompat
+    {
+        public static void SetDecorFitsSystemWindows(Android.Views.Window window, bool decorFitsSystemWindows) => window.DecorFitsSystemWindows = decorFitsSystemWindows;
     }
 }

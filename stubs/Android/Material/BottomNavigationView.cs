@@ -232,3 +232,34 @@ namespace Android.Views
         bool OnMenuItemClick(IMenuItem item);
     }
 }
+
+namespace Google.Android.Material.BottomSheet
+{
+    /// <summary>
+    /// Stand-in for Material's bottom sheet: the sheet's behaviour keeps its settings; the
+    /// dialog fragment shows its content over the activity (see DialogFragment).
+    /// </summary>
+    public class BottomSheetBehavior : Java.Lang.Object
+    {
+        public const int StateExpanded = 3;
+
+        public int State { get; set; } = 4;
+        public bool FitToContents { get; set; } = true;
+        public int ExpandedOffset { get; set; }
+        public float HalfExpandedRatio { get; set; } = 0.5f;
+    }
+
+    public class BottomSheetDialog : global::Android.App.Dialog
+    {
+        public BottomSheetDialog(global::Android.Content.Context context) : base(context)
+        {
+        }
+
+        public BottomSheetBehavior Behavior { get; } = new BottomSheetBehavior();
+    }
+
+    public class BottomSheetDialogFragment : AndroidX.Fragment.App.DialogFragment
+    {
+        public override global::Android.App.Dialog OnCreateDialog(global::Android.OS.Bundle savedInstanceState) => new BottomSheetDialog(Context);
+    }
+}

@@ -36,6 +36,14 @@ namespace WelbeBex.Xplat.UI.Droid
 		{
 
 		}
+
+		/// <summary>
+		/// Creates a view in this view's context, for subclasses that build their children.
+		/// </summary>
+		protected TView CreateView<TView>(ViewConfigurationDelegate<TView> configurationDelegate = null) where TView : class, IView
+		{
+			return ViewFactory.CreateView<TView>(Context, configurationDelegate);
+		}
 		int IView.Width => Width;
 		int IView.Height => Height;
 	}

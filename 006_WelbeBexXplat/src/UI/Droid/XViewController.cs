@@ -29,6 +29,14 @@ namespace WelbeBex.Xplat.UI.Droid
             this.activityRef = new WeakReference<Activity>(activity);
         }
 
+        /// <summary>
+        /// Creates a view in the controller's activity, for subclasses that build their views.
+        /// </summary>
+        protected TView CreateView<TView>(ViewConfigurationDelegate<TView> configurationDelegate = null) where TView : class, IView
+        {
+            return ViewFactory.CreateView<TView>(Activity, configurationDelegate);
+        }
+
         public Activity? Activity
         {
             get

@@ -1,0 +1,23 @@
+// Stand-in for Microsoft AppCenter (a crash-reporting service, not rebuilt): Start records the
+// services it was asked to start and sends nothing.
+using System;
+using System.Collections.Generic;
+
+namespace Microsoft.AppCenter
+{
+    public static class AppCenter
+    {
+        static readonly List<Type> started = new List<Type>();
+
+        public static IReadOnlyList<Type> StartedServices => started;
+
+        public static void Start(string appSecret, params Type[] services) => started.AddRange(services);
+    }
+}
+
+namespace Microsoft.AppCenter.Crashes
+{
+    public class Crashes
+    {
+    }
+}
