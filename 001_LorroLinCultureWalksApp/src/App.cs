@@ -123,9 +123,9 @@ class Application : Android.App.Application
             services.AddSingleton<IImageService, ImageService>();
             
             services.AddSingleton<APIClient>();
-            services.Configure<APIClientOptions>(options => 
+            services.AddOptions<APIClientOptions>().Configure<ISettings>((options, settings) => 
             {
-                options.BaseUrl = new Uri($"https://api.tourguide.example");
+                options.BaseUrl = settings.APIBaseUrl;
                 options.ClientType = ClientTypes.mobile;
                 options.MessageLogLevel = LogLevel.None;
             });

@@ -142,8 +142,12 @@ namespace Com.Mapbox.Mapboxsdk.Maps
             set
             {
                 cameraPosition = new CameraPosition.Builder(value).Padding(value.Padding ?? cameraPosition.Padding).Build();
-                CameraMove?.Invoke(this, EventArgs.Empty);
-                CameraIdle?.Invoke(this, EventArgs.Empty);
+                // The map hears of the move when it next renders, as on a device.
+                new Handler(Looper.MainLooper).Post(() =>
+                {
+                    CameraMove?.Invoke(this, EventArgs.Empty);
+                    CameraIdle?.Invoke(this, EventArgs.Empty);
+                });
             }
         }
 

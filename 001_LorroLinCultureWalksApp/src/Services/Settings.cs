@@ -49,7 +49,10 @@ public class Settings : ISettings
         set => Preferences.SetBool(nameof(IsFirstLaunch), value);
     }
 
-    public Uri APIBaseUrl => new Uri("https://api.service.example");
+    /// <summary>
+    /// CULTUREWALKS_API_BASE_URL in the environment points the app at another server.
+    /// </summary>
+    public Uri APIBaseUrl => new Uri(System.Environment.GetEnvironmentVariable("CULTUREWALKS_API_BASE_URL") ?? "https://api.service.example");
 
     public string MapboxToken =>
         "YOUR_MAPBOX_ACCESS_TOKEN";

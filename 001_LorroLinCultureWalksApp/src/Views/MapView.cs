@@ -596,14 +596,12 @@ namespace LorroLin.CultureWalks.App.Views
         {
             Style = new MapStyle(style);
 
-            // The latch starts at one and is disposed once signalled; the count check keeps a
-            // later style load, such as a tile-mode switch, from signalling twice.
+            // The latch starts at one and stays set once signalled, so a wait that begins after the
+            // style has loaded returns at once; the count check keeps a later style load, such as
+            // a tile-mode switch, from signalling twice.
             if (initLatch.CurrentCount > 0)
             {
                 initLatch.Signal();
-                // After disposal CurrentCount must not be read again; this relies on the first
-                // signal being the only one that reaches this line.
-                initLatch.Dispose();
             }
         }
 

@@ -142,7 +142,7 @@ namespace Android.Views
         public int ScrollX { get; private set; }
         public int ScrollY { get; private set; }
         public bool WillNotDraw { get; private set; }
-        internal bool IsLayoutRequested { get; private set; } = true;
+        internal bool IsLayoutRequested { get; set; } = true;
 
         public virtual bool Enabled
         {
@@ -285,10 +285,15 @@ namespace Android.Views
         protected int SuggestedMinimumWidth => Math.Max(MinimumWidth, background?.MinimumWidth ?? 0);
         protected int SuggestedMinimumHeight => Math.Max(MinimumHeight, background?.MinimumHeight ?? 0);
 
+        /// <summary>
+        /// Goes up to the window unless an ancestor already waits for layout: a request made
+        /// during a layout pass is served by that pass, as on a device.
+        /// </summary>
         public virtual void RequestLayout()
         {
             IsLayoutRequested = true;
-            Parent?.RequestLayout();
+            if (!(Parent is View parent && parent.IsLayoutRequested))
+                Parent?.RequestLayout();
         }
 
         public void Measure(int widthMeasureSpec, int heightMeasureSpec) => OnMeasure(widthMeasureSpec, heightMeasureSpec);

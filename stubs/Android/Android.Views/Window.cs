@@ -62,6 +62,8 @@ namespace Android.Views
             if (!IsShown)
                 return;
             var metrics = Android.Content.Res.Resources.System.DisplayMetrics;
+            // The pass serves every layout request made while it runs.
+            DecorView.IsLayoutRequested = true;
             DecorView.Measure(View.MeasureSpec.MakeMeasureSpec(metrics.WidthPixels, MeasureSpecMode.Exactly), View.MeasureSpec.MakeMeasureSpec(metrics.HeightPixels, MeasureSpecMode.Exactly));
             DecorView.Layout(0, 0, metrics.WidthPixels, metrics.HeightPixels);
         }

@@ -1,8 +1,7 @@
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
-using WelbeBex.Xplat;
-using WelbeBex.Xplat.Droid;
+using CultureWalks.AndroidHost;
 
 namespace CultureWalks.Tests.Support
 {
@@ -10,18 +9,15 @@ namespace CultureWalks.Tests.Support
     {
         /// <summary>
         /// Each test run gets a fresh device data folder, so no files are left from earlier runs,
-        /// and the Xplat library is initialised as the app does it at start-up.
+        /// and the app is started as the host starts it, on the API stand-in's data; that also
+        /// initialises the Xplat library as the app does at start-up.
         /// </summary>
         [ModuleInitializer]
         internal static void Start()
         {
             Environment.SetEnvironmentVariable("ANDROID_DATA", Path.Combine(Path.GetTempPath(), "culturewalks-tests", Guid.NewGuid().ToString("N")));
-            Bootstrapper.Init(new Bootstrapper.Configuration
-            {
-                HostInfo = new AndroidHostInfo(),
-                BundledImagesBasePath = "Images",
-                BundledFontsBasePath = "Fonts",
-            });
+            Host.StartApiServer();
+            Host.Launch(typeof(LorroLin.CultureWalks.App.ApplicationActivity).Assembly);
         }
     }
 }
