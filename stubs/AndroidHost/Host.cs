@@ -49,7 +49,7 @@ namespace CultureWalks.AndroidHost
 
         static void PrintScreen()
         {
-            Device.WaitForIdle(TimeSpan.FromSeconds(10));
+            Device.WaitUntilSettled(TimeSpan.FromSeconds(20));
             Console.WriteLine("--- screen ---");
             foreach (var line in Device.Screen()) Console.WriteLine(line);
             Console.WriteLine("--------------");

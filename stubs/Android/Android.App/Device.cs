@@ -115,6 +115,16 @@ namespace Android.App
         }
 
         /// <summary>
+        /// Waits, up to the timeout, until the main looper is idle and the top window shows no
+        /// spinning progress bar: what a person takes for the app having finished its work.
+        /// </summary>
+        public static void WaitUntilSettled(TimeSpan timeout)
+        {
+            WaitUntil(() => TopActivity == null || !VisibleViews(TopActivity.Window.DecorView).Any(v => v is Android.Widget.ProgressBar { Indeterminate: true }), timeout);
+            WaitForIdle(timeout);
+        }
+
+        /// <summary>
         /// Checks the condition on the main thread until it holds; false when the timeout passes
         /// first.
         /// </summary>
