@@ -517,7 +517,7 @@ namespace WelbeBex.ImageLoader
                     Path.GetDirectoryName(cacheFile),
                     Path.GetFileName(cacheFile).Substring(0, 32) + "-" + cacheControl.Serialise());
 
-                File.Move(tempFile, filename);
+                File.Move(tempFile, filename, true);
 
                 LogMessage("Added " + size + $" bytes to disk cache. Elapsed: {stopwatch.ElapsedMilliseconds}ms");
 

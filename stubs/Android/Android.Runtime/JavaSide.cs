@@ -19,6 +19,16 @@ namespace Android.Runtime
         static readonly ConcurrentDictionary<string, Type> peerTypes = new ConcurrentDictionary<string, Type>();
         const BindingFlags Members = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
+        /// <summary>
+        /// The Java classes installed with the app are in the JavaLibraries stand-in, loaded
+        /// here when nothing has loaded it yet.
+        /// </summary>
+        static JavaSide()
+        {
+            try { Assembly.Load(new AssemblyName("JavaLibraries")); }
+            catch (System.IO.FileNotFoundException) { }
+        }
+
         static IEnumerable<Type> LoadedTypes() => AppDomain.CurrentDomain.GetAssemblies()
             .Where(a => !a.IsDynamic)
             .SelectMany(a =>

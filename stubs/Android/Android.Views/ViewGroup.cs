@@ -1,6 +1,7 @@
 // Stand-in for android.view.ViewGroup: an ordered list of children with parent links. Children
 // added without params get the group's own default params type. Touches go to the topmost
 // visible child under the point unless the group intercepts them.
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -46,13 +47,26 @@ namespace Android.Views
 
         public virtual void AddView(View child, LayoutParams @params) => AddView(child, -1, @params);
 
+        /// <summary>
+        /// Params made for another kind of group become this group's kind, keeping their size
+        /// and margins.
+        /// </summary>
+        protected virtual LayoutParams GenerateLayoutParams(LayoutParams p)
+        {
+            var type = GenerateDefaultLayoutParams().GetType();
+            if (type.IsInstanceOfType(p))
+                return p;
+            var constructor = type.GetConstructors().FirstOrDefault(c => c.GetParameters() is { Length: 1 } ps && ps[0].ParameterType.IsInstanceOfType(p));
+            return constructor == null ? p : (LayoutParams)constructor.Invoke(new object[] { p });
+        }
+
         public virtual void AddView(View child, int index, LayoutParams @params)
         {
             if (child.Parent != null)
             {
                 throw new InvalidOperationException("The specified child already has a parent. You must call removeView() on the child's parent first.");
             }
-            child.LayoutParameters = @params;
+            child.LayoutParameters = GenerateLayoutParams(@params);
             children.Insert(index < 0 || index > children.Count ? children.Count : index, child);
             child.Parent = this;
             RequestLayout();
