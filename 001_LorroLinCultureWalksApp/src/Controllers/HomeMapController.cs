@@ -579,7 +579,7 @@ namespace LorroLin.CultureWalks.App.Controllers
             {
                 Analytics.TrackEvents(new[]
                 {
-                    new AnalyticsEvent(AnalyticsEventType.FilterTourTypeButtonTapped, new Dictionary<string, string>
+                    new AnalyticsEvent(AnalyticsEventType.Filter, new Dictionary<string, string>
                     {
                         {"tag_group", "Type"},
                         {"tag", TourTypeFilter.ShortName},
@@ -625,7 +625,7 @@ namespace LorroLin.CultureWalks.App.Controllers
                     eventProperties["screenname"]   = "Places";
                     eventProperties["poi_name"]     = pointOfInterest.Name;
                     
-                    Analytics.TrackEvents(new[] { new AnalyticsEvent(AnalyticsEventType.PointOfInterestSelected, eventProperties) });
+                    Analytics.TrackEvents(new[] { new AnalyticsEvent(AnalyticsEventType.PointOfInterest, eventProperties) });
                 }
                 else
                 {
@@ -638,7 +638,7 @@ namespace LorroLin.CultureWalks.App.Controllers
                         eventProperties["screenname"]   = "Walks";
                         eventProperties["walk_name"]    = tour.Name;
                         
-                        Analytics.TrackEvents(new[] { new AnalyticsEvent(AnalyticsEventType.TourSelected, eventProperties) });
+                        Analytics.TrackEvents(new[] { new AnalyticsEvent(AnalyticsEventType.Walks, eventProperties) });
                     }
                 }
             }
@@ -666,7 +666,7 @@ namespace LorroLin.CultureWalks.App.Controllers
                 eventProperties["screenname"]   = "Places";
                 eventProperties["poi_name"]     = e.PointOfInterest.Name;
                 
-                Analytics.TrackEvents(new[] { new AnalyticsEvent(AnalyticsEventType.PointOfInterestSelected, eventProperties) });
+                Analytics.TrackEvents(new[] { new AnalyticsEvent(AnalyticsEventType.PointOfInterest, eventProperties) });
             }
             else
             {
@@ -675,7 +675,7 @@ namespace LorroLin.CultureWalks.App.Controllers
                 eventProperties["screenname"]   = "Walks";
                 eventProperties["walk_name"]    = e.Tour.Name;
                 
-                Analytics.TrackEvents(new[] { new AnalyticsEvent(AnalyticsEventType.TourSelected, eventProperties) });
+                Analytics.TrackEvents(new[] { new AnalyticsEvent(AnalyticsEventType.Walks, eventProperties) });
             }
             
             NavigationController.PushController(controller, true);

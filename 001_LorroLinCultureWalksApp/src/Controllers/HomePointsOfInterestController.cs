@@ -162,7 +162,7 @@ namespace LorroLin.CultureWalks.App.Controllers
             if (TourTypeFilter != null)
             {
                 Analytics.TrackEvents(
-                    new AnalyticsEvent(AnalyticsEventType.Tagging,
+                    new AnalyticsEvent(AnalyticsEventType.Filter,
                         new Dictionary<string, string> {
                             {"tag_group", "Type" },
                             {"tag", TourTypeFilter.ShortName },
@@ -177,7 +177,7 @@ namespace LorroLin.CultureWalks.App.Controllers
         {
             // Analytics
             Analytics.TrackEvents(
-                new AnalyticsEvent(AnalyticsEventType.Event,
+                new AnalyticsEvent(AnalyticsEventType.PointOfInterest,
                     new Dictionary<string, string> {
                         {"action", "POIs tiles" },
                         {"poi_name", pointOfInterest.Name },

@@ -405,7 +405,7 @@ namespace LorroLin.CultureWalks.App.Controllers
 
         private void TourCardActioned(TourCard tourCard)
         {
-            this.Analytics.TrackEvents(new AnalyticsEvent(AnalyticsEventType.Viewed, new Dictionary<string, string>
+            this.Analytics.TrackEvents(new AnalyticsEvent(AnalyticsEventType.Walks, new Dictionary<string, string>
             {
                 ["action"] = "Walk tiles",
                 ["poi_name"] = tourCard.Tour.Name,

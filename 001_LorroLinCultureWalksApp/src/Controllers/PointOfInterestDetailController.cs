@@ -966,7 +966,7 @@ namespace LorroLin.CultureWalks.App.Controllers
             {
                 if (Tour != null)  // Make sure in tours to avoid getting from featured in tours
                 {
-                    Analytics.TrackEvents(new AnalyticsEvent(AnalyticsEventType.ViewTourButtonDidTap, new Dictionary<string, string>()
+                    Analytics.TrackEvents(new AnalyticsEvent(AnalyticsEventType.Walks, new Dictionary<string, string>()
                     {
                         {"walk_name", Tour.Name },
                         {"poi_name", PointOfInterest.Name },
@@ -980,7 +980,7 @@ namespace LorroLin.CultureWalks.App.Controllers
             else
             {
                 // Track for each button
-                Analytics.TrackEvents(new AnalyticsEvent(AnalyticsEventType.PointOfInterestDetailDisplayDidTap, new Dictionary<string, string>()
+                Analytics.TrackEvents(new AnalyticsEvent(AnalyticsEventType.ExternalLink, new Dictionary<string, string>()
                 {
                     {"action", button.Definition.Label},
                     {"poi_name", PointOfInterest.Name },
@@ -994,7 +994,7 @@ namespace LorroLin.CultureWalks.App.Controllers
 
         private void OnTourCardActioned(TourCard tourCard)
         {
-            Analytics.TrackEvents(new AnalyticsEvent(AnalyticsEventType.ViewTourButtonDidTap, new Dictionary<string, string>()
+            Analytics.TrackEvents(new AnalyticsEvent(AnalyticsEventType.Walks, new Dictionary<string, string>()
             {
                 {"walk_name", tourCard.Tour.Name },
                 {"poi_name", PointOfInterest.Name },
@@ -1018,7 +1018,7 @@ namespace LorroLin.CultureWalks.App.Controllers
                 AudioPlayer.Pause();
                 SetAudioPresentationButtonState(false);
 
-                Analytics.TrackEvents(new AnalyticsEvent(AnalyticsEventType.PointOfInterestDetailAudioDidTap, new Dictionary<string, string>()
+                Analytics.TrackEvents(new AnalyticsEvent(AnalyticsEventType.Audio, new Dictionary<string, string>()
                 {
                     {"action", "Pause" },
                     {"poi_name", PointOfInterest.Name },
@@ -1047,7 +1047,7 @@ namespace LorroLin.CultureWalks.App.Controllers
                         AudioPlayer.Play();
                         SetAudioPresentationButtonState(false);
 
-                        Analytics.TrackEvents(new AnalyticsEvent(AnalyticsEventType.PointOfInterestDetailAudioDidTap, new Dictionary<string, string>()
+                        Analytics.TrackEvents(new AnalyticsEvent(AnalyticsEventType.Audio, new Dictionary<string, string>()
                         {
                             {"action", "Play" },
                             {"poi_name", PointOfInterest.Name }, 
@@ -1192,7 +1192,7 @@ namespace LorroLin.CultureWalks.App.Controllers
         {
             SetAudioPresentationButtonState(false);
 
-            Analytics.TrackEvents(new AnalyticsEvent(AnalyticsEventType.PointOfInterestDetailAudioDidTap, new Dictionary<string, string>()
+            Analytics.TrackEvents(new AnalyticsEvent(AnalyticsEventType.Audio, new Dictionary<string, string>()
             {
                 {"action", "Complete" },
                 {"poi_name", PointOfInterest.Name },

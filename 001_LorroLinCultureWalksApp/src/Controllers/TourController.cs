@@ -298,7 +298,7 @@ namespace LorroLin.CultureWalks.App.Controllers
                 Analytics.TrackScreenView(screenName, nameof(PointOfInterestDetailController));
 
                 Analytics.TrackEvents(
-                    new AnalyticsEvent(AnalyticsEventType.AppWalksPoi, new Dictionary<string, string>
+                    new AnalyticsEvent(AnalyticsEventType.PointOfInterest, new Dictionary<string, string>
                     {
                         ["walk_name"] = $"{Tour.Name} {Tour.Tagline}",
                         ["screenname"] = screenName,

@@ -226,7 +226,7 @@ namespace LorroLin.CultureWalks.App.Support
             {
 	            if (Tour is not null)
 	            {
-		            Analytics.TrackEvents(new AnalyticsEvent(AnalyticsEventType.TourMapTagImageTapped,
+		            Analytics.TrackEvents(new AnalyticsEvent(AnalyticsEventType.WalkImage,
 		                                                     new Dictionary<string, string>
 		                                                     {
 			                                                     ["poi_name"] = PointOfInterest!.Name,
@@ -236,7 +236,7 @@ namespace LorroLin.CultureWalks.App.Support
 	            }
 	            else
 	            {
-		            Analytics.TrackEvents(new AnalyticsEvent(AnalyticsEventType.ImageGalleryPageTapped,
+		            Analytics.TrackEvents(new AnalyticsEvent(AnalyticsEventType.PointOfInterestImage,
 		                                                     new Dictionary<string, string>
 		                                                     {
 			                                                     ["poi_name"] = PointOfInterest!.Name,

@@ -409,7 +409,7 @@ namespace LorroLin.CultureWalks.App.Views
             }
 
             Analytics.TrackEvents(new AnalyticsEvent(
-                    AnalyticsEventType.Event,
+                    AnalyticsEventType.MapChangeView,
                     new Dictionary<string, string>
                     {
                         { "action", "Change View" },
@@ -702,7 +702,7 @@ namespace LorroLin.CultureWalks.App.Views
                     if ((userLocation.Latitude > -33.6 || userLocation.Latitude < -34.2) || (userLocation.Longitude > 151.5 || userLocation.Longitude < 150.9))
                     {
                         Analytics.TrackEvents(new AnalyticsEvent(
-                                AnalyticsEventType.Event,
+                                AnalyticsEventType.Message,
                                 new Dictionary<string, string>
                                 {
                                     { "label", Strings.LocationOutOfCityBoundsMessage },
@@ -731,7 +731,7 @@ namespace LorroLin.CultureWalks.App.Views
                 var message = Strings.LocationPermissionDeniedAndroidMessage;
 
                 Analytics.TrackEvents(new AnalyticsEvent(
-                        AnalyticsEventType.Event,
+                        AnalyticsEventType.Message,
                         new Dictionary<string, string>
                         {
                             { "label", message },
@@ -762,7 +762,7 @@ namespace LorroLin.CultureWalks.App.Views
             }
 
             Analytics.TrackEvents(new AnalyticsEvent(
-                    AnalyticsEventType.Event,
+                    AnalyticsEventType.Message,
                     new Dictionary<string, string>
                     {
                         { "label", Strings.LocationNotAvailableMessage },
@@ -788,7 +788,7 @@ namespace LorroLin.CultureWalks.App.Views
             Style.TileMode = Models.MapTileMode.Streets;
 
             Analytics.TrackEvents(new AnalyticsEvent(
-                    AnalyticsEventType.Event,
+                    AnalyticsEventType.MapChangeView,
                     new Dictionary<string, string>
                     {
                         { "action", "Change View" },
@@ -806,7 +806,7 @@ namespace LorroLin.CultureWalks.App.Views
             Style.TileMode = Models.MapTileMode.Satellite;
 
             Analytics.TrackEvents(new AnalyticsEvent(
-                    AnalyticsEventType.Event,
+                    AnalyticsEventType.MapChangeView,
                     new Dictionary<string, string>
                     {
                         { "action", "Change View" },

@@ -19,18 +19,6 @@ namespace LorroLin.CultureWalks.App.Models
         Featured,
         Community,
         Filter,
-        FilterTourTypeButtonTapped,
-        PointOfInterestSelected,
-        TourSelected,
-        Viewed,
-        Tagging,
-        Event,
-        AppWalksPoi,
-        ViewTourButtonDidTap,
-        PointOfInterestDetailDisplayDidTap,
-        PointOfInterestDetailAudioDidTap,
-        TourMapTagImageTapped,
-        ImageGalleryPageTapped,
     }
 
     /// <summary>

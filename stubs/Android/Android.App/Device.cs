@@ -209,16 +209,17 @@ namespace Android.App
             TopActivity == null ? new List<string>() : VisibleViews(TopActivity.Window.DecorView).Select(Label).Where(l => l != null).ToList());
 
         /// <summary>
-        /// A finger tap (down and up) on the centre of the first visible view, in drawing order,
-        /// whose text or content description is the given text; false when there is none.
+        /// A finger tap (down and up) on the centre of the first (or the occurrence-th, from 0)
+        /// visible view, in drawing order, whose text or content description is the given text;
+        /// false when there is none.
         /// </summary>
-        public static bool Tap(string text)
+        public static bool Tap(string text, int occurrence = 0)
         {
             var tapped = RunOnMain(() =>
             {
                 var decor = TopActivity?.Window.DecorView;
-                var target = decor == null ? null : VisibleViews(decor).FirstOrDefault(v => v is Android.Widget.TextView t && t.Text == text
-                    || v.ContentDescription != null && (v.ContentDescription == text || v.ContentDescription.Trim().StartsWith(text)));
+                var target = decor == null ? null : VisibleViews(decor).Where(v => v is Android.Widget.TextView t && t.Text == text
+                    || v.ContentDescription != null && (v.ContentDescription == text || v.ContentDescription.Trim().StartsWith(text))).Skip(occurrence).FirstOrDefault();
                 if (target == null)
                     return false;
                 var location = new int[2];
