@@ -210,21 +210,47 @@ namespace Android.App
 
         /// <summary>
         /// A finger tap (down and up) on the centre of the first (or the occurrence-th, from 0)
-        /// visible view, in drawing order, whose text or content description is the given text;
-        /// false when there is none.
+        /// view, in drawing order, whose text or content description is the given text and that
+        /// a person can see there: nothing drawn later with content (a background, text, an
+        /// image or a click handler) covers its centre. False when there is none.
         /// </summary>
         public static bool Tap(string text, int occurrence = 0)
         {
             var tapped = RunOnMain(() =>
             {
                 var decor = TopActivity?.Window.DecorView;
-                var target = decor == null ? null : VisibleViews(decor).Where(v => v is Android.Widget.TextView t && t.Text == text
-                    || v.ContentDescription != null && (v.ContentDescription == text || v.ContentDescription.Trim().StartsWith(text))).Skip(occurrence).FirstOrDefault();
+                if (decor == null)
+                    return false;
+                var visible = VisibleViews(decor).ToList();
+                (float X, float Y) Centre(Android.Views.View v)
+                {
+                    var location = new int[2];
+                    v.GetLocationInWindow(location);
+                    return (location[0] + v.Width / 2f, location[1] + v.Height / 2f);
+                }
+                bool Contains(Android.Views.View v, (float X, float Y) p)
+                {
+                    var location = new int[2];
+                    v.GetLocationInWindow(location);
+                    return p.X >= location[0] && p.X < location[0] + v.Width && p.Y >= location[1] && p.Y < location[1] + v.Height;
+                }
+                bool Within(Android.Views.View inner, Android.Views.View outer)
+                {
+                    for (var v = inner; v != null; v = v.Parent as Android.Views.View)
+                        if (v == outer) return true;
+                    return false;
+                }
+                bool Seen(Android.Views.View candidate)
+                {
+                    var centre = Centre(candidate);
+                    var top = visible.LastOrDefault(v => (v.Background != null || v.Clickable || v is Android.Widget.TextView || v is Android.Widget.ImageView) && Contains(v, centre));
+                    return top == null || Within(top, candidate) || Within(candidate, top);
+                }
+                var target = visible.Where(v => v is Android.Widget.TextView t && t.Text == text
+                    || v.ContentDescription != null && (v.ContentDescription == text || v.ContentDescription.Trim().StartsWith(text))).Where(Seen).Skip(occurrence).FirstOrDefault();
                 if (target == null)
                     return false;
-                var location = new int[2];
-                target.GetLocationInWindow(location);
-                var (x, y) = (location[0] + target.Width / 2f, location[1] + target.Height / 2f);
+                var (x, y) = Centre(target);
                 var now = (long)Looper.UptimeMillis;
                 decor.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(now, now, Android.Views.MotionEventActions.Down, x, y, Android.Views.MetaKeyStates.None));
                 decor.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(now, now + 50, Android.Views.MotionEventActions.Up, x, y, Android.Views.MetaKeyStates.None));
