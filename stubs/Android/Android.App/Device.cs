@@ -251,13 +251,31 @@ namespace Android.App
                 if (target == null)
                     return false;
                 var (x, y) = Centre(target);
-                var now = (long)Looper.UptimeMillis;
-                decor.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(now, now, Android.Views.MotionEventActions.Down, x, y, Android.Views.MetaKeyStates.None));
-                decor.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(now, now + 50, Android.Views.MotionEventActions.Up, x, y, Android.Views.MetaKeyStates.None));
+                Touch(decor, x, y);
                 return true;
             });
             WaitForIdle();
             return tapped;
+        }
+
+        static void Touch(Android.Views.View decor, float x, float y)
+        {
+            var now = (long)Looper.UptimeMillis;
+            decor.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(now, now, Android.Views.MotionEventActions.Down, x, y, Android.Views.MetaKeyStates.None));
+            decor.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(now, now + 50, Android.Views.MotionEventActions.Up, x, y, Android.Views.MetaKeyStates.None));
+        }
+
+        /// <summary>
+        /// A finger tap at a point of the top activity's window, in pixels.
+        /// </summary>
+        public static void TapAt(float x, float y)
+        {
+            RunOnMain(() =>
+            {
+                if (TopActivity?.Window.DecorView is { } decor)
+                    Touch(decor, x, y);
+            });
+            WaitForIdle();
         }
 
         /// <summary>

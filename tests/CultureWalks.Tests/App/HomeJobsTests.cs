@@ -18,6 +18,19 @@ namespace CultureWalks.Tests.App
         static bool Logged(string name, string key, string value) => Device.WaitUntil(() =>
             Firebase.Analytics.FirebaseAnalytics.GetInstance(null).LoggedEvents.Any(e => e.Name == name && e.Parameters.GetString(key) == value), Patience);
 
+        /// <summary>
+        /// Back from a pushed screen; a back press during the push's transition is not taken.
+        /// </summary>
+        static void BackFrom(string shownText)
+        {
+            for (var attempt = 0; attempt < 5 && Device.Screen().Contains(shownText); attempt++)
+            {
+                Device.Back();
+                Device.WaitUntil(() => !Device.Screen().Contains(shownText), TimeSpan.FromSeconds(2));
+            }
+            Assert.DoesNotContain(shownText, Device.Screen());
+        }
+
         static void BackToMap()
         {
             Assert.True(Device.Tap("Map"));
@@ -65,7 +78,7 @@ namespace CultureWalks.Tests.App
             Assert.True(Device.Tap("Harbour Stories"));
             Assert.True(Shows("Start Walk & listen to audio guide"));
             Assert.True(Logged("walks", "poi_name", "Harbour Stories"));
-            Device.Back();
+            BackFrom("Start Walk & listen to audio guide");
             Assert.True(Shows("Quay to Cathedral"));
             BackToMap();
         }
@@ -83,7 +96,7 @@ namespace CultureWalks.Tests.App
             Assert.True(Device.Tap("Old Wharf"));
             Assert.True(Shows("The first timber wharf stood here. Ships unloaded wool and wheat. The wharf burned in 1890."));
             Assert.True(Logged("poi", "poi_name", "Old Wharf"));
-            Device.Back();
+            BackFrom("Play audio presentation");
             Assert.True(Shows("Rooftop Figure"));
             BackToMap();
         }
@@ -100,6 +113,63 @@ namespace CultureWalks.Tests.App
             // The map's own Walks button is the last "Walks" drawn, after the section buttons.
             Assert.True(Device.Tap("Walks", Device.Screen().Count(l => l == "Walks" || l.StartsWith("[Walks")) - 1));
             Assert.True(Device.WaitUntil(() => Visible("CultureWalks-home-tours-small-marker-layer") && !Visible("CultureWalks-home-points-small-marker-layer"), Patience));
+        }
+
+        [Fact]
+        public void TypeFilterNarrowsTheMapAndThePlacesAndIsTracked()
+        {
+            AppLaunchTests.WaitForHome();
+            var style = LorroLin.CultureWalks.App.Application.Instance.MapView.Style;
+            Assert.True(Device.Tap("Filter"));
+            Assert.True(Shows("I'd like to go on a walk about:"));
+            Assert.True(Device.Tap("Public art"));
+            Assert.True(Logged("filter", "tag", "Public art"));
+            Assert.True(Device.WaitUntil(() => style.GetLayer("CultureWalks-home-tours-small-marker-layer").NativeObject is Com.Mapbox.Mapboxsdk.Style.Layers.SymbolLayer l
+                && l.Filter?.ToString() == "[\"==\",[\"get\",\"TourTypeId\"],\"2\"]", Patience));
+
+            Assert.True(Device.Tap("Filter"));
+            Assert.True(Device.Tap("All Walks"));
+            Assert.True(Device.WaitUntil(() => ((Com.Mapbox.Mapboxsdk.Style.Layers.SymbolLayer)style.GetLayer("CultureWalks-home-tours-small-marker-layer").NativeObject).Filter?.ToString() == "true", Patience));
+
+            Assert.True(Device.Tap("Places"));
+            Assert.True(Shows("Rooftop Figure"));
+            Assert.True(Device.Tap("Filter"));
+            Assert.True(Device.Tap("History"));
+            Assert.True(Device.WaitUntil(() => !Device.Screen().Contains("Lane Mural"), Patience));
+            Assert.Contains("Old Wharf", Device.Screen());
+            Assert.True(Device.Tap("Filter"));
+            Assert.True(Device.Tap("All Walks"));
+            Assert.True(Shows("Lane Mural"));
+            BackToMap();
+        }
+
+        [Fact]
+        public void TappingAWalkMarkerShowsItsCalloutWhichOpensTheWalkAndEmptyMapClearsIt()
+        {
+            AppLaunchTests.WaitForHome();
+            var mapView = LorroLin.CultureWalks.App.Application.Instance.MapView;
+            var start = new Com.Mapbox.Mapboxsdk.Geometry.LatLng(-33.8592, 151.2093);
+            var point = Device.RunOnMain(() =>
+            {
+                mapView.Map.CameraPosition = new Com.Mapbox.Mapboxsdk.Camera.CameraPosition.Builder().Target(start).Zoom(15).Build();
+                var p = mapView.Map.Projection.ToScreenLocation(start);
+                var location = new int[2];
+                mapView.GetLocationInWindow(location);
+                return (X: p.X + location[0], Y: p.Y + location[1]);
+            });
+
+            Device.TapAt(point.X, point.Y);
+            Assert.True(Shows("Harbour Stories"));
+            Assert.Contains("639 m", Device.Screen());
+            Assert.True(Logged("walks", "walk_name", "Harbour Stories"));
+
+            Assert.True(Device.Tap("Harbour Stories"));
+            Assert.True(Shows("Start Walk & listen to audio guide"));
+            BackFrom("Start Walk & listen to audio guide");
+            Assert.True(Shows("Harbour Stories"));
+
+            Device.TapAt(point.X, point.Y - 250);
+            Assert.True(Device.WaitUntil(() => !Device.Screen().Contains("Harbour Stories"), Patience));
         }
     }
 }
