@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using Android.App;
+using LorroLin.CultureWalks.App.Models;
+using WelbeBex.Xplat.UI;
 using Xunit;
 
 namespace CultureWalks.Tests.App
@@ -170,6 +172,58 @@ namespace CultureWalks.Tests.App
 
             Device.TapAt(point.X, point.Y - 250);
             Assert.True(Device.WaitUntil(() => !Device.Screen().Contains("Harbour Stories"), Patience));
+        }
+
+        /// <summary>
+        /// Taps the map tool button at this index (my location, streets, satellite).
+        /// </summary>
+        static void TapMapTool(int index)
+        {
+            var centre = Device.RunOnMain(() =>
+            {
+                var button = LorroLin.CultureWalks.App.Application.Instance.MapView.ToolsView.AsNative<Android.Views.ViewGroup>().GetChildAt(index);
+                var location = new int[2];
+                button.GetLocationInWindow(location);
+                return (X: location[0] + button.Width / 2f, Y: location[1] + button.Height / 2f);
+            });
+            Device.TapAt(centre.X, centre.Y);
+        }
+
+        [Fact]
+        public void SatelliteAndStreetsButtonsSwitchTheMapTiles()
+        {
+            AppLaunchTests.WaitForHome();
+            var style = LorroLin.CultureWalks.App.Application.Instance.MapView.Style;
+            TapMapTool(2);
+            Assert.Equal(MapTileMode.Satellite, style.TileMode);
+            Assert.Equal("visible", Device.RunOnMain(() => style.NativeObject.GetLayer("satellite-mapbox-layer").Visibility.Value.ToString()));
+            Assert.True(Logged("map_change_view", "view_type", "Satellite"));
+            TapMapTool(1);
+            Assert.Equal(MapTileMode.Streets, style.TileMode);
+            Assert.Equal("none", Device.RunOnMain(() => style.NativeObject.GetLayer("satellite-mapbox-layer").Visibility.Value.ToString()));
+        }
+
+        [Fact]
+        public void MyLocationWithoutPermissionOffersTheSettingsAndWithoutAFixSaysSo()
+        {
+            AppLaunchTests.WaitForHome();
+            TapMapTool(0);
+            Assert.True(Shows("Location permission is required to use location features."));
+            Assert.True(Device.Tap("OK"));
+            Assert.Contains(Device.StartedIntents, i => i.Action == Android.Provider.Settings.ActionApplicationSettings);
+            Assert.True(Device.WaitUntil(() => Device.TopActivity is LorroLin.CultureWalks.App.ApplicationActivity, Patience) || Device.StartedIntents.Count > 0);
+
+            Device.LocationPermissionGranted = true;
+            try
+            {
+                TapMapTool(0);
+                Assert.True(Shows("A valid location is required to use location features. Please try again later"));
+                Assert.True(Device.Tap("OK"));
+            }
+            finally
+            {
+                Device.LocationPermissionGranted = false;
+            }
         }
     }
 }
