@@ -112,8 +112,7 @@ namespace CultureWalks.Tests.App
 
             Assert.True(Device.Tap("Points of interest"));
             Assert.True(Device.WaitUntil(() => Visible("CultureWalks-home-points-small-marker-layer") && !Visible("CultureWalks-home-tours-small-marker-layer"), Patience));
-            // The map's own Walks button is the last "Walks" drawn, after the section buttons.
-            Assert.True(Device.Tap("Walks", Device.Screen().Count(l => l == "Walks" || l.StartsWith("[Walks")) - 1));
+            TapWalksMapMode();
             Assert.True(Device.WaitUntil(() => Visible("CultureWalks-home-tours-small-marker-layer") && !Visible("CultureWalks-home-points-small-marker-layer"), Patience));
         }
 
@@ -224,6 +223,44 @@ namespace CultureWalks.Tests.App
             {
                 Device.LocationPermissionGranted = false;
             }
+        }
+
+        static void TapWalksMapMode()
+        {
+            // The map's own Walks button is the last "Walks" drawn, after the section buttons.
+            Assert.True(Device.Tap("Walks", Device.Screen().Count(l => l == "Walks" || l.StartsWith("[Walks")) - 1));
+        }
+
+        [Fact]
+        public void PlaceLabelsShowFromZoomSixteenAndAPlaceCalloutOpensItsDetail()
+        {
+            AppLaunchTests.WaitForHome();
+            var mapView = LorroLin.CultureWalks.App.Application.Instance.MapView;
+            const string labels = "CultureWalks-home-points-small-label-layer";
+            bool LabelsShown() => Device.RunOnMain(() => mapView.Style.HasLayer(labels) && mapView.Style.GetLayer(labels).Visible);
+            void Zoom(double zoom) => Device.RunOnMain(() => mapView.SetCamera(new MapCamera { CenterCoordinate = new MapCoordinate(-33.8592, 151.2093), ZoomLevel = zoom }, false));
+
+            Assert.True(Device.Tap("Points of interest"));
+            Zoom(16.5);
+            Assert.True(Device.WaitUntil(LabelsShown, Patience));
+            Zoom(15);
+            Assert.True(Device.WaitUntil(() => !LabelsShown(), Patience));
+
+            var point = Device.RunOnMain(() =>
+            {
+                var p = mapView.Map.Projection.ToScreenLocation(new Com.Mapbox.Mapboxsdk.Geometry.LatLng(-33.8592, 151.2093));
+                var location = new int[2];
+                mapView.GetLocationInWindow(location);
+                return (X: p.X + location[0], Y: p.Y + location[1]);
+            });
+            Device.TapAt(point.X, point.Y);
+            Assert.True(Shows("Old Wharf"));
+            Assert.True(Device.Tap("Old Wharf"));
+            Assert.True(Shows("Play audio presentation"));
+            BackFrom("Play audio presentation");
+            Device.TapAt(point.X, point.Y - 250);
+            Assert.True(Device.WaitUntil(() => !Device.Screen().Contains("Old Wharf"), Patience));
+            TapWalksMapMode();
         }
     }
 }
