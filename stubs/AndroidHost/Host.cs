@@ -1,7 +1,8 @@
 // Stand-in for the Android device that hosts the app: it does the host's part and no more. It
 // creates the app's [Application] class through the constructor the runtime uses, runs its
 // OnCreate on the main looper, then starts the MainLauncher [Activity] (with an intent URI for a
-// deep link, when given). Typed commands drive it: `tap TEXT`, `back`, `screen`, `quit`; the
+// deep link, when given; --grant-location and --location LAT,LON set the device's permission
+// answer and place). Typed commands drive it: `tap TEXT`, `back`, `screen`, `quit`; the
 // screen (visible texts and [content descriptions]) is printed once the main looper is idle.
 // With no API server named by CULTUREWALKS_API_BASE_URL, it starts the API stand-in on a free
 // port of 127.0.0.1 and points the app at it.
@@ -59,7 +60,15 @@ namespace CultureWalks.AndroidHost
         {
             var server = Environment.GetEnvironmentVariable("CULTUREWALKS_API_BASE_URL") == null ? StartApiServer() : null;
 
-            Launch(typeof(LorroLin.CultureWalks.App.ApplicationActivity).Assembly, args.FirstOrDefault());
+            // The person holding the device: --grant-location grants the location permission when
+            // the app asks, --location LAT,LON puts the device there.
+            Device.GrantsLocationPermissionWhenAsked = args.Contains("--grant-location");
+            var location = args.SkipWhile(a => a != "--location").Skip(1).FirstOrDefault()?.Split(',');
+            if (location is { Length: 2 })
+                Device.Location = new Android.Locations.Location("gps") { Latitude = double.Parse(location[0], System.Globalization.CultureInfo.InvariantCulture), Longitude = double.Parse(location[1], System.Globalization.CultureInfo.InvariantCulture) };
+            var intentUri = args.Where((a, i) => !a.StartsWith("--") && (i == 0 || args[i - 1] != "--location")).FirstOrDefault();
+
+            Launch(typeof(LorroLin.CultureWalks.App.ApplicationActivity).Assembly, intentUri);
             PrintScreen();
             string line;
             while ((line = Console.ReadLine()) != null)

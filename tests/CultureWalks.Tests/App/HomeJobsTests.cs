@@ -262,5 +262,39 @@ namespace CultureWalks.Tests.App
             Assert.True(Device.WaitUntil(() => !Device.Screen().Contains("Old Wharf"), Patience));
             TapWalksMapMode();
         }
+
+        [Fact]
+        public void MyLocationInsideTheCityCyclesTrackingAndOutsideItWarns()
+        {
+            AppLaunchTests.WaitForHome();
+            var mapView = LorroLin.CultureWalks.App.Application.Instance.MapView;
+            Device.Location = new Android.Locations.Location("gps") { Latitude = -33.87, Longitude = 151.21 };
+            Device.GrantsLocationPermissionWhenAsked = true;
+            try
+            {
+                // The user grants the permission when the app asks again.
+                Device.RunOnMain(() => Device.TopActivity.RequestPermissions(new[] { Android.Manifest.Permission.AccessFineLocation }, 0));
+                Assert.True(Device.WaitUntil(() => mapView.Map.LocationComponent.IsLocationComponentActivated, Patience));
+
+                TapMapTool(0);
+                Assert.Equal(Com.Mapbox.Mapboxsdk.Location.Modes.CameraMode.Tracking, mapView.Map.LocationComponent.CameraMode);
+                Assert.True(Logged("map_change_view", "gps_action", "Follow"));
+                Assert.Equal(-33.87, Device.RunOnMain(() => mapView.Camera.CenterCoordinate.Latitude), 6);
+                TapMapTool(0);
+                Assert.Equal(Com.Mapbox.Mapboxsdk.Location.Modes.CameraMode.TrackingCompass, mapView.Map.LocationComponent.CameraMode);
+                TapMapTool(0);
+                Assert.Equal(Com.Mapbox.Mapboxsdk.Location.Modes.CameraMode.None, mapView.Map.LocationComponent.CameraMode);
+
+                Device.Location = new Android.Locations.Location("gps") { Latitude = -37.81, Longitude = 144.96 };
+                TapMapTool(0);
+                Assert.True(Shows("Your current location is out of LorroLin bounds"));
+                Assert.True(Device.Tap("OK"));
+            }
+            finally
+            {
+                Device.Location = null;
+                Device.GrantsLocationPermissionWhenAsked = Device.LocationPermissionGranted = false;
+            }
+        }
     }
 }
