@@ -4,7 +4,7 @@
 // deep link, when given; --grant-location and --location LAT,LON set the device's permission
 // answer and place). Typed commands drive it: `tap TEXT`, `back`, `screen`, `quit`; the
 // screen (visible texts and [content descriptions]) is printed once the main looper is idle.
-// With no API server named by CULTUREWALKS_API_BASE_URL, it starts the API stand-in on a free
+// The device reaches this machine only. With no API server named by CULTUREWALKS_API_BASE_URL, it starts the API stand-in on a free
 // port of 127.0.0.1 and points the app at it.
 using System;
 using System.Linq;
@@ -24,6 +24,9 @@ namespace CultureWalks.AndroidHost
         /// </summary>
         public static Activity Launch(Assembly app, string intentUri = null)
         {
+            // The device is online to this machine only: requests to other hosts go to a closed
+            // local port and fail, as with no connection.
+            System.Net.Http.HttpClient.DefaultProxy = new WebProxy(new Uri("http://127.0.0.1:9"), true, new[] { @"^127\.0\.0\.1$", "^localhost$" });
             var applicationType = app.GetTypes().Single(t => typeof(Application).IsAssignableFrom(t) && t.GetCustomAttribute<ApplicationAttribute>() != null);
             var launcherType = app.GetTypes().Single(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
             var application = (Application)Activator.CreateInstance(applicationType, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { IntPtr.Zero, JniHandleOwnership.DoNotTransfer }, null);
