@@ -162,6 +162,9 @@ namespace CultureWalks.Tests.App
             Device.TapAt(point.X, point.Y);
             Assert.True(Shows("Harbour Stories"));
             Assert.Contains("639 m", Device.Screen());
+            var tour = LorroLin.CultureWalks.App.Application.Instance.Services.GetService(typeof(LorroLin.CultureWalks.App.Services.DataProvider)) is LorroLin.CultureWalks.App.Services.DataProvider data ? data.AppData.Tours.Single(t => t.Name == "Harbour Stories") : null;
+            Assert.True(Device.WaitUntil(() => new[] { MapStyle.GetTourRouteLayerIdentifier(tour), MapStyle.GetTourMarkerLayerIdentifier(tour) }
+                .All(id => mapView.Style.HasLayer(id) && mapView.Style.GetLayer(id).Visible), Patience));
             Assert.True(Logged("walks", "walk_name", "Harbour Stories"));
 
             Assert.True(Device.Tap("Harbour Stories"));
@@ -171,6 +174,7 @@ namespace CultureWalks.Tests.App
 
             Device.TapAt(point.X, point.Y - 250);
             Assert.True(Device.WaitUntil(() => !Device.Screen().Contains("Harbour Stories"), Patience));
+            Assert.True(Device.WaitUntil(() => !mapView.Style.GetLayer(MapStyle.GetTourRouteLayerIdentifier(tour)).Visible, Patience));
         }
 
         /// <summary>
