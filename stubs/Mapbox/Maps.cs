@@ -22,8 +22,6 @@ namespace Com.Mapbox.Mapboxsdk
 {
     public sealed class Mapbox : Java.Lang.Object
     {
-        static Mapbox instance;
-
         Mapbox(string accessToken)
         {
             AccessToken = accessToken;
@@ -31,7 +29,7 @@ namespace Com.Mapbox.Mapboxsdk
 
         public string AccessToken { get; }
 
-        public static Mapbox GetInstance(Context context, string accessToken) => instance = new Mapbox(accessToken);
+        public static Mapbox GetInstance(Context context, string accessToken) => new Mapbox(accessToken);
     }
 }
 
@@ -127,7 +125,6 @@ namespace Com.Mapbox.Mapboxsdk.Maps
         }
 
         public event EventHandler CameraMove;
-        public event EventHandler CameraIdle;
 
         public UiSettings UiSettings { get; } = new UiSettings();
         public Projection Projection { get; }
@@ -143,11 +140,7 @@ namespace Com.Mapbox.Mapboxsdk.Maps
             {
                 cameraPosition = new CameraPosition.Builder(value).Padding(value.Padding ?? cameraPosition.Padding).Build();
                 // The map hears of the move when it next renders, as on a device.
-                new Handler(Looper.MainLooper).Post(() =>
-                {
-                    CameraMove?.Invoke(this, EventArgs.Empty);
-                    CameraIdle?.Invoke(this, EventArgs.Empty);
-                });
+                new Handler(Looper.MainLooper).Post(() => CameraMove?.Invoke(this, EventArgs.Empty));
             }
         }
 
@@ -167,8 +160,6 @@ namespace Com.Mapbox.Mapboxsdk.Maps
         });
 
         public void AddOnMapClickListener(IOnMapClickListener listener) => clickListeners.Add(listener);
-
-        public void RemoveOnMapClickListener(IOnMapClickListener listener) => clickListeners.Remove(listener);
 
         internal void Click(LatLng point)
         {
@@ -366,8 +357,6 @@ namespace Com.Mapbox.Mapboxsdk.Maps
 
         public IList<Layer> Layers => layers.ToList();
 
-        public IList<Source> Sources => sources.Values.ToList();
-
         public Layer GetLayer(string id) => layers.FirstOrDefault(l => l.Id == id);
 
         public Source GetSource(string id) => id != null && sources.TryGetValue(id, out var source) ? source : null;
@@ -390,8 +379,6 @@ namespace Com.Mapbox.Mapboxsdk.Maps
         }
 
         public void AddLayerAbove(Layer layer, string above) => AddLayerAt(layer, layers.FindIndex(l => l.Id == above) is var i && i < 0 ? layers.Count : i + 1);
-
-        public void AddLayerBelow(Layer layer, string below) => AddLayerAt(layer, layers.FindIndex(l => l.Id == below) is var i && i < 0 ? layers.Count : i);
     }
 }
 

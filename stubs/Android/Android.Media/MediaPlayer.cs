@@ -39,8 +39,6 @@ namespace Android.Media
 
         public bool IsPlaying { get; private set; }
 
-        public int Duration => (int)durationMs;
-
         public void SetOnCompletionListener(IOnCompletionListener listener) => completionListener = listener;
 
         public void SetOnErrorListener(IOnErrorListener listener) => errorListener = listener;
