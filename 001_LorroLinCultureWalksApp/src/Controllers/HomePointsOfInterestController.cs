@@ -241,9 +241,11 @@ namespace LorroLin.CultureWalks.App.Controllers
             /// <summary>
             /// Returns the first character of the name in the row at the scroll position, so the
             /// popup letter matches the natural-sort order of the current list. Throws if a name is
-            /// empty, and reads the array as rebuilt by the latest BuildData call.
+            /// empty, and reads the array as rebuilt by the latest BuildData call. The position
+            /// counts the list's section header, so it is turned into a row first; the header gives
+            /// the first row's letter.
             /// </summary>
-            public string GetPopupText(int position) => controller.PointsOfInterest[position].Name.Substring(0, 1);
+            public string GetPopupText(int position) => controller.PointsOfInterest[Math.Max(0, controller.ListView.AsNative<XListView>().RowPathFromPosition(position).Row)].Name.Substring(0, 1);
 
             public void Accept(Java.Lang.Object obj)
             {

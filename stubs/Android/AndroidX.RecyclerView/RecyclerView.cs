@@ -100,8 +100,10 @@ namespace AndroidX.RecyclerView.Widget
 
         public void ScrollToPosition(int position)
         {
-            var child = position >= 0 && position < holders.Count ? holders[position].ItemView : null;
-            ScrollTo(0, child?.Top ?? 0);
+            // As the linear layout does: the least scroll that shows the whole item.
+            if ((position >= 0 && position < holders.Count ? holders[position].ItemView : null) is not { } child)
+                return;
+            ScrollTo(0, Math.Max(Math.Min(ScrollY, child.Top - PaddingTop), child.Bottom + PaddingBottom - Height));
         }
 
         public void SmoothScrollToPosition(int position) => ScrollToPosition(position);

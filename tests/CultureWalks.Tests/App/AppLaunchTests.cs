@@ -16,6 +16,8 @@ namespace CultureWalks.Tests.App
         internal static void WaitForHome()
         {
             Assert.True(Device.WaitUntil(() => Device.TopActivity is LorroLin.CultureWalks.App.ApplicationActivity && Device.Screen().Contains("Places"), Patience), string.Join(" | ", Device.Screen()));
+            // The map's walk markers are added once the style and the app data have loaded.
+            Assert.True(Device.WaitUntil(() => LorroLin.CultureWalks.App.Application.Instance.MapView.Style?.HasLayer("CultureWalks-home-tours-small-marker-layer") == true, Patience));
         }
 
         [Fact]

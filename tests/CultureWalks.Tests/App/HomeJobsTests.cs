@@ -53,6 +53,49 @@ namespace CultureWalks.Tests.App
             Assert.True(Logged("screenview", "screenname", "Home - Map"));
         }
 
+        /// <summary>
+        /// The view and the views under it that are shown.
+        /// </summary>
+        static System.Collections.Generic.IEnumerable<Android.Views.View> Shown(Android.Views.View view) => view.Visibility != Android.Views.ViewStates.Visible || view.Alpha <= 0
+            ? Enumerable.Empty<Android.Views.View>()
+            : new[] { view }.Concat(view is Android.Views.ViewGroup g ? Enumerable.Range(0, g.ChildCount).SelectMany(i => Shown(g.GetChildAt(i))) : Enumerable.Empty<Android.Views.View>());
+
+        [Fact]
+        public void FiveTapsOnTheWalksLogoTurnOnDebugModeForTheNextLaunch()
+        {
+            AppLaunchTests.WaitForHome();
+            Assert.True(Device.Tap("Walks"));
+            Assert.True(Shows("Quay to Cathedral"));
+            // The logo is the clickable image without a description in the shown navigation bar.
+            var logo = Device.RunOnMain(() =>
+            {
+                var bar = Shown(Device.TopActivity.Window.DecorView).OfType<WelbeBex.Xplat.UI.Droid.XNavigationBar>().Single();
+                var view = Shown(bar).Single(v => v is Android.Widget.ImageView && v.Clickable && v.ContentDescription == null);
+                var location = new int[2];
+                view.GetLocationInWindow(location);
+                return (X: location[0] + view.Width / 2f, Y: location[1] + view.Height / 2f);
+            });
+            var settings = ((LorroLin.CultureWalks.App.Services.IEnvironment)LorroLin.CultureWalks.App.Application.Instance.Services.GetService(typeof(LorroLin.CultureWalks.App.Services.IEnvironment))).Settings;
+            try
+            {
+                for (var tap = 0; tap < 4; tap++)
+                    Device.TapAt(logo.X, logo.Y);
+                Assert.False(settings.DebugModeEnabled);
+                Device.TapAt(logo.X, logo.Y);
+                Assert.True(Shows("Debug Mode Enabled"));
+                Assert.True(settings.DebugModeEnabled);
+                Assert.Contains(Device.Screen(), l => l.Equals("Exit", StringComparison.OrdinalIgnoreCase));
+            }
+            finally
+            {
+                // "Exit" ends the process; another alert takes the shared alert view's place instead.
+                settings.DebugModeEnabled = false;
+                Device.RunOnMain(() => new Alert { Title = "Test over", PrimaryButton = "OK" }.Open(Device.TopActivity));
+                Assert.True(Device.Tap("OK"));
+            }
+            BackToMap();
+        }
+
         [Fact]
         public void InfoPageOpensFromTheApiServerInTheSheetAndCloses()
         {
@@ -94,6 +137,19 @@ namespace CultureWalks.Tests.App
             var names = new[] { "Bond Store", "Customs Steps", "Lane Mural", "Old Wharf", "Rooftop Figure" };
             var screen = Device.Screen().ToList();
             Assert.Equal(names, names.OrderBy(screen.IndexOf));
+
+            // Dragging the fast-scroll thumb to the end pops up the last place's letter.
+            void Drag(Android.Views.MotionEventActions action) => Device.RunOnMain(() =>
+            {
+                var list = Shown(Device.TopActivity.Window.DecorView).OfType<WelbeBex.Xplat.UI.Droid.XListView>().Single();
+                var location = new int[2];
+                list.GetLocationInWindow(location);
+                Device.TopActivity.Window.DecorView.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(0, 0, action,
+                    location[0] + list.Width - 10, location[1] + list.Height - 10, Android.Views.MetaKeyStates.None));
+            });
+            Drag(Android.Views.MotionEventActions.Down);
+            Assert.True(Shows("R"));
+            Drag(Android.Views.MotionEventActions.Up);
 
             Assert.True(Device.Tap("Old Wharf"));
             Assert.True(Shows("The first timber wharf stood here. Ships unloaded wool and wheat. The wharf burned in 1890."));
@@ -166,6 +222,14 @@ namespace CultureWalks.Tests.App
             Assert.True(Device.WaitUntil(() => new[] { MapStyle.GetTourRouteLayerIdentifier(tour), MapStyle.GetTourMarkerLayerIdentifier(tour) }
                 .All(id => mapView.Style.HasLayer(id) && mapView.Style.GetLayer(id).Visible), Patience));
             Assert.True(Logged("walks", "walk_name", "Harbour Stories"));
+
+            // The route is light on satellite tiles and dark on streets.
+            string RouteColour() => Device.RunOnMain(() => mapView.Style.NativeObject.GetLayer(MapStyle.GetTourRouteLayerIdentifier(tour)).GetProperty("line-color").Value.ToString());
+            Assert.Equal("rgba(4, 28, 44, 1)", RouteColour());
+            TapMapTool(2);
+            Assert.Equal("rgba(255, 255, 255, 1)", RouteColour());
+            TapMapTool(1);
+            Assert.Equal("rgba(4, 28, 44, 1)", RouteColour());
 
             Assert.True(Device.Tap("Harbour Stories"));
             Assert.True(Shows("Start Walk & listen to audio guide"));
