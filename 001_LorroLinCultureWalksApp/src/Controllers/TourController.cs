@@ -62,9 +62,9 @@ namespace LorroLin.CultureWalks.App.Controllers
         public override Colour NavigationBarBackgroundColour => Colour.Transparent;
         public override bool MapViewEditor => true;
         /// <summary>
-        /// These layers belong to the tour. The large marker layer is left out of this list.
+        /// These layers belong to the tour; they are shown again when the walk is revisited.
         /// </summary>
-        public override string[] MapLayerIdentifiers => new string[] { MapStyle.GetTourRouteLayerIdentifier(Tour), PointsOrdinalSmallLayerId, PointsOrdinalLabelLayerId };
+        public override string[] MapLayerIdentifiers => new string[] { MapStyle.GetTourRouteLayerIdentifier(Tour), PointsOrdinalSmallLayerId, PointsOrdinalLargeLayerId, PointsOrdinalLabelLayerId };
 
         private Tour Tour { get; }
         private TourType TourType { get; }
@@ -171,8 +171,8 @@ namespace LorroLin.CultureWalks.App.Controllers
             mapStyle.EnsureTourRouteLayer(Tour);
 
             MapGeoJsonSource? poisSource = null;
-            // When the source already exists, poisSource stays null, but the label layer below
-            // still gets added with it.
+            // When the source already exists, poisSource stays null; the label layer below is then
+            // there from the earlier visit too.
             if (!mapStyle.HasSource(PointsSourceId))
             {
                 MapFeatureCollection poisFeature = new MapFeatureCollection();
@@ -231,20 +231,21 @@ namespace LorroLin.CultureWalks.App.Controllers
                 }
                 // Labels sit just under the small ordinal layer and fade in sharply between zoom
                 // 16 and 16.1, so they show only when zoomed in.
-                mapStyle.AddLayer(new MapSymbolLayer(PointsOrdinalLabelLayerId, poisSource)
-                {
-                    IconImageIdentifier = MapExpressions.Expression.Concat((MapExpressions.Expression)"point-marker-label-", MapExpressions.Expression.Get("PointOfInterestId")),
-                    IconAllowsOverlap = true,
-                    IconIgnoresPlacement = true,
-                    IconOpacity = MapExpressions.Expression.Interpolate(MapExpressions.Expression.Linear(), MapExpressions.Expression.Zoom(),
-                        MapExpressions.Expression.Stop(16, (MapExpressions.Expression)0),
-                        MapExpressions.Expression.Stop(16.1, (MapExpressions.Expression)1)),
-                    IconTranslation = (MapExpressions.Expression)new XPointF(0, 30),
-                    IconTranslationAnchor = (MapExpressions.Expression)MapTextTranslationAnchor.ViewPort
-                }, mapStyle.IndexOfLayer(PointsOrdinalSmallLayerId));
+                if (!mapStyle.HasLayer(PointsOrdinalLabelLayerId))
+                    mapStyle.AddLayer(new MapSymbolLayer(PointsOrdinalLabelLayerId, poisSource)
+                    {
+                        IconImageIdentifier = MapExpressions.Expression.Concat((MapExpressions.Expression)"point-marker-label-", MapExpressions.Expression.Get("PointOfInterestId")),
+                        IconAllowsOverlap = true,
+                        IconIgnoresPlacement = true,
+                        IconOpacity = MapExpressions.Expression.Interpolate(MapExpressions.Expression.Linear(), MapExpressions.Expression.Zoom(),
+                            MapExpressions.Expression.Stop(16, (MapExpressions.Expression)0),
+                            MapExpressions.Expression.Stop(16.1, (MapExpressions.Expression)1)),
+                        IconTranslation = (MapExpressions.Expression)new XPointF(0, 30),
+                        IconTranslationAnchor = (MapExpressions.Expression)MapTextTranslationAnchor.ViewPort
+                    }, mapStyle.IndexOfLayer(PointsOrdinalSmallLayerId));
 
-                // Highlights the first stop, to match the first card.
-                PresentPointOfInterestMapMarker(PointsOfInterest.First());
+                // Highlights the stop the walk starts at, to match its card.
+                PresentPointOfInterestMapMarker(PointsOfInterest[PointOfInterestStartIndex]);
             }
         }
 

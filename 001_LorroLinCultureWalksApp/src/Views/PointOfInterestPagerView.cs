@@ -165,7 +165,7 @@ namespace LorroLin.CultureWalks.App.Views
         public void OnPageScrollStateChanged(int state)
         {
             // The change is detected by comparing against the last known page, so an index change
-            // raises PageChanged when the scroll state changes.
+            // raises PageChanged once, when the page is selected or the scroll state changes.
             var page = Pager.CurrentItem;
             if (page != currentActivePageIndex)
             {
@@ -189,7 +189,9 @@ namespace LorroLin.CultureWalks.App.Views
 
         public void OnPageSelected(int position)
         {
-
+            // A jump without animation changes no scroll state, so the page change is raised here
+            // too; the state isn't read.
+            OnPageScrollStateChanged(0);
         }
 
         public PointOfInterestPagerView(ViewController parentController, PointOfInterest[] pointsOfInterest, Tour tour)
@@ -333,8 +335,10 @@ namespace LorroLin.CultureWalks.App.Views
                 
                 this.Controller = new PointOfInterestDetailController(PointOfInterest, Tour);
 
-                var controllerView = this.Controller.View;
-                card.AddView(controllerView, -1, -1);
+                // Read through XViewController, as the modal does, so the controller's view is loaded.
+                var controllerView = ((XViewController)this.Controller).View;
+                // Below the card's drag handle, which stays visible and takes its taps.
+                card.AddView(controllerView, 0, new ViewGroup.LayoutParams(-1, -1));
 
                 // The controller gets the appearing then appeared callbacks, shared before native,
                 // as the view is built.

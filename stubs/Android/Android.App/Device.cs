@@ -211,8 +211,9 @@ namespace Android.App
         /// <summary>
         /// A finger tap (down and up) on the centre of the first (or the occurrence-th, from 0)
         /// view, in drawing order, whose text or content description is the given text and that
-        /// a person can see there: nothing drawn later with content (a background, text, an
-        /// image or a click handler) covers its centre. False when there is none.
+        /// a person can see there: its centre is in the window, and nothing drawn later with
+        /// content (a background, text, an image or a click handler) covers its centre. False
+        /// when there is none.
         /// </summary>
         public static bool Tap(string text, int occurrence = 0)
         {
@@ -243,6 +244,8 @@ namespace Android.App
                 bool Seen(Android.Views.View candidate)
                 {
                     var centre = Centre(candidate);
+                    if (!Contains(decor, centre))
+                        return false;
                     var top = visible.LastOrDefault(v => (v.Background != null || v.Clickable || v is Android.Widget.TextView || v is Android.Widget.ImageView) && Contains(v, centre));
                     return top == null || Within(top, candidate) || Within(candidate, top);
                 }

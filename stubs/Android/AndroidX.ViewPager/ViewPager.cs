@@ -2,7 +2,7 @@
 // androidx.viewpager2's ViewPager2 with FragmentStateAdapter. Pages are made by the adapter for
 // the current item and its neighbours (within the offscreen limit) when the pager is measured
 // or moved, and laid out side by side from the current one; pages out of range are destroyed.
-// There is no swiping: the current item changes when set.
+// A horizontal swipe over a third of the pager's width moves to the next or previous page.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -75,6 +75,39 @@ namespace AndroidX.ViewPager.Widget
         }
 
         public void SetOnPageChangeListener(IOnPageChangeListener listener) => this.listener = listener;
+
+        float downX, downY;
+        bool dragging;
+
+        /// <summary>
+        /// A move that goes sideways further than the touch slop, and more than it goes up or
+        /// down, starts a drag; the pager then takes the rest of the touch.
+        /// </summary>
+        public override bool OnInterceptTouchEvent(MotionEvent e)
+        {
+            if (e.Action == MotionEventActions.Down)
+            {
+                (downX, downY, dragging) = (e.GetX(), e.GetY(), false);
+            }
+            else if (e.Action == MotionEventActions.Move && !dragging && Math.Abs(e.GetX() - downX) > 8 * Context.Resources.DisplayMetrics.Density
+                && Math.Abs(e.GetX() - downX) > Math.Abs(e.GetY() - downY))
+            {
+                dragging = true;
+                listener?.OnPageScrollStateChanged(1);
+            }
+            return dragging;
+        }
+
+        public override bool OnTouchEvent(MotionEvent e)
+        {
+            if (dragging && (e.Action == MotionEventActions.Up || e.Action == MotionEventActions.Cancel))
+            {
+                dragging = false;
+                var dx = e.GetX() - downX;
+                SetCurrentItem(currentItem + (e.Action == MotionEventActions.Up && Math.Abs(dx) > Width / 3 ? (dx < 0 ? 1 : -1) : 0), true);
+            }
+            return true;
+        }
 
         public void SetCurrentItem(int item, bool smoothScroll)
         {

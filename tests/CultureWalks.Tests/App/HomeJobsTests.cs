@@ -15,15 +15,15 @@ namespace CultureWalks.Tests.App
     {
         static readonly TimeSpan Patience = TimeSpan.FromSeconds(20);
 
-        static bool Shows(string text) => Device.WaitUntil(() => Device.Screen().Contains(text), Patience);
+        internal static bool Shows(string text) => Device.WaitUntil(() => Device.Screen().Contains(text), Patience);
 
-        static bool Logged(string name, string key, string value) => Device.WaitUntil(() =>
+        internal static bool Logged(string name, string key, string value) => Device.WaitUntil(() =>
             Firebase.Analytics.FirebaseAnalytics.GetInstance(null).LoggedEvents.Any(e => e.Name == name && e.Parameters.GetString(key) == value), Patience);
 
         /// <summary>
         /// Back from a pushed screen; a back press during the push's transition is not taken.
         /// </summary>
-        static void BackFrom(string shownText)
+        internal static void BackFrom(string shownText)
         {
             for (var attempt = 0; attempt < 5 && Device.Screen().Contains(shownText); attempt++)
             {
@@ -33,7 +33,7 @@ namespace CultureWalks.Tests.App
             Assert.DoesNotContain(shownText, Device.Screen());
         }
 
-        static void BackToMap()
+        internal static void BackToMap()
         {
             Assert.True(Device.Tap("Map"));
             Assert.True(Shows("[Selected. Map.\n .]"));
@@ -56,7 +56,7 @@ namespace CultureWalks.Tests.App
         /// <summary>
         /// The view and the views under it that are shown.
         /// </summary>
-        static System.Collections.Generic.IEnumerable<Android.Views.View> Shown(Android.Views.View view) => view.Visibility != Android.Views.ViewStates.Visible || view.Alpha <= 0
+        internal static System.Collections.Generic.IEnumerable<Android.Views.View> Shown(Android.Views.View view) => view.Visibility != Android.Views.ViewStates.Visible || view.Alpha <= 0
             ? Enumerable.Empty<Android.Views.View>()
             : new[] { view }.Concat(view is Android.Views.ViewGroup g ? Enumerable.Range(0, g.ChildCount).SelectMany(i => Shown(g.GetChildAt(i))) : Enumerable.Empty<Android.Views.View>());
 
