@@ -51,12 +51,12 @@ namespace LorroLin.CultureWalks.App.Controllers
         /// </summary>
         private async Task InitialiseAsync()
         {
+            var timeout = TimeSpan.FromSeconds(10);
+
+            var cts = new CancellationTokenSource(timeout);
+
             try
             {
-                var timeout = TimeSpan.FromSeconds(10);
-
-                var cts = new CancellationTokenSource(timeout);
-
                 loadingSpinner.Start();
 
                 Log.Info($"Loading app data & initialising map, max time {timeout.TotalSeconds} seconds...");
@@ -77,7 +77,9 @@ namespace LorroLin.CultureWalks.App.Controllers
                 Log.Error("Failed to load the app data due to a timeout.");
                 HandleError(appDataError: true, ex);
             }
-            catch (OperationCanceledException ex)
+            // A time-out that the data provider's fallback could not cover arrives as its own
+            // error, so the token tells that it was a time-out.
+            catch (Exception ex) when (ex is OperationCanceledException || cts.IsCancellationRequested)
             {
                 Log.Error("Failed to load the app data due to a timeout.");
                 HandleError(appDataError: true, ex);
@@ -96,7 +98,7 @@ namespace LorroLin.CultureWalks.App.Controllers
 
         private void HandleError(bool appDataError, Exception ex)
         {
-            var message = (appDataError ? Strings.AppDataLoadErrorAlertMessage : Strings.UnknownErrorAlertMessage);
+            var message = (appDataError ? string.Format(Strings.AppDataLoadErrorAlertMessage, ex.Message) : Strings.UnknownErrorAlertMessage);
 
             new Alert()
             {

@@ -279,11 +279,18 @@ namespace Android.App
         }
 
         /// <summary>
-        /// The back key, given to the top activity.
+        /// The back key, given to the top activity, or first to a dialog shown over it, which
+        /// it cancels.
         /// </summary>
         public static void Back()
         {
-            RunOnMain(() => TopActivity?.OnBackPressed());
+            RunOnMain(() =>
+            {
+                if (TopActivity is AndroidX.Fragment.App.FragmentActivity { SupportFragmentManager.ShownDialogs: [.., var dialog] })
+                    dialog.Dismiss();
+                else
+                    TopActivity?.OnBackPressed();
+            });
             WaitForIdle();
         }
 

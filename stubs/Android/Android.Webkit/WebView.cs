@@ -1,8 +1,10 @@
 // Stand-in for android.webkit.WebView and its clients: there is no browser engine. A page is
-// fetched (or taken as given) and kept as text with a back/forward history; the client hears
-// that it finished on the main looper, and the only script it runs is reading document.title.
+// fetched (or taken as given) and kept as text with a back/forward history, and its links can be
+// followed (TapLink); the client hears that it finished on the main looper, and the only script
+// it runs is reading document.title.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
@@ -84,6 +86,20 @@ namespace Android.Webkit
         }
 
         void Finish() => new Handler(Looper.MainLooper).Post(() => client?.OnPageFinished(this, Url));
+
+        /// <summary>
+        /// A finger on the shown page's link with that text: the link's address, resolved against
+        /// the page's, is loaded. False when the page has no such link.
+        /// </summary>
+        public bool TapLink(string text)
+        {
+            var link = current < 0 ? null : Regex.Matches(history[current].Html, "<a[^>]*href=[\"']([^\"']*)[\"'][^>]*>(.*?)</a>", RegexOptions.IgnoreCase | RegexOptions.Singleline)
+                .FirstOrDefault(m => System.Net.WebUtility.HtmlDecode(m.Groups[2].Value.Trim()) == text);
+            if (link == null)
+                return false;
+            LoadUrl(new Uri(new Uri(Url), link.Groups[1].Value).AbsoluteUri);
+            return true;
+        }
 
         public bool CanGoBack() => current > 0;
 

@@ -43,6 +43,11 @@ namespace AndroidX.Fragment.App
         }
 
         internal FragmentActivity Activity { get; }
+
+        /// <summary>
+        /// The dialog fragments shown and not yet dismissed, the last one on top.
+        /// </summary>
+        internal List<DialogFragment> ShownDialogs { get; } = new List<DialogFragment>();
     }
 
     /// <summary>
@@ -108,9 +113,14 @@ namespace AndroidX.Fragment.App
             OnCreate(null);
             Dialog = OnCreateDialog(null);
             AddTo(manager.Activity, (ViewGroup)manager.Activity.Window.DecorView);
+            manager.ShownDialogs.Add(this);
         }
 
-        public void Dismiss() => RemoveView();
+        public void Dismiss()
+        {
+            Activity?.SupportFragmentManager.ShownDialogs.Remove(this);
+            RemoveView();
+        }
     }
 }
 

@@ -1,5 +1,5 @@
 // Stand-in for Microsoft AppCenter (a crash-reporting service, not rebuilt): Start records the
-// services it was asked to start and sends nothing.
+// app secret and the services it was asked to start, and sends nothing.
 using System;
 using System.Collections.Generic;
 
@@ -11,7 +11,13 @@ namespace Microsoft.AppCenter
 
         public static IReadOnlyList<Type> StartedServices => started;
 
-        public static void Start(string appSecret, params Type[] services) => started.AddRange(services);
+        public static string AppSecret { get; private set; }
+
+        public static void Start(string appSecret, params Type[] services)
+        {
+            AppSecret = appSecret;
+            started.AddRange(services);
+        }
     }
 }
 

@@ -36,7 +36,7 @@ namespace CultureWalks.Tests.Data
             Directory.Delete(folder, true);
         }
 
-        static int FreePort()
+        internal static int FreePort()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
