@@ -2,7 +2,7 @@
 // creates the app's [Application] class through the constructor the runtime uses, runs its
 // OnCreate on the main looper, then starts the MainLauncher [Activity] (with an intent URI for a
 // deep link, when given; --grant-location and --location LAT,LON set the device's permission
-// answer and place). Typed commands drive it: `tap TEXT`, `back`, `screen`, `quit`; the
+// answer and place). Typed commands drive it: `tap TEXT`, `scroll TEXT`, `back`, `screen`, `quit`; the
 // screen (visible texts and [content descriptions]) is printed once the main looper is idle.
 // The device reaches this machine only. With no API server named by CULTUREWALKS_API_BASE_URL, it starts the API stand-in on a free
 // port of 127.0.0.1 and points the app at it.
@@ -79,8 +79,9 @@ namespace CultureWalks.AndroidHost
                 line = line.Trim();
                 if (line == "quit") break;
                 if (line.StartsWith("tap ")) { if (!Device.Tap(line.Substring(4).Trim())) Console.WriteLine($"nothing to tap: {line.Substring(4).Trim()}"); }
+                else if (line.StartsWith("scroll ")) { if (!Device.ScrollTo(line.Substring(7).Trim())) Console.WriteLine($"nothing to scroll to: {line.Substring(7).Trim()}"); }
                 else if (line == "back") Device.Back();
-                else if (line != "screen") { Console.WriteLine("commands: tap TEXT, back, screen, quit"); continue; }
+                else if (line != "screen") { Console.WriteLine("commands: tap TEXT, scroll TEXT, back, screen, quit"); continue; }
                 PrintScreen();
             }
 

@@ -629,8 +629,6 @@ namespace LorroLin.CultureWalks.App.Controllers
             Slideshow = new PointOfInterestSlideshow(PointOfInterest);
             Slideshow.BackgroundColour = Theme.SkeletonBackgroundColour;
             Slideshow.SetCornerRadius(20);
-            Slideshow.ImageActioned += OnSlideshowImageActioned;
-            Slideshow.ImageChanged += OnSlideshowImageChanged;
 
             if (ImageCaptions.Any() || !string.IsNullOrWhiteSpace(ExtraInfoText))
             {
@@ -879,6 +877,10 @@ namespace LorroLin.CultureWalks.App.Controllers
             base.OnViewAppearedShared(animated);
 
             // Subscribe to buttons
+
+            Slideshow.ImageActioned += OnSlideshowImageActioned;
+            Slideshow.ImageChanged += OnSlideshowImageChanged;
+            Slideshow.Rebind();
 
             if (AudioPresentationButton != null)
             {

@@ -90,6 +90,7 @@ namespace LorroLin.CultureWalks.App.Services
             // old indices are not spoken.
             this.textToSpeech.Stop();
             this.CurrentText = text;
+            this.currentUtteranceIndex = 0;
             // Splits on full stops and newlines into sentence-sized utterances. For example "Hi.
             // Look up.\n" gives "Hi" and "Look up".
             this.utterances = text.Split(new [] { '.', '\n' }, StringSplitOptions.RemoveEmptyEntries)

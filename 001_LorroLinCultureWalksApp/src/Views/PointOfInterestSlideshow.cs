@@ -94,8 +94,17 @@ namespace LorroLin.CultureWalks.App.Views
         }
 
         /// <summary>
-        /// Callers should call this when the slideshow is discarded so the pager stops delivering
-        /// page changes to it.
+        /// Callers call this each time the slideshow is shown, so the pager delivers page changes
+        /// to it until Unbind.
+        /// </summary>
+        public void Rebind()
+        {
+            this.ImagePager.RegisterOnPageChangeCallback(this.PageChangeCallbackHandler);
+        }
+
+        /// <summary>
+        /// Callers should call this when the slideshow is hidden or discarded so the pager stops
+        /// delivering page changes to it.
         /// </summary>
         public void Unbind()
         {
@@ -124,7 +133,6 @@ namespace LorroLin.CultureWalks.App.Views
             this.AddView(this.ImagePager, -1, -1);
 
             this.PageChangeCallbackHandler = new PageChangeCallback(this);
-            this.ImagePager.RegisterOnPageChangeCallback(this.PageChangeCallbackHandler);
 
             this.PageIndicator = new PageControl(this.Context!)
             {

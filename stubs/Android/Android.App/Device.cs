@@ -258,6 +258,26 @@ namespace Android.App
             return tapped;
         }
 
+        /// <summary>
+        /// A swipe on the scroll view that holds the first view showing this text, until that
+        /// view is in the middle of it or the scroll view's content ends. False when there is none.
+        /// </summary>
+        public static bool ScrollTo(string text) => RunOnMain(() =>
+        {
+            var target = TopActivity == null ? null : VisibleViews(TopActivity.Window.DecorView).FirstOrDefault(v => Label(v) == text || Label(v) == $"[{text}]");
+            var scroll = target?.Parent as Android.Views.View;
+            while (scroll != null && scroll is not Android.Widget.ScrollView)
+                scroll = scroll.Parent as Android.Views.View;
+            if (scroll is not Android.Widget.ScrollView { ChildCount: > 0 } scrollView)
+                return false;
+            int[] targetAt = new int[2], scrollAt = new int[2];
+            target.GetLocationInWindow(targetAt);
+            scrollView.GetLocationInWindow(scrollAt);
+            var y = scrollView.ScrollY + targetAt[1] + target.Height / 2 - scrollAt[1] - scrollView.Height / 2;
+            scrollView.ScrollTo(0, Math.Clamp(y, 0, Math.Max(0, scrollView.GetChildAt(0).Height + scrollView.PaddingTop + scrollView.PaddingBottom - scrollView.Height)));
+            return true;
+        });
+
         static void Touch(Android.Views.View decor, float x, float y)
         {
             var now = (long)Looper.UptimeMillis;

@@ -31,7 +31,7 @@ namespace Android.Speech.Tts
 
     public class TextToSpeech : Java.Lang.Object
     {
-        const int MillisecondsPerCharacter = 5;
+        const int MillisecondsPerCharacter = 20;
         readonly Queue<(string Text, string Id)> queue = new Queue<(string, string)>();
         readonly object gate = new object();
         UtteranceProgressListener progressListener;
