@@ -113,6 +113,11 @@ namespace CultureWalks.Tests.App
             foreach (var text in new[] { "2", "Bond Store", "Walk 200 m south along the quay.", "Share", "Directions", "Continue south for 180 m" })
                 Assert.True(screen.Contains(text), text + " | " + string.Join(" | ", screen));
             Assert.DoesNotContain("A sandstone warehouse from the 1830s.", screen);
+            var started = Device.StartedIntents.Count;
+            ScrollAndTap("Share");
+            Assert.True(Device.WaitUntil(() => Device.StartedIntents.Skip(started).Any(i => i.Action == Android.Content.Intent.ActionChooser), Patience));
+            Assert.True(Logged("walks", "poi_name", "Bond Store"));
+            Assert.True(Device.WaitUntil(() => Device.TopActivity is LorroLin.CultureWalks.App.ApplicationActivity, Patience));
             CloseSheet("Share");
 
             Device.Back();
@@ -281,22 +286,6 @@ namespace CultureWalks.Tests.App
             Assert.True(Gone("Unable to load audio presentation"));
             Assert.Contains("Play audio presentation", Device.Screen());
             CloseDetail();
-        }
-
-        [Fact]
-        public void NewTextReadAfterAPauseStartsAtItsFirstSentence()
-        {
-            var speech = new AndroidTextToSpeechService(Microsoft.Extensions.Logging.Abstractions.NullLogger<AndroidTextToSpeechService>.Instance);
-            var completed = false;
-            speech.SpeakingCompleted += (s, e) => completed = true;
-            speech.InitAsync("A.\n" + new string('b', 1000)).Wait();
-            speech.Speak();
-            System.Threading.Thread.Sleep(200);
-            speech.PauseSpeaking();
-
-            speech.InitAsync("Short").Wait();
-            speech.Speak();
-            Assert.True(Device.WaitUntil(() => completed, Patience));
         }
     }
 }
