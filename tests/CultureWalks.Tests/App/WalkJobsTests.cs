@@ -28,7 +28,7 @@ namespace CultureWalks.Tests.App
             AppLaunchTests.WaitForHome();
             Assert.True(Device.Tap("Walks"));
             Assert.True(Shows(name));
-            ScrollIntoView(v => v is Android.Widget.TextView t && t.Text == name);
+            Assert.True(Device.ScrollTo(name));
             Assert.True(Device.Tap(name));
             Assert.True(Shows(shownText));
         }
@@ -96,18 +96,6 @@ namespace CultureWalks.Tests.App
                 decor.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(0, 0, action, x, y, Android.Views.MetaKeyStates.None));
         });
 
-        /// <summary>
-        /// Scrolls the first such view up to the middle of the window, as a person would.
-        /// </summary>
-        static void ScrollIntoView(Func<Android.Views.View, bool> match) => Device.RunOnMain(() =>
-        {
-            var view = Shown(Device.TopActivity.Window.DecorView).First(match);
-            var location = new int[2];
-            view.GetLocationInWindow(location);
-            var scroll = Shown(Device.TopActivity.Window.DecorView).OfType<Android.Widget.ScrollView>().Last(v => Shown(v).Contains(view));
-            scroll.ScrollTo(0, scroll.ScrollY + location[1] - 900);
-        });
-
         [Fact]
         public void AWalkStepsThroughItsStopsByOverviewMapAndSwipeWithDirectionsOnEachCard()
         {
@@ -151,7 +139,7 @@ namespace CultureWalks.Tests.App
             // Back to the intro, then straight to the last stop: the walk's map layers are reused.
             BackFrom("[Toggle the walk viewer size. Currently minimised.]");
             Assert.True(Shows("[3. Customs Steps. You're at the end of the walk.]"));
-            ScrollIntoView(v => v.ContentDescription?.StartsWith("3. Customs Steps.") == true);
+            Assert.True(Device.ScrollTo("3. Customs Steps. You're at the end of the walk."));
             Assert.True(Device.Tap("3. Customs Steps."));
             Assert.True(Highlighted(walk, stop[2].Id));
             Assert.True(Device.WaitUntil(() => LorroLin.CultureWalks.App.Application.Instance.MapView.Style.GetLayer($"CultureWalks-tour-{walk.Id}-points-ordinal-layer-large").Visible, TimeSpan.FromSeconds(20)));
@@ -178,7 +166,7 @@ namespace CultureWalks.Tests.App
             Assert.True(Device.Tap(StartLabel));
             Assert.True(Shows("Head south along the quay for 200 m"));
             before = Device.StartedIntents.Count;
-            ScrollIntoView(v => v is Android.Widget.TextView { Text: "Share" });
+            Assert.True(Device.ScrollTo("Share"));
             Assert.True(Device.Tap("Share"));
             Assert.True(Device.WaitUntil(() => Device.StartedIntents.Count > before, TimeSpan.FromSeconds(20)));
             Assert.Equal(Data.GetTourShareUrl(Walk("Harbour Stories")), ((Intent)Device.StartedIntents.Last().Extras.GetParcelable(Intent.ExtraIntent)).GetStringExtra(Intent.ExtraText));
