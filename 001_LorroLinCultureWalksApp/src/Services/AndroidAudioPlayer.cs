@@ -28,7 +28,11 @@ namespace LorroLin.CultureWalks.App.Services
 			if (IsPlaying)
 				Pause();
 			
+			// A player takes a new source only when idle, and plays only once prepared; callers
+			// load off the UI thread, so preparing here doesn't block it.
+			mediaPlayer.Reset();
 			await mediaPlayer.SetDataSourceAsync(url.ToString());
+			mediaPlayer.Prepare();
 			
 			// Set only after SetDataSourceAsync returns, so a failed load leaves the old URL.
 			CurrentUrl = url;

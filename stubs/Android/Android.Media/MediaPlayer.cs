@@ -1,6 +1,8 @@
 // Stand-in for android.media.MediaPlayer: there is no sound device, so playing takes the
 // source's length (read from a WAV header; other formats play for no time) and then calls the
-// completion listener on the main looper. A source that can't be read fails as on a device.
+// completion listener on the main looper. A source that can't be read fails as on a device, and
+// the player keeps a device's states: a source is set only when idle (after a reset), and a start
+// before Prepare is an error, heard by the error listener and then, unhandled, as a completion.
 using System;
 using System.IO;
 using System.Threading.Tasks;
@@ -26,6 +28,7 @@ namespace Android.Media
         IOnErrorListener errorListener;
         long durationMs, positionMs, startedAt;
         int playToken;
+        bool hasSource, prepared;
 
         public interface IOnCompletionListener
         {
@@ -49,7 +52,8 @@ namespace Android.Media
 
         public async Task SetDataSourceAsync(string path)
         {
-            Reset();
+            if (hasSource)
+                throw new Java.Lang.IllegalStateException("setDataSource called in a state other than idle");
             byte[] data;
             try
             {
@@ -61,6 +65,14 @@ namespace Android.Media
             }
 
             durationMs = WavDurationMs(data);
+            hasSource = true;
+        }
+
+        public void Prepare()
+        {
+            if (!hasSource)
+                throw new Java.Lang.IllegalStateException("prepare called with no data source");
+            prepared = true;
         }
 
         static long WavDurationMs(byte[] data)
@@ -73,6 +85,15 @@ namespace Android.Media
         public void Start()
         {
             if (IsPlaying) return;
+            if (!prepared)
+            {
+                new Handler(Looper.MainLooper).Post(() =>
+                {
+                    if (errorListener?.OnError(this, MediaError.Unknown, -38) != true)
+                        completionListener?.OnCompletion(this);
+                });
+                return;
+            }
             IsPlaying = true;
             startedAt = SystemClock.UptimeMillis();
             var token = ++playToken;
@@ -98,6 +119,7 @@ namespace Android.Media
             playToken++;
             IsPlaying = false;
             positionMs = durationMs = 0;
+            hasSource = prepared = false;
         }
     }
 }

@@ -1,10 +1,9 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Android.App;
-using LorroLin.CultureWalks.App.Controllers;
 using LorroLin.CultureWalks.App.Services;
 using Xunit;
+using static CultureWalks.Tests.App.HomeJobsTests;
 
 namespace CultureWalks.Tests.App
 {
@@ -16,16 +15,7 @@ namespace CultureWalks.Tests.App
     {
         static readonly TimeSpan Patience = TimeSpan.FromSeconds(20);
 
-        static bool Shows(string text) => Device.WaitUntil(() => Device.Screen().Contains(text), Patience);
-
         static bool Gone(string text) => Device.WaitUntil(() => !Device.Screen().Contains(text), Patience);
-
-        static bool Logged(string name, string key, string value) => Device.WaitUntil(() =>
-            Firebase.Analytics.FirebaseAnalytics.GetInstance(null).LoggedEvents.Any(e => e.Name == name && e.Parameters.GetString(key) == value), Patience);
-
-        static IEnumerable<Android.Views.View> Shown(Android.Views.View view) => view.Visibility != Android.Views.ViewStates.Visible || view.Alpha <= 0
-            ? Enumerable.Empty<Android.Views.View>()
-            : new[] { view }.Concat(view is Android.Views.ViewGroup g ? Enumerable.Range(0, g.ChildCount).SelectMany(i => Shown(g.GetChildAt(i))) : Enumerable.Empty<Android.Views.View>());
 
         static T Find<T>(Func<T, bool> match = null) where T : Android.Views.View => Device.RunOnMain(() =>
             Shown(Device.TopActivity.Window.DecorView).OfType<T>().Last(v => match == null || match(v)));
@@ -91,39 +81,6 @@ namespace CultureWalks.Tests.App
             Assert.True(Device.RunOnMain(() => Find<LorroLin.CultureWalks.App.Views.PointOfInterestSlideshow>().Height > 0));
             Assert.True(Logged("poi", "poi_name", "Old Wharf"));
             CloseDetail();
-        }
-
-        [Fact]
-        public void DetailAsAWalkStopShowsItsOrdinalWalkTextShareAndDirections()
-        {
-            AppLaunchTests.WaitForHome();
-            // The walk intro loads the walk's directions, which a stop card shows.
-            Assert.True(Device.Tap("Walks"));
-            Assert.True(Shows("Harbour Stories"));
-            Assert.True(Device.Tap("Harbour Stories"));
-            Assert.True(Shows("Start Walk & listen to audio guide"));
-            var data = Service<DataProvider>();
-            var tour = data.AppData.Tours.Single(t => t.Name == "Harbour Stories");
-            Assert.True(Device.WaitUntil(() => data.GetCachedTourDirectionsAsync(tour.Id)?.Any() == true, Patience));
-
-            var intro = Device.RunOnMain(() => ((NavigationController)((LorroLin.CultureWalks.App.ApplicationActivity)Device.TopActivity).ContentController).TopController);
-            Device.RunOnMain(() => new ModalController(new NavigationController(new PointOfInterestDetailController(data.AppData.PointsOfInterest.Single(p => p.Name == "Bond Store"), tour), true)).Present(intro));
-            Assert.True(Shows("On this walk: the bond store as the colony's customs house."));
-            var screen = Device.Screen();
-            foreach (var text in new[] { "2", "Bond Store", "Walk 200 m south along the quay.", "Share", "Directions", "Continue south for 180 m" })
-                Assert.True(screen.Contains(text), text + " | " + string.Join(" | ", screen));
-            Assert.DoesNotContain("A sandstone warehouse from the 1830s.", screen);
-            var started = Device.StartedIntents.Count;
-            ScrollAndTap("Share");
-            Assert.True(Device.WaitUntil(() => Device.StartedIntents.Skip(started).Any(i => i.Action == Android.Content.Intent.ActionChooser), Patience));
-            Assert.True(Logged("walks", "poi_name", "Bond Store"));
-            Assert.True(Device.WaitUntil(() => Device.TopActivity is LorroLin.CultureWalks.App.ApplicationActivity, Patience));
-            CloseSheet("Share");
-
-            Device.Back();
-            Assert.True(Gone("Start Walk & listen to audio guide"));
-            Assert.True(Device.Tap("Map"));
-            Assert.True(Shows("[Selected. Map.\n .]"));
         }
 
         [Fact]
@@ -213,6 +170,23 @@ namespace CultureWalks.Tests.App
             PlayPauseAndResume("audio description", () => Service<ITextToSpeechService>().IsSpeaking);
             Assert.Equal("Old Wharf\nThe first timber wharf stood here. Ships unloaded wool and wheat. The wharf burned in 1890.", Service<ITextToSpeechService>().CurrentText);
             CloseDetail();
+        }
+
+        [Fact]
+        public void NewTextIsReadFromItsFirstSentenceAfterAPausedOne()
+        {
+            AppLaunchTests.WaitForHome();
+            var speech = Service<ITextToSpeechService>();
+            var completed = new System.Threading.ManualResetEventSlim();
+            speech.SpeakingCompleted += (s, e) => completed.Set();
+            Device.RunOnMain(() => speech.InitAsync("A. This second sentence is still being spoken when it is paused.")).Wait(Patience);
+            Device.RunOnMain(speech.Speak);
+            System.Threading.Thread.Sleep(300);
+            Device.RunOnMain(speech.PauseSpeaking);
+
+            Device.RunOnMain(() => speech.InitAsync("Short.")).Wait(Patience);
+            Device.RunOnMain(speech.Speak);
+            Assert.True(completed.Wait(Patience));
         }
 
         [Fact]

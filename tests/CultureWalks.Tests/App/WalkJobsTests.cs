@@ -113,6 +113,11 @@ namespace CultureWalks.Tests.App
             Assert.True(Device.Tap("Bond Store"));
             Assert.True(Highlighted(walk, stop[1].Id));
             Assert.True(Logged("poi", "poi_number", "2"));
+            // The card tells this walk's own context and description for the stop, and the way on.
+            var screen = Device.Screen();
+            foreach (var shown in new[] { "Walk 200 m south along the quay.", "On this walk: the bond store as the colony's customs house.", "Continue south for 180 m" })
+                Assert.Contains(shown, screen);
+            Assert.DoesNotContain(stop[1].Description, screen);
 
             // The handle maximises the sheet from where it starts, then minimises it.
             int SheetTop() => Device.RunOnMain(() => Shown(Device.TopActivity.Window.DecorView).OfType<LorroLin.CultureWalks.App.Views.PointOfInterestPagerView>().Single().CurrentTop);
