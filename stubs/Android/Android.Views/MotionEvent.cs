@@ -29,6 +29,12 @@ namespace Android.Views
         public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, MetaKeyStates metaState)
             => new MotionEvent(eventTime, action, x, y, x, y);
 
+        /// <summary>
+        /// This event with another action, as a group sends Cancel to the child it takes a
+        /// touch from.
+        /// </summary>
+        internal MotionEvent WithAction(MotionEventActions action) => new MotionEvent(EventTime, action, x, y, RawX, RawY);
+
         public MotionEventActions Action { get; }
         public MotionEventActions ActionMasked => Action;
         public long EventTime { get; }

@@ -1,6 +1,6 @@
 // Stand-in for android.view.ViewGroup: an ordered list of children with parent links. Children
-// added without params get the group's own default params type. Touches go to the topmost
-// visible child under the point unless the group intercepts them.
+// added without params get the group's own default params type. A touch goes to the topmost
+// visible child under its Down that takes it, unless the group intercepts it.
 using System.Linq;
 using System;
 using System.Collections.Generic;
@@ -186,29 +186,53 @@ namespace Android.Views
 
         public virtual bool OnInterceptTouchEvent(MotionEvent ev) => false;
 
+        View touchTarget;
+
+        /// <summary>
+        /// As on a device, the child that takes a touch's Down gets the rest of that touch, where
+        /// ever the finger goes, until the group intercepts it (the child then gets Cancel).
+        /// </summary>
         public override bool DispatchTouchEvent(MotionEvent e)
         {
-            if (!OnInterceptTouchEvent(e))
+            if (e.Action == MotionEventActions.Down)
+                touchTarget = null;
+            if ((e.Action == MotionEventActions.Down || touchTarget != null) && OnInterceptTouchEvent(e))
+            {
+                if (touchTarget != null)
+                    DispatchTo(touchTarget, e.WithAction(MotionEventActions.Cancel));
+                touchTarget = null;
+            }
+            else if (touchTarget != null)
+            {
+                var target = touchTarget;
+                if (e.Action == MotionEventActions.Up || e.Action == MotionEventActions.Cancel)
+                    touchTarget = null;
+                return DispatchTo(target, e);
+            }
+            else if (e.Action == MotionEventActions.Down)
             {
                 for (var i = children.Count - 1; i >= 0; i--)
                 {
                     var child = children[i];
                     var x = e.GetX() + ScrollX - child.Left - child.TranslationX;
                     var y = e.GetY() + ScrollY - child.Top - child.TranslationY;
-                    if (child.Visibility == ViewStates.Visible && x >= 0 && y >= 0 && x < child.Width && y < child.Height)
+                    if (child.Visibility == ViewStates.Visible && x >= 0 && y >= 0 && x < child.Width && y < child.Height && DispatchTo(child, e))
                     {
-                        var (parentX, parentY) = (e.GetX(), e.GetY());
-                        e.OffsetLocation(x - parentX, y - parentY);
-                        var handled = child.DispatchTouchEvent(e);
-                        e.OffsetLocation(parentX - x, parentY - y);
-                        if (handled)
-                        {
-                            return true;
-                        }
+                        touchTarget = child;
+                        return true;
                     }
                 }
             }
             return base.DispatchTouchEvent(e);
+        }
+
+        bool DispatchTo(View child, MotionEvent e)
+        {
+            var (dx, dy) = (ScrollX - child.Left - child.TranslationX, ScrollY - child.Top - child.TranslationY);
+            e.OffsetLocation(dx, dy);
+            var handled = child.DispatchTouchEvent(e);
+            e.OffsetLocation(-dx, -dy);
+            return handled;
         }
 
         public class LayoutParams : Java.Lang.Object

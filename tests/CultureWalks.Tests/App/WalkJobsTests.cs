@@ -89,11 +89,22 @@ namespace CultureWalks.Tests.App
             return (p.X + location[0], p.Y + location[1]);
         });
 
-        static void Swipe(float fromX, float toX, float y) => Device.RunOnMain(() =>
+        /// <summary>
+        /// A finger drawn slowly from one point to another over half a second.
+        /// </summary>
+        static void Drag(float fromX, float fromY, float toX, float toY) => Device.RunOnMain(() =>
         {
             var decor = Device.TopActivity.Window.DecorView;
-            foreach (var (action, x) in new[] { (Android.Views.MotionEventActions.Down, fromX), (Android.Views.MotionEventActions.Move, (fromX + toX) / 2), (Android.Views.MotionEventActions.Up, toX) })
-                decor.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(0, 0, action, x, y, Android.Views.MetaKeyStates.None));
+            var now = Android.OS.SystemClock.UptimeMillis();
+            foreach (var (action, part) in new[] { (Android.Views.MotionEventActions.Down, 0f), (Android.Views.MotionEventActions.Move, 0.5f), (Android.Views.MotionEventActions.Move, 1f), (Android.Views.MotionEventActions.Up, 1f) })
+                decor.DispatchTouchEvent(Android.Views.MotionEvent.Obtain(now, now + (long)(500 * part), action, fromX + (toX - fromX) * part, fromY + (toY - fromY) * part, Android.Views.MetaKeyStates.None));
+        });
+
+        static int SheetTopInWindow() => Device.RunOnMain(() =>
+        {
+            var location = new int[2];
+            Shown(Device.TopActivity.Window.DecorView).OfType<LorroLin.CultureWalks.App.Views.PointOfInterestPagerView>().Single().GetLocationInWindow(location);
+            return location[1];
         });
 
         [Fact]
@@ -128,21 +139,21 @@ namespace CultureWalks.Tests.App
             Assert.True(Device.Tap("Toggle the walk viewer size. Currently maximised."));
             Assert.True(Shows("[Toggle the walk viewer size. Currently minimised.]"));
             Assert.True(SheetTop() > startTop);
+            // Dragged up slowly by 100 dp, the sheet stays where it is let go.
+            var minimisedTop = SheetTop();
+            Drag(100, SheetTopInWindow() + 20, 100, SheetTopInWindow() - 280);
+            Assert.InRange(SheetTop(), minimisedTop - 102, minimisedTop - 98);
 
             var customsSteps = OnScreen(stop[2]);
             Device.TapAt(customsSteps.X, customsSteps.Y);
             Assert.True(Highlighted(walk, stop[2].Id));
 
-            Swipe(200, 900, Device.RunOnMain(() =>
-            {
-                var location = new int[2];
-                Shown(Device.TopActivity.Window.DecorView).OfType<LorroLin.CultureWalks.App.Views.PointOfInterestPagerView>().Single().GetLocationInWindow(location);
-                return location[1] + 100;
-            }));
+            var swipeY = SheetTopInWindow() + 100;
+            Drag(200, swipeY, 900, swipeY);
             Assert.True(Highlighted(walk, stop[1].Id));
 
             // Back to the intro, then straight to the last stop: the walk's map layers are reused.
-            BackFrom("[Toggle the walk viewer size. Currently minimised.]");
+            BackFrom("[Toggle the walk viewer size. Currently maximised.]");
             Assert.True(Shows("[3. Customs Steps. You're at the end of the walk.]"));
             Assert.True(Device.ScrollTo("3. Customs Steps. You're at the end of the walk."));
             Assert.True(Device.Tap("3. Customs Steps."));
