@@ -1,7 +1,8 @@
 // Stand-in for androidx.viewpager's ViewPager and PagerAdapter, the fragment pager adapters, and
 // androidx.viewpager2's ViewPager2 with FragmentStateAdapter. Pages are made by the adapter for
 // the current item and its neighbours (within the offscreen limit) when the pager is measured
-// or moved, and laid out side by side from the current one; pages out of range are destroyed.
+// or moved, and laid out side by side, the pager scrolled to the current one; pages out of range
+// are destroyed.
 // A horizontal swipe over a third of the pager's width moves to the next or previous page.
 using System;
 using System.Collections.Generic;
@@ -116,6 +117,7 @@ namespace AndroidX.ViewPager.Widget
             var changed = item != currentItem;
             currentItem = item;
             if (IsAttachedToWindow) Populate();
+            ScrollTo(OffsetOf(currentItem), 0);
             if (smoothScroll) listener?.OnPageScrollStateChanged(2);
             if (changed) listener?.OnPageSelected(item);
             listener?.OnPageScrolled(item, 0, 0);
@@ -140,6 +142,11 @@ namespace AndroidX.ViewPager.Widget
             if (items.TryGetValue(currentItem, out var primary)) adapter.SetPrimaryItem(this, currentItem, primary);
         }
 
+        /// <summary>
+        /// Where the page starts: the widths of the pages before it, each with the page margin.
+        /// </summary>
+        int OffsetOf(int item) => (int)Enumerable.Range(0, item).Sum(i => Width * adapter.GetPageWidth(i) + PageMargin);
+
         View ViewFor(Java.Lang.Object item) => Enumerable.Range(0, ChildCount).Select(GetChildAt).FirstOrDefault(v => adapter.IsViewFromObject(v, item));
 
         protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
@@ -160,9 +167,10 @@ namespace AndroidX.ViewPager.Widget
             {
                 var view = ViewFor(item.Value);
                 if (view == null) continue;
-                var left = (item.Key - currentItem) * (view.MeasuredWidth + PageMargin);
+                var left = OffsetOf(item.Key);
                 view.Layout(left, 0, left + view.MeasuredWidth, b - t);
             }
+            ScrollTo(OffsetOf(currentItem), 0);
         }
     }
 }

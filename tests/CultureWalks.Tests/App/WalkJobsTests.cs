@@ -124,6 +124,10 @@ namespace CultureWalks.Tests.App
             Assert.True(Device.Tap("Bond Store"));
             Assert.True(Highlighted(walk, stop[1].Id));
             Assert.True(Logged("poi", "poi_number", "2"));
+            // The overview strip follows the pager, bringing the second stop to the middle.
+            var (scrolled, itemWidth) = Device.RunOnMain(() => Shown(Device.TopActivity.Window.DecorView).OfType<LorroLin.CultureWalks.App.Views.TourLinearOverview>().Single() is var overview
+                ? (overview.ScrollView.ScrollX, overview.ContentItemWidth) : default);
+            Assert.InRange(scrolled, itemWidth * 0.95, itemWidth * 1.05);
             // The card tells this walk's own context and description for the stop, and the way on.
             var screen = Device.Screen();
             foreach (var shown in new[] { "Walk 200 m south along the quay.", "On this walk: the bond store as the colony's customs house.", "Continue south for 180 m" })
