@@ -9,6 +9,7 @@ using System.Text;
 using Android.App;
 using WelbeBex.Xplat.UI;
 using Xunit;
+using static CultureWalks.Tests.App.HomeJobsTests;
 
 namespace CultureWalks.Tests.App
 {
@@ -22,11 +23,6 @@ namespace CultureWalks.Tests.App
         static string NewDataFolder() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "culturewalks-tests", Guid.NewGuid().ToString("N"))).FullName;
 
         static readonly TimeSpan Patience = TimeSpan.FromSeconds(20);
-
-        static bool Shows(string text) => Device.WaitUntil(() => Device.Screen().Contains(text), Patience);
-
-        static bool TrackedAsScreen(string screenName) => Device.WaitUntil(() => Firebase.Analytics.FirebaseAnalytics.GetInstance(null).LoggedEvents
-            .Any(e => e.Name == "screenview" && e.Parameters.GetString("screenname") == screenName), Patience);
 
         /// <summary>
         /// The host program (stubs/AndroidHost) started as a device starts the app, driven through
@@ -217,7 +213,7 @@ namespace CultureWalks.Tests.App
         public void TheBrowserTitlesAndTracksEachPageAndItsChevronsFollowTheHistoryAfterItReappears()
         {
             OpenInfoSheet();
-            Assert.True(TrackedAsScreen("Browser - About Culture Walks"));
+            Assert.True(Logged("screenview", "screenname", "Browser - About Culture Walks"));
 
             // The sheet's view is made again, as when its fragment is detached and attached.
             Device.RunOnMain(() =>
@@ -229,7 +225,7 @@ namespace CultureWalks.Tests.App
             Assert.True(Device.WaitUntil(() => Chevrons().All(c => c.Alpha < 0.5f), Patience));
             Assert.True(Device.RunOnMain(() => Shown(Device.TopActivity.Window.DecorView).OfType<Android.Webkit.WebView>().Single().TapLink("Harbour Stories")));
             Assert.True(Shows("Harbour Stories"));
-            Assert.True(TrackedAsScreen("Browser - Harbour Stories"));
+            Assert.True(Logged("screenview", "screenname", "Browser - Harbour Stories"));
             Assert.True(Device.WaitUntil(() => Chevrons()[0].Alpha == 1 && Chevrons()[1].Alpha < 0.5f, Patience));
 
             var back = Device.RunOnMain(() =>
