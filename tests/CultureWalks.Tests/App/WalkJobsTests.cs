@@ -117,6 +117,8 @@ namespace CultureWalks.Tests.App
             Assert.True(Shows("Head south along the quay for 200 m"));
             Assert.True(Logged("screenview", "screenname", "Walk Poi - Harbour Stories Convicts, ships and sandstone, Old Wharf"));
             Assert.True(Highlighted(walk, stop[0].Id));
+            var style = LorroLin.CultureWalks.App.Application.Instance.MapView.Style;
+            Assert.True(Device.RunOnMain(() => new[] { $"CultureWalks-tour-route-layer-{walk.Id}", $"CultureWalks-tour-{walk.Id}-points-ordinal-layer-small" }.All(id => style.GetLayer(id).Visible)));
             foreach (var s in stop)
                 Assert.InRange(OnScreen(s).X, 0, 1080);
 
