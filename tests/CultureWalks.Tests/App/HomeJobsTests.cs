@@ -60,6 +60,32 @@ namespace CultureWalks.Tests.App
             ? Enumerable.Empty<Android.Views.View>()
             : new[] { view }.Concat(view is Android.Views.ViewGroup g ? Enumerable.Range(0, g.ChildCount).SelectMany(i => Shown(g.GetChildAt(i))) : Enumerable.Empty<Android.Views.View>());
 
+        /// <summary>
+        /// A finger tap on the centre of the view.
+        /// </summary>
+        internal static void TapOn(Android.Views.View view)
+        {
+            var centre = Device.RunOnMain(() =>
+            {
+                var location = new int[2];
+                view.GetLocationInWindow(location);
+                return (X: location[0] + view.Width / 2f, Y: location[1] + view.Height / 2f);
+            });
+            Device.TapAt(centre.X, centre.Y);
+        }
+
+        /// <summary>
+        /// Where a place on the app's map shows in the window.
+        /// </summary>
+        internal static (float X, float Y) OnMap(double latitude, double longitude) => Device.RunOnMain(() =>
+        {
+            var mapView = LorroLin.CultureWalks.App.Application.Instance.MapView;
+            var p = mapView.Map.Projection.ToScreenLocation(new Com.Mapbox.Mapboxsdk.Geometry.LatLng(latitude, longitude));
+            var location = new int[2];
+            mapView.GetLocationInWindow(location);
+            return (p.X + location[0], p.Y + location[1]);
+        });
+
         [Fact]
         public void FiveTapsOnTheWalksLogoTurnOnDebugModeForTheNextLaunch()
         {
@@ -70,18 +96,15 @@ namespace CultureWalks.Tests.App
             var logo = Device.RunOnMain(() =>
             {
                 var bar = Shown(Device.TopActivity.Window.DecorView).OfType<WelbeBex.Xplat.UI.Droid.XNavigationBar>().Single();
-                var view = Shown(bar).Single(v => v is Android.Widget.ImageView && v.Clickable && v.ContentDescription == null);
-                var location = new int[2];
-                view.GetLocationInWindow(location);
-                return (X: location[0] + view.Width / 2f, Y: location[1] + view.Height / 2f);
+                return Shown(bar).Single(v => v is Android.Widget.ImageView && v.Clickable && v.ContentDescription == null);
             });
             var settings = ((LorroLin.CultureWalks.App.Services.IEnvironment)LorroLin.CultureWalks.App.Application.Instance.Services.GetService(typeof(LorroLin.CultureWalks.App.Services.IEnvironment))).Settings;
             try
             {
                 for (var tap = 0; tap < 4; tap++)
-                    Device.TapAt(logo.X, logo.Y);
+                    TapOn(logo);
                 Assert.False(settings.DebugModeEnabled);
-                Device.TapAt(logo.X, logo.Y);
+                TapOn(logo);
                 Assert.True(Shows("Debug Mode Enabled"));
                 Assert.True(settings.DebugModeEnabled);
                 Assert.Contains(Device.Screen(), l => l.Equals("Exit", StringComparison.OrdinalIgnoreCase));
@@ -205,15 +228,9 @@ namespace CultureWalks.Tests.App
         {
             AppLaunchTests.WaitForHome();
             var mapView = LorroLin.CultureWalks.App.Application.Instance.MapView;
-            var start = new Com.Mapbox.Mapboxsdk.Geometry.LatLng(-33.8592, 151.2093);
-            var point = Device.RunOnMain(() =>
-            {
-                mapView.Map.CameraPosition = new Com.Mapbox.Mapboxsdk.Camera.CameraPosition.Builder().Target(start).Zoom(15).Build();
-                var p = mapView.Map.Projection.ToScreenLocation(start);
-                var location = new int[2];
-                mapView.GetLocationInWindow(location);
-                return (X: p.X + location[0], Y: p.Y + location[1]);
-            });
+            Device.RunOnMain(() => mapView.Map.CameraPosition = new Com.Mapbox.Mapboxsdk.Camera.CameraPosition.Builder()
+                .Target(new Com.Mapbox.Mapboxsdk.Geometry.LatLng(-33.8592, 151.2093)).Zoom(15).Build());
+            var point = OnMap(-33.8592, 151.2093);
 
             Device.TapAt(point.X, point.Y);
             Assert.True(Shows("Harbour Stories"));
@@ -244,17 +261,8 @@ namespace CultureWalks.Tests.App
         /// <summary>
         /// Taps the map tool button at this index (my location, streets, satellite).
         /// </summary>
-        static void TapMapTool(int index)
-        {
-            var centre = Device.RunOnMain(() =>
-            {
-                var button = LorroLin.CultureWalks.App.Application.Instance.MapView.ToolsView.AsNative<Android.Views.ViewGroup>().GetChildAt(index);
-                var location = new int[2];
-                button.GetLocationInWindow(location);
-                return (X: location[0] + button.Width / 2f, Y: location[1] + button.Height / 2f);
-            });
-            Device.TapAt(centre.X, centre.Y);
-        }
+        static void TapMapTool(int index) =>
+            TapOn(LorroLin.CultureWalks.App.Application.Instance.MapView.ToolsView.AsNative<Android.Views.ViewGroup>().GetChildAt(index));
 
         [Fact]
         public void SatelliteAndStreetsButtonsSwitchTheMapTiles()
@@ -314,13 +322,7 @@ namespace CultureWalks.Tests.App
             Zoom(15);
             Assert.True(Device.WaitUntil(() => !LabelsShown(), Patience));
 
-            var point = Device.RunOnMain(() =>
-            {
-                var p = mapView.Map.Projection.ToScreenLocation(new Com.Mapbox.Mapboxsdk.Geometry.LatLng(-33.8592, 151.2093));
-                var location = new int[2];
-                mapView.GetLocationInWindow(location);
-                return (X: p.X + location[0], Y: p.Y + location[1]);
-            });
+            var point = OnMap(-33.8592, 151.2093);
             Device.TapAt(point.X, point.Y);
             Assert.True(Shows("Old Wharf"));
             Assert.True(Device.Tap("Old Wharf"));

@@ -20,17 +20,6 @@ namespace CultureWalks.Tests.App
         static T Find<T>(Func<T, bool> match = null) where T : Android.Views.View => Device.RunOnMain(() =>
             Shown(Device.TopActivity.Window.DecorView).OfType<T>().Last(v => match == null || match(v)));
 
-        static void TapOn(Android.Views.View view)
-        {
-            var centre = Device.RunOnMain(() =>
-            {
-                var location = new int[2];
-                view.GetLocationInWindow(location);
-                return (X: location[0] + view.Width / 2f, Y: location[1] + view.Height / 2f);
-            });
-            Device.TapAt(centre.X, centre.Y);
-        }
-
         static void ScrollAndTap(string text)
         {
             Assert.True(Device.ScrollTo(text));
@@ -53,14 +42,8 @@ namespace CultureWalks.Tests.App
         /// </summary>
         static void CloseDetail()
         {
-            for (var attempt = 0; attempt < 5 && Device.Screen().Contains("Play audio description"); attempt++)
-            {
-                Device.Back();
-                Device.WaitUntil(() => !Device.Screen().Contains("Play audio description"), TimeSpan.FromSeconds(2));
-            }
-            Assert.True(Gone("Play audio description"));
-            Assert.True(Device.Tap("Map"));
-            Assert.True(Shows("[Selected. Map.\n .]"));
+            BackFrom("Play audio description");
+            BackToMap();
         }
 
         static void CloseSheet(string shownText)

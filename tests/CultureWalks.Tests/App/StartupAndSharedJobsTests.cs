@@ -93,7 +93,7 @@ namespace CultureWalks.Tests.App
         [Fact]
         public void LaunchWithNoDataOffersRetryAndLoadsOnceTheServerIsBack()
         {
-            var port = Data.DataProviderTests.FreePort();
+            var port = Support.LoopbackHttpServer.FreePort();
             var program = ProgramWithoutBundledAppData();
             try
             {
@@ -136,7 +136,7 @@ namespace CultureWalks.Tests.App
         [Fact]
         public void OfflineTheAppStartsOnTheBundledDataThenOnTheCachedData()
         {
-            var closed = $"http://127.0.0.1:{Data.DataProviderTests.FreePort()}/";
+            var closed = $"http://127.0.0.1:{Support.LoopbackHttpServer.FreePort()}/";
             var data = NewDataFolder();
             using (var firstRun = new HostProgram(data, closed))
             {
@@ -228,13 +228,7 @@ namespace CultureWalks.Tests.App
             Assert.True(Logged("screenview", "screenname", "Browser - Harbour Stories"));
             Assert.True(Device.WaitUntil(() => Chevrons()[0].Alpha == 1 && Chevrons()[1].Alpha < 0.5f, Patience));
 
-            var back = Device.RunOnMain(() =>
-            {
-                var location = new int[2];
-                Chevrons()[0].GetLocationInWindow(location);
-                return (X: location[0] + Chevrons()[0].Width / 2f, Y: location[1] + Chevrons()[0].Height / 2f);
-            });
-            Device.TapAt(back.X, back.Y);
+            TapOn(Chevrons()[0]);
             Assert.True(Device.WaitUntil(() => Chevrons()[0].Alpha < 0.5f && Chevrons()[1].Alpha == 1 && Device.Screen().Contains("About Culture Walks"), Patience));
             Assert.True(Device.Tap("Close"));
             Assert.True(Device.WaitUntil(() => !Device.Screen().Contains("About Culture Walks"), Patience));

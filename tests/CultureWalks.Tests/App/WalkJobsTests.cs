@@ -80,15 +80,6 @@ namespace CultureWalks.Tests.App
             CloseIntro("Small works hidden in the city's lanes.");
         }
 
-        static (float X, float Y) OnScreen(PointOfInterest stop) => Device.RunOnMain(() =>
-        {
-            var mapView = LorroLin.CultureWalks.App.Application.Instance.MapView;
-            var p = mapView.Map.Projection.ToScreenLocation(new Com.Mapbox.Mapboxsdk.Geometry.LatLng(stop.Latitude, stop.Longitude));
-            var location = new int[2];
-            mapView.GetLocationInWindow(location);
-            return (p.X + location[0], p.Y + location[1]);
-        });
-
         /// <summary>
         /// A finger drawn slowly from one point to another over half a second.
         /// </summary>
@@ -120,7 +111,7 @@ namespace CultureWalks.Tests.App
             var style = LorroLin.CultureWalks.App.Application.Instance.MapView.Style;
             Assert.True(Device.RunOnMain(() => new[] { $"CultureWalks-tour-route-layer-{walk.Id}", $"CultureWalks-tour-{walk.Id}-points-ordinal-layer-small" }.All(id => style.GetLayer(id).Visible)));
             foreach (var s in stop)
-                Assert.InRange(OnScreen(s).X, 0, 1080);
+                Assert.InRange(OnMap(s.Latitude, s.Longitude).X, 0, 1080);
 
             // The second card is off the screen to the right; the overview strip shows every stop.
             Assert.True(Device.Tap("Bond Store"));
@@ -150,7 +141,7 @@ namespace CultureWalks.Tests.App
             Drag(100, SheetTopInWindow() + 20, 100, SheetTopInWindow() - 280);
             Assert.InRange(SheetTop(), minimisedTop - 102, minimisedTop - 98);
 
-            var customsSteps = OnScreen(stop[2]);
+            var customsSteps = OnMap(stop[2].Latitude, stop[2].Longitude);
             Device.TapAt(customsSteps.X, customsSteps.Y);
             Assert.True(Highlighted(walk, stop[2].Id));
 

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using CultureWalks.ApiServer;
@@ -22,7 +20,7 @@ namespace CultureWalks.Tests.Data
     public sealed class DataProviderTests : IDisposable
     {
         readonly string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "culturewalks-data-" + Guid.NewGuid().ToString("N"))).FullName;
-        readonly int port = FreePort();
+        readonly int port = Support.LoopbackHttpServer.FreePort();
         ApiServer.ApiServer server;
 
         public DataProviderTests()
@@ -34,15 +32,6 @@ namespace CultureWalks.Tests.Data
         {
             server?.Dispose();
             Directory.Delete(folder, true);
-        }
-
-        internal static int FreePort()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
         }
 
         void StopServer()

@@ -19,14 +19,22 @@ namespace CultureWalks.Tests.Support
 
         public LoopbackHttpServer()
         {
+            BaseUrl = $"http://127.0.0.1:{FreePort()}/";
+            listener.Prefixes.Add(BaseUrl);
+            listener.Start();
+            _ = Task.Run(ServeAsync);
+        }
+
+        /// <summary>
+        /// A port of 127.0.0.1 that nothing listens on now.
+        /// </summary>
+        internal static int FreePort()
+        {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             var port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            BaseUrl = $"http://127.0.0.1:{port}/";
-            listener.Prefixes.Add(BaseUrl);
-            listener.Start();
-            _ = Task.Run(ServeAsync);
+            return port;
         }
 
         public string BaseUrl { get; }
