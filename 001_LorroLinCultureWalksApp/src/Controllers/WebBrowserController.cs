@@ -112,18 +112,16 @@ namespace LorroLin.CultureWalks.App.Controllers
 
                 View.BackgroundColour = Theme.MainBackgroundColour;
 
-                // The buttons are created here but only added to the bar once the web view is
-                // built after the screen has appeared.
+                // The buttons are created here but only added to the bar, with their handlers, once
+                // the web view is built after the screen has appeared.
                 BackButton = this.CreateView(new ViewConfigurationDelegate<IImageButton>(v =>
                 {
                     v.Image = Images.GetIcon<FontAwesomeProRegular>("chevron-left", new XSize(25, 25), 20, Theme.TextDarkColour);
-                    v.Actioned += GoBack;
                 }));
 
                 ForwardButton = this.CreateView(new ViewConfigurationDelegate<IImageButton>(v =>
                 {
                     v.Image = Images.GetIcon<FontAwesomeProRegular>("chevron-right", new XSize(25, 25), 20, Theme.TextDarkColour);
-                    v.Actioned += GoForward;
                 }));
 
                 // Starts both buttons dimmed until the first page reports its history.
@@ -141,7 +139,9 @@ namespace LorroLin.CultureWalks.App.Controllers
             }
 
             /// <summary>
-            /// Handlers come off here so the buttons no longer hold this controller once it leaves.
+            /// Handlers come off here so the buttons no longer hold this controller once it leaves,
+            /// and the web view and the buttons' bar container go, so the next appearance builds
+            /// them again.
             /// </summary>
             public override void OnViewDisappearingNative(bool animated)
             {
@@ -149,6 +149,8 @@ namespace LorroLin.CultureWalks.App.Controllers
 
                 BackButton.Actioned -= GoBack;
                 ForwardButton.Actioned -= GoForward;
+                View.RemoveView(webView);
+                (BackButton.AsNative().Parent as ViewGroup)?.RemoveAllViews();
             }
 
             #endregion
@@ -179,6 +181,8 @@ namespace LorroLin.CultureWalks.App.Controllers
 
                 // Add custom back/forward buttons to nav bar.
                 XContainerView backAndForwardButtonContainer = new XContainerView(Activity);
+                BackButton.Actioned += GoBack;
+                ForwardButton.Actioned += GoForward;
                 backAndForwardButtonContainer.AddView(BackButton.AsNative(), -2, -2);
                 backAndForwardButtonContainer.AddView(ForwardButton.AsNative(), -2, -2, (FrameLayout.LayoutParams config) =>
                 {

@@ -231,6 +231,8 @@ namespace CultureWalks.Tests.App
             Device.RunOnMain(() => mapView.Map.CameraPosition = new Com.Mapbox.Mapboxsdk.Camera.CameraPosition.Builder()
                 .Target(new Com.Mapbox.Mapboxsdk.Geometry.LatLng(-33.8592, 151.2093)).Zoom(15).Build());
             var point = OnMap(-33.8592, 151.2093);
+            int MapIconEvents() => Device.RunOnMain(() => Firebase.Analytics.FirebaseAnalytics.GetInstance(null).LoggedEvents.Count(e => e.Parameters.GetString("action") == "Map Icon"));
+            var mapIconEvents = MapIconEvents();
 
             Device.TapAt(point.X, point.Y);
             Assert.True(Shows("Harbour Stories"));
@@ -239,6 +241,7 @@ namespace CultureWalks.Tests.App
             Assert.True(Device.WaitUntil(() => new[] { MapStyle.GetTourRouteLayerIdentifier(tour), MapStyle.GetTourMarkerLayerIdentifier(tour) }
                 .All(id => mapView.Style.HasLayer(id) && mapView.Style.GetLayer(id).Visible), Patience));
             Assert.True(Logged("walks", "walk_name", "Harbour Stories"));
+            Assert.Equal(mapIconEvents + 1, MapIconEvents());
 
             // The route is light on satellite tiles and dark on streets.
             string RouteColour() => Device.RunOnMain(() => mapView.Style.NativeObject.GetLayer(MapStyle.GetTourRouteLayerIdentifier(tour)).GetProperty("line-color").Value.ToString());

@@ -223,7 +223,8 @@ namespace CultureWalks.Tests.App
                 sheet.AddTo(sheet.Activity, (Android.Views.ViewGroup)sheet.Activity.Window.DecorView);
             });
             Assert.True(Device.WaitUntil(() => Chevrons().All(c => c.Alpha < 0.5f), Patience));
-            Assert.True(Device.RunOnMain(() => Shown(Device.TopActivity.Window.DecorView).OfType<Android.Webkit.WebView>().Single().TapLink("Harbour Stories")));
+            // The sheet loads its page again; its link is tapped once it is there.
+            Assert.True(Device.WaitUntil(() => Shown(Device.TopActivity.Window.DecorView).OfType<Android.Webkit.WebView>().Single().TapLink("Harbour Stories"), Patience));
             Assert.True(Shows("Harbour Stories"));
             Assert.True(Logged("screenview", "screenname", "Browser - Harbour Stories"));
             Assert.True(Device.WaitUntil(() => Chevrons()[0].Alpha == 1 && Chevrons()[1].Alpha < 0.5f, Patience));

@@ -109,7 +109,8 @@ namespace CultureWalks.Tests.App
             Assert.True(Logged("screenview", "screenname", "Walk Poi - Harbour Stories Convicts, ships and sandstone, Old Wharf"));
             Assert.True(Highlighted(walk, stop[0].Id));
             var style = LorroLin.CultureWalks.App.Application.Instance.MapView.Style;
-            Assert.True(Device.RunOnMain(() => new[] { $"CultureWalks-tour-route-layer-{walk.Id}", $"CultureWalks-tour-{walk.Id}-points-ordinal-layer-small" }.All(id => style.GetLayer(id).Visible)));
+            bool WalkLayersShown() => Device.RunOnMain(() => new[] { $"CultureWalks-tour-route-layer-{walk.Id}", $"CultureWalks-tour-{walk.Id}-points-ordinal-layer-small" }.All(id => style.GetLayer(id).Visible));
+            Assert.True(WalkLayersShown());
             foreach (var s in stop)
                 Assert.InRange(OnMap(s.Latitude, s.Longitude).X, 0, 1080);
 
@@ -144,6 +145,9 @@ namespace CultureWalks.Tests.App
             var customsSteps = OnMap(stop[2].Latitude, stop[2].Longitude);
             Device.TapAt(customsSteps.X, customsSteps.Y);
             Assert.True(Highlighted(walk, stop[2].Id));
+            // The home map under the walk takes no part in the tap.
+            Device.WaitUntilSettled(TimeSpan.FromSeconds(5));
+            Assert.True(WalkLayersShown() && !Device.RunOnMain(() => style.GetLayer("CultureWalks-home-tours-small-marker-layer").Visible));
 
             var swipeY = SheetTopInWindow() + 100;
             Drag(200, swipeY, 900, swipeY);

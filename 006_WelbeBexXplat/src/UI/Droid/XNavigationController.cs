@@ -19,6 +19,7 @@ namespace WelbeBex.Xplat.UI.Droid
 		XContainerView controllerContentView;
 		NavigationBarConfiguration navigationBarConfiguration = new NavigationBarConfiguration ();
 		bool isPopping;
+		bool isShown;
 
 		public XNavigationController (Activity activity, XViewController rootController) : base (activity)
 		{
@@ -57,29 +58,42 @@ namespace WelbeBex.Xplat.UI.Droid
 			base.ViewDidLoad ();
 		}
 
-		// The navigation controller's own appearance is passed on to its top controller only.
-		internal override void ViewWillAppear (bool animated)
+		// The navigation controller's own appearance is passed on to its top controller only, and
+		// the stack's views are loaded and shown then. The hooks are used, not the transition, so
+		// a controller that shows this one by calling its hooks (a modal sheet) shows the stack too.
+		public override void OnViewAppearingShared (bool animated)
 		{
-			base.ViewWillAppear (animated);
+			base.OnViewAppearingShared (animated);
+			isShown = true;
 			((XViewController)TopController)?.BeginAppearanceTransition (true, animated);
+			AddControllerViews ();
 		}
 
-		internal override void ViewDidAppear (bool animated)
+		public override void OnViewAppearedShared (bool animated)
 		{
-			base.ViewDidAppear (animated);
+			base.OnViewAppearedShared (animated);
 			((XViewController)TopController)?.EndAppearanceTransition ();
 		}
 
-		internal override void ViewWillDisappear (bool animated)
+		public override void OnViewDisappearingShared (bool animated)
 		{
-			base.ViewWillDisappear (animated);
+			base.OnViewDisappearingShared (animated);
+			isShown = false;
 			((XViewController)TopController)?.BeginAppearanceTransition (false, animated);
 		}
 
-		internal override void ViewDidDisappear (bool animated)
+		public override void OnViewDisappearedShared (bool animated)
 		{
-			base.ViewDidDisappear (animated);
+			base.OnViewDisappearedShared (animated);
 			((XViewController)TopController)?.EndAppearanceTransition ();
+		}
+
+		void AddControllerViews ()
+		{
+			foreach (var controller in ChildControllers) {
+				if (controller.View.Parent != ControllerContentView)
+					ControllerContentView.AddView (controller.View, new FrameLayout.LayoutParams (ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent));
+			}
 		}
 
 		public void ConfigureNavigationBar (NavigationBarConfiguration configuration)
@@ -90,20 +104,22 @@ namespace WelbeBex.Xplat.UI.Droid
 
 		/// <summary>
 		/// Replaces the stack: controllers no longer in it leave, new ones join, and the new top
-		/// controller's view is shown.
+		/// controller's view is shown. While this controller is not shown, the controllers are
+		/// only listed: their views are loaded and the top appears when this controller appears.
 		/// </summary>
 		public virtual void SetControllers (IViewController[] controllers, bool animated)
 		{
 			var newControllers = controllers.Cast<XViewController> ().ToArray ();
-			var oldTop = (XViewController)TopController;
-			var newTop = newControllers.LastOrDefault ();
+			var oldTop = isShown ? (XViewController)TopController : null;
+			var newTop = isShown ? newControllers.LastOrDefault () : null;
 			var contentView = ControllerContentView;
 
 			if (oldTop != null && oldTop != newTop)
 				oldTop.BeginAppearanceTransition (false, animated);
 			foreach (var controller in ChildControllers.Where (c => !newControllers.Contains (c))) {
 				controller.WillMoveToParentControllerImpl (null, false, animated);
-				contentView.RemoveView (controller.View);
+				if (controller.IsViewLoaded)
+					contentView.RemoveView (controller.View);
 				controller.RemoveFromParentController ();
 			}
 			foreach (var controller in newControllers.Where (c => c.ParentController != this)) {
@@ -115,10 +131,8 @@ namespace WelbeBex.Xplat.UI.Droid
 			navigationBar.Items = newControllers.Select (c => (XNavigationItem)c.NavigationItem).ToArray ();
 			if (newTop != null && newTop != oldTop)
 				newTop.BeginAppearanceTransition (true, animated);
-			foreach (var controller in newControllers) {
-				if (controller.View.Parent != contentView)
-					contentView.AddView (controller.View, new FrameLayout.LayoutParams (ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent));
-			}
+			if (isShown)
+				AddControllerViews ();
 			if (newTop != null && newTop != oldTop)
 				newTop.EndAppearanceTransition ();
 			if (oldTop != null && oldTop != newTop)
