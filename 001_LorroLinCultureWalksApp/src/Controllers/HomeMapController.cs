@@ -299,8 +299,12 @@ namespace LorroLin.CultureWalks.App.Controllers
                     mapStyle.AddImage(markerId, (Android.Graphics.Bitmap) markerImage);
                 }
                 
-                markersSource = new MapGeoJsonSource(sourceIdentifier, features);
-                mapStyle.AddSource(markersSource);
+                markersSource = mapStyle.GetSource(sourceIdentifier);
+                if (markersSource == null)
+                {
+                    markersSource = new MapGeoJsonSource(sourceIdentifier, features);
+                    mapStyle.AddSource(markersSource);
+                }
             }
             
             var markersLayer = mapStyle.GetLayer(SmallTourMarkersLayerIdentifier);
@@ -504,7 +508,7 @@ namespace LorroLin.CultureWalks.App.Controllers
                 
                 var labelLayer = mapStyle.GetLayer(SmallPointOfInterestLabelsLayerIdentifier);
 
-                if (mapView.Camera.ZoomLevel >= 16)
+                if (InPointsOfInterestMode && mapView.Camera.ZoomLevel >= 16)
                 {
                     if (labelLayer == null)
                     {
@@ -657,9 +661,8 @@ namespace LorroLin.CultureWalks.App.Controllers
             var eventProperties = new Dictionary<string, string>();
             eventProperties["action"] = "Map to Detail";
             eventProperties["screenclass"] = GetType().Name;
-            // The destination follows the current mode, not the callout's contents, so the callout
-            // is expected to match the mode it was shown in.
-            if (InPointsOfInterestMode)
+            // The destination follows the callout's contents, not the current mode.
+            if (e.PointOfInterest != null)
             {
                 controller = new PointOfInterestDetailController(e.PointOfInterest, null);
                 

@@ -334,6 +334,12 @@ namespace CultureWalks.Tests.App
             Device.TapAt(point.X, point.Y - 250);
             Assert.True(Device.WaitUntil(() => !Device.Screen().Contains("Old Wharf"), Patience));
             TapWalksMapMode();
+
+            // Back in walks mode, zooming in leaves the place labels hidden.
+            Assert.True(Device.WaitUntil(() => Device.RunOnMain(() => mapView.Style.GetLayer("CultureWalks-home-tours-small-marker-layer")?.Visible == true), Patience));
+            Zoom(16.5);
+            Assert.False(LabelsShown());
+            Zoom(15);
         }
 
         [Fact]
