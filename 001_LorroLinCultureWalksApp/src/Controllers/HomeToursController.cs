@@ -37,6 +37,8 @@ namespace LorroLin.CultureWalks.App.Controllers
         private FrameLayout leftColumn;
         private FrameLayout rightColumn;
 
+        private TourCard boundFeatureTourCard;
+
         private const int ColumnSpacing = 19;
 
         private const int FeatureTourCardYOffset = 34;
@@ -300,10 +302,10 @@ namespace LorroLin.CultureWalks.App.Controllers
         {
             var tours = Data.AppData.Tours.ToList();
 
-            // With no featured tour, a random tour is picked using a fresh Guid as the sort key,
-            // so the pick can change on every refilter. First() throws when there are no tours at
-            // all.
-            var featureTour = tours.FirstOrDefault(i => i.IsFeatured) ?? tours.OrderBy(_ => Guid.NewGuid()).First();
+            // With no featured tour, a random tour is picked using a fresh Guid as the sort key on
+            // first load; refilters reuse the tour on the feature card. First() throws when there
+            // are no tours at all.
+            var featureTour = boundFeatureTourCard?.Tour ?? tours.FirstOrDefault(i => i.IsFeatured) ?? tours.OrderBy(_ => Guid.NewGuid()).First();
             // The feature tour is removed before filtering so it never shows up in the grid.
             tours.Remove(featureTour);
 
@@ -337,6 +339,8 @@ namespace LorroLin.CultureWalks.App.Controllers
             // first load only
             if (isFirstLoad)
             {
+                boundFeatureTourCard = featureTourCard;
+
                 // create the tour-type buttons
                 TourTypeButtons = tourTypes
                     .Select(i =>
