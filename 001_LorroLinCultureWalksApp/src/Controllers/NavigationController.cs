@@ -144,8 +144,8 @@ namespace LorroLin.CultureWalks.App.Controllers
         {
             base.SetControllers(controllers, animated);
 
-            // The bar theme follows the first controller in the new list.
-            if (controllers.First() is ViewController vc)
+            // The bar theme follows the top controller in the new list.
+            if (controllers.LastOrDefault() is ViewController vc)
             {
                 this.SetNavigationBarTheme(vc, animated);
             }
