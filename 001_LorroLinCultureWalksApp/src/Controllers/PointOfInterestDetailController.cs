@@ -1210,9 +1210,9 @@ namespace LorroLin.CultureWalks.App.Controllers
 
         private void OnSlideshowImageActioned(object sender, PointOfInterestSlideshow.EventArgs e)
         {
-            // Uses the images whose ids appear in ImageIds, but in AppData order, not in ImageIds
-            // order.
-            var pointOfInterestImages = Data.AppData.Images.Where(i => PointOfInterest.ImageIds.Contains(i.Id)).ToArray();
+            // Uses the images whose ids appear in ImageIds, in ImageIds order, so the slide index
+            // matches.
+            var pointOfInterestImages = PointOfInterest.ImageIds.Select(id => Data.AppData.Images.Single(i => i.Id == id)).ToArray();
             var sliderController = new FullScreenImagesGallery(this, pointOfInterestImages, PointOfInterest, null, e.ImageIndex);
             sliderController.Show();
         }

@@ -107,6 +107,25 @@ namespace CultureWalks.Tests.App
             Assert.True(Device.WaitUntil(() => Device.TopActivity is LorroLin.CultureWalks.App.ApplicationActivity, Patience));
             Assert.True(Shows("Play audio description"));
             CloseDetail();
+
+            // A place that lists its images out of id order opens the tapped one too.
+            var place = Service<DataProvider>().AppData.PointsOfInterest.Single(p => p.Name == "Old Wharf");
+            place.ImageIds = new[] { 2, 1 };
+            try
+            {
+                OpenPlace("Old Wharf");
+                TapOn(Find<Android.Widget.ImageView>(v => v.Clickable && Find<AndroidX.ViewPager2.Widget.ViewPager2>() == v.Parent?.Parent));
+                Assert.True(Device.WaitUntil(() => Device.TopActivity is not LorroLin.CultureWalks.App.ApplicationActivity, Patience));
+                Assert.True(Shows("Bond store facade."));
+                Assert.DoesNotContain("The wharf in 1870.", Device.Screen());
+                Assert.True(Device.Tap("Close."));
+                Assert.True(Device.WaitUntil(() => Device.TopActivity is LorroLin.CultureWalks.App.ApplicationActivity, Patience));
+                CloseDetail();
+            }
+            finally
+            {
+                place.ImageIds = new[] { 1, 2 };
+            }
         }
 
         /// <summary>
