@@ -77,7 +77,7 @@ internal abstract class MapFeature
         var geometry = json.RootElement.GetProperty("geometry");
 
         // Upper-cased so that GeoJSON "Point" matches "POINT".
-        var type = geometry.GetProperty("type").GetString().ToUpper();
+        var type = geometry.GetProperty("type").GetString().ToUpperInvariant();
         MapFeature mapFeature = null;
         switch (type)
         {
@@ -102,7 +102,7 @@ internal abstract class MapFeature
     public static bool SupportsType(Feature nativeObject)
     {
         using var json = JsonDocument.Parse(nativeObject.ToJson());
-        var type = json.RootElement.GetProperty("geometry").GetProperty("type").GetString()?.ToUpper();
+        var type = json.RootElement.GetProperty("geometry").GetProperty("type").GetString()?.ToUpperInvariant();
 
         switch (type)
         {
