@@ -250,7 +250,7 @@ namespace LorroLin.CultureWalks.App.Services
 
             // Fill mode crops the photo to an exact square of imageSize before rounding. For
             // example 32 × 3 gives 96 px, with a corner radius of 48 giving a circle.
-            using var tourImageSquare = await BitmapProcessor.ResizeAsync((XBitmap)(Image)imageResult.Image, new XResizeOptions
+            var tourImageSquare = await BitmapProcessor.ResizeAsync((XBitmap)(Image)imageResult.Image, new XResizeOptions
             {
                 Width = imageSize,
                 Height = imageSize,
@@ -258,6 +258,11 @@ namespace LorroLin.CultureWalks.App.Services
             }).ConfigureAwait(false);
 
             var tourImageRounded = await BitmapProcessor.RoundCornersAsync(tourImageSquare, imageSize / 2).ConfigureAwait(false);
+            // Dispose the resized image unless it is the loaded image itself.
+            if (tourImageSquare.Native != imageResult.Image)
+            {
+                tourImageSquare.Dispose();
+            }
             // The photo sits 24 px right and 18 px down, 8 and 6 scaled by 3, inside the small
             // tour marker art.
             var tourImageRect = new XRectangle((int)(8 * scale), (int)(6 * scale), imageSize, imageSize);
