@@ -154,7 +154,8 @@ namespace LorroLin.CultureWalks.App.Controllers
 
             FilterPopover = new HomeFilterPopover
             {
-                Alpha = 0
+                Alpha = 0,
+                Visibility = ViewStates.Invisible
             };
             FilterPopover.Actioned           += OnFilterChanged;
             FilterPopover.VisibilityChanged  += OnFilterVisibilityChanged;

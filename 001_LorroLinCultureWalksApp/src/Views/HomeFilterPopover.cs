@@ -205,17 +205,36 @@ namespace LorroLin.CultureWalks.App.Views
         void ToggleVisibiltyNative(bool show, bool animated)
         {
             // Shows in 150 ms and hides in 250 ms; alpha is only 0 or 1, and the view stays laid
-            // out while transparent.
+            // out but is made invisible once transparent.
             int ease = show ? 150 : 250;
             int alpha = show ? 1 : 0;
 
+            if ( show )
+            {
+                this.Visibility = ViewStates.Visible;
+            }
+
             if ( animated )
             {
-                this.Animate ().SetDuration ( ease ).Alpha ( alpha );
+                var animator = this.Animate ().SetDuration ( ease ).Alpha ( alpha );
+                if ( !show )
+                {
+                    animator.WithEndAction ( new Java.Lang.Runnable ( () =>
+                                                                      {
+                                                                          if ( this.Alpha == 0 )
+                                                                          {
+                                                                              this.Visibility = ViewStates.Invisible;
+                                                                          }
+                                                                      } ) );
+                }
             }
             else
             {
                 this.Alpha = alpha;
+                if ( !show )
+                {
+                    this.Visibility = ViewStates.Invisible;
+                }
             }
         }
 
