@@ -421,6 +421,25 @@ namespace LorroLin.CultureWalks.App.Views
             SheetPositionChanged(this.sheet, new ResizableSheet.PositionChangedEventArgs(ResizableSheet.Position.Between));
         }
 
+        protected override void OnAttachedToWindow()
+        {
+            base.OnAttachedToWindow();
+
+            var sheet = this.sheet;
+            if (sheet is null) return;
+
+            sheet.PositionChanged -= SheetPositionChanged;
+            sheet.PositionChanged += SheetPositionChanged;
+        }
+
+        protected override void OnDetachedFromWindow()
+        {
+            var sheet = this.sheet;
+            if (sheet is not null) sheet.PositionChanged -= SheetPositionChanged;
+
+            base.OnDetachedFromWindow();
+        }
+
         CardDragHandleActionHandler DragHandleActionHandler { get; }
 
         class CardDragHandleActionHandler
