@@ -231,14 +231,22 @@ namespace LorroLin.CultureWalks.App.Views
             public override Android.Views.View? OnCreateView(Android.Views.LayoutInflater inflater, Android.Views.ViewGroup? container, Android.OS.Bundle? savedInstanceState)
             {
                 Android.Widget.FrameLayout view = new Android.Widget.FrameLayout(this.Context!);
+                if (this.slideshow == null)
+                {
+                    return view;
+                }
 
                 // The image view and spinner are shared objects owned by the slideshow, so a
                 // recreated fragment re-adds the same native views rather than new ones.
                 IImageView slide = this.slideshow!.ImageViews[this.imageIndex];
-                view.AddView(slide.AsNative(), -1, -1);
+                var slideNative = slide.AsNative();
+                (slideNative.Parent as Android.Views.ViewGroup)?.RemoveView(slideNative);
+                view.AddView(slideNative, -1, -1);
 
                 ISpinner spinner = this.slideshow!.Spinners[this.imageIndex];
-                view.AddView(spinner.AsNative(), 25.dp(), 25.dp(), config => config.Gravity = Android.Views.GravityFlags.Center);
+                var spinnerNative = spinner.AsNative();
+                (spinnerNative.Parent as Android.Views.ViewGroup)?.RemoveView(spinnerNative);
+                view.AddView(spinnerNative, 25.dp(), 25.dp(), config => config.Gravity = Android.Views.GravityFlags.Center);
 
                 // Loading is fire-and-forget; the spinner is started and stopped around the load
                 // for this page index.
