@@ -94,6 +94,7 @@ namespace LorroLin.CultureWalks.App.Views
             if (this.Mode == EffectMode.LiveLight || this.Mode == EffectMode.LiveDark)
             {
                 this.BlurView?.SetBlurEnabled(true);
+                this.BlurView?.SetOverlayColor((Color)(this.Mode == EffectMode.LiveDark ? Colour.Black.WithAlpha(0.5) : Colour.White.WithAlpha(0.7)));
             }
             else
             {
