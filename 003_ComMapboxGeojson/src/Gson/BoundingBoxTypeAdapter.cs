@@ -103,9 +103,9 @@ namespace Com.Mapbox.Geojson.Gson {
 
 		public override unsafe void Write (global::GoogleGson.Stream.JsonWriter? p0, global::Java.Lang.Object? p1)
 		{
-			// A value that is not a BoundingBox becomes null through the as cast rather than
-			// throwing.
-			Write (p0, p1 as global::Com.Mapbox.Geojson.BoundingBox);
+			// The value is cast on the Java side so a plain Java object peer is rewrapped as a
+			// BoundingBox; null stays null.
+			Write (p0, global::Android.Runtime.Extensions.JavaCast<global::Com.Mapbox.Geojson.BoundingBox> (p1));
 		}
 
 		// Metadata.xml XPath constructor reference: path="/api/package[@name='com.mapbox.geojson.gson']/class[@name='BoundingBoxTypeAdapter']/constructor[@name='BoundingBoxTypeAdapter' and count(parameter)=0]"
