@@ -17,9 +17,9 @@ namespace WelbeBex.Xplat.Darwin
 
         protected string GetSystemProperty(string property)
         {
-            IntPtr lengthPtr = Marshal.AllocHGlobal(4);
+            IntPtr lengthPtr = Marshal.AllocHGlobal(IntPtr.Size);
             sysctlbyname(property, IntPtr.Zero, lengthPtr, IntPtr.Zero, 0);
-            int length = Marshal.ReadInt32(lengthPtr);
+            int length = Marshal.ReadIntPtr(lengthPtr).ToInt32();
             IntPtr resultPtr = Marshal.AllocHGlobal(length);
             sysctlbyname(property, resultPtr, lengthPtr, IntPtr.Zero, 0);
             return Marshal.PtrToStringAnsi(resultPtr);
