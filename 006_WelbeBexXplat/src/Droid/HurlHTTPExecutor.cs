@@ -185,17 +185,15 @@ namespace WelbeBex.Xplat.Droid
             {
                 error = new HTTPError(e.Message, e.HResult);
                 resultHandler(new HTTPExecutorResult(statusCode, headers, body, error));
-            } finally
-            {
                 Task.Run( () =>
                 {
                     try
                     {
                         connection.Disconnect();
                     }
-                    catch (global::System.Exception e)
+                    catch (global::System.Exception ex)
                     {
-                        Log.Warning("Couldn't parse 201 response body. Perhaps empty? " + (e.Message ?? e.ToString()));
+                        Log.Warning("Couldn't parse 201 response body. Perhaps empty? " + (ex.Message ?? ex.ToString()));
                     }
                 });
             }
