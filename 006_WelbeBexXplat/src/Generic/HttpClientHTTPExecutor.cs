@@ -92,28 +92,28 @@ namespace WelbeBex.Xplat.Generic
 					case HTTPMethod.PATCH: rqmethod = new HttpMethod ("PATCH"); break;
 					}
 
-					// An HTTPMethod value outside the switch leaves rqmethod null, and this
-					// constructor rejects a null method.
-					var rq = new HttpRequestMessage(rqmethod, request.URL.AbsoluteUri);
-
-					foreach (var kvp in request.Headers)
-						rq.Headers.Add (kvp.Key, kvp.Value);
-					
-					if (request.BodySerializer != null)
-					{
-						var requestBody = request.BodySerializer();
-						// An exception from the serializer or the header add is thrown outside the
-						// try below, so resultHandler is never called.
-						rq.Content = new ByteArrayContent(requestBody.Data);
-						rq.Content.Headers.Add("Content-Type", requestBody.ContentType);
-					}
-
 					var statusCode = 0;
 					var headers = new HTTPHeaderCollection();
 					var body = new byte[0];
 					HTTPError error = null;
 					try
 					{
+						// An HTTPMethod value outside the switch leaves rqmethod null, and this
+						// constructor rejects a null method.
+						var rq = new HttpRequestMessage(rqmethod, request.URL.AbsoluteUri);
+
+						foreach (var kvp in request.Headers)
+							rq.Headers.Add (kvp.Key, kvp.Value);
+
+						if (request.BodySerializer != null)
+						{
+							var requestBody = request.BodySerializer();
+							// An exception from the serializer or the header add is caught below
+							// and reported through resultHandler.
+							rq.Content = new ByteArrayContent(requestBody.Data);
+							rq.Content.Headers.Add("Content-Type", requestBody.ContentType);
+						}
+
 						var response = await client.SendAsync(rq, op.Token);
 						statusCode = (int)response.StatusCode;
 
@@ -125,6 +125,10 @@ namespace WelbeBex.Xplat.Generic
 
 						foreach (var kvp in response.Headers)
 							headers [kvp.Key] = string.Join (",", kvp.Value);
+
+						if (response.Content != null)
+							foreach (var kvp in response.Content.Headers)
+								headers [kvp.Key] = string.Join (",", kvp.Value);
 
 					}
 					catch (Exception e)
