@@ -37,7 +37,7 @@ namespace WelbeBex.Xplat.Generic
                         else
                         {
                             // Or load
-                            nativeSettingsBacking = XDocument.Load(new Uri(nativeSettingsPath).ToString());
+                            nativeSettingsBacking = XDocument.Load(nativeSettingsPath);
                         }
                     }
                     return nativeSettingsBacking;
