@@ -237,7 +237,7 @@ namespace WelbeBex.Xplat.HTTP
 
 			IHTTPOperation operation = null;
 			// The handler may run before executor.Execute returns, while operation is still null;
-			// the null check below then drops the result and only logs a warning.
+			// the result is then still delivered, since nothing can have cancelled it yet.
 			operation = executor.Execute(this, result =>
 			{
 				var response = new HTTPResponse(result.StatusCode, result.Headers, result.Body);
@@ -305,12 +305,20 @@ namespace WelbeBex.Xplat.HTTP
 					else if (targetType.GetTypeInfo().ImplementedInterfaces.Contains(typeof(IHTTPResponseBodyType)))
 					{
 						// The type needs a public parameterless constructor; an exception from
-						// Activator or Deserialize is not caught here and escapes the executor's
-						// callback.
-						var instance = (Activator.CreateInstance(typeof(T)) as IHTTPResponseBodyType);
-						instance.Deserialize(result.Body);
+						// Activator or Deserialize is reported as the error unless the executor
+						// already set one.
+						try
+						{
+							var instance = (Activator.CreateInstance(typeof(T)) as IHTTPResponseBodyType);
+							instance.Deserialize(result.Body);
 
-						responseBody = (T)(object)instance;
+							responseBody = (T)(object)instance;
+						}
+						catch (Exception e)
+						{
+							if (result.Error == null)
+								error = new HTTPError(e.Message, e.HResult);
+						}
 					}
 					else
 					{
@@ -326,7 +334,7 @@ namespace WelbeBex.Xplat.HTTP
 
 				// A cancelled operation never calls resultHandler, so callers waiting on it get no
 				// signal.
-				if (operation != null && !operation.IsCancelled)
+				if (operation == null || !operation.IsCancelled)
 				{
 					if (resultContext != null)
 					{
@@ -405,6 +413,7 @@ namespace WelbeBex.Xplat.HTTP
 				cancellationTokenSource.Token.Register(() =>
 				{
 					operation?.Cancel();
+					wrapperTask.TrySetCanceled();
 				});
 			}
 
@@ -414,8 +423,8 @@ namespace WelbeBex.Xplat.HTTP
 			{
 				wrapperTask.TrySetResult(result);
 			});
-			// If the token is cancelled, Execute suppresses the handler, so this await never
-			// finishes.
+			// If the token is cancelled, Execute suppresses the handler, so the registration
+			// above cancels the task instead.
 			var executionResult = await wrapperTask.Task;
 			return executionResult;
 		}
