@@ -404,13 +404,11 @@ namespace WelbeBex.Xplat
                 object? rightValue = rightList[index];
 
                 // Types are compared on the coerced values, so an int and a string at the same
-                // position make the arrays differ, while two strings with different text still
-                // match. Two nulls match because both sides give null.
+                // position make the arrays differ. Two nulls match because both sides give null.
                 if (leftValue?.GetType() != rightValue?.GetType())
                     return false;
 
-                // Only nested objects and arrays are compared further. Scalar contents are never
-                // compared, so the check is about shape rather than data.
+                // Nested objects and arrays are compared further; scalars by their values.
                 if (leftValue is JSONObject)
                 {
                     // The earlier type check guarantees rightValue is also a JSONObject here, so
@@ -426,6 +424,10 @@ namespace WelbeBex.Xplat
                     {
                         return false;
                     }
+                }
+                else if (!Equals(leftValue, rightValue))
+                {
+                    return false;
                 }
             }
 

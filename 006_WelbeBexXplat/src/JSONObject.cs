@@ -406,8 +406,11 @@ namespace WelbeBex.Xplat
                 {
                     return false;
                 }
-                // Leaf values pass once their node types match; their contents are not compared
-                // here.
+                // Leaf values must match in type and in their serialized contents.
+                if (value1 is JsonValue && value1.ToJsonString() != value2.ToJsonString())
+                {
+                    return false;
+                }
                 if (value1 is JsonObject)
                 {
                     JSONObject? objValue1 = obj1.GetObject(name);

@@ -69,6 +69,8 @@ namespace CultureWalks.Tests.Xplat
 
             Assert.Equal("{\"name\":\"Café walk\",\"stops\":4,\"tags\":[\"art\",null],\"inner\":[true]}", json.ToJSONString());
             Assert.True(read.IsEquivalent(json));
+            Assert.False(read.IsEquivalent(JSONObject.Parse(json.ToJSONString().Replace("4", "5"))));
+            Assert.False(read.IsEquivalent(JSONObject.Parse(json.ToJSONString().Replace("art", "park"))));
             Assert.Equal("Café walk", read.GetString("name"));
             Assert.Equal(true, read.GetArray("inner")[0]);
         }
