@@ -174,7 +174,10 @@ namespace WelbeBex.Xplat
 
 		public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator()
 		{
-			return (dictionary.GetEnumerator());
+			lock (locker)
+			{
+				return (dictionary.ToList().GetEnumerator());
+			}
 		}
 
 		public bool Remove(KeyValuePair<TKey, TValue> item)
@@ -200,7 +203,7 @@ namespace WelbeBex.Xplat
 
 		IEnumerator IEnumerable.GetEnumerator()
 		{
-			return (dictionary.GetEnumerator());
+			return (GetEnumerator());
 		}
 
 		#endregion
