@@ -61,8 +61,8 @@ namespace WelbeBex.Xplat.UI.Droid
 		}
 
 		/// <summary>
-		/// The constructor is private, so this is the only instance; every alert reuses the same
-		/// views.
+		/// The constructor is private, so this is the only instance; every alert from the same
+		/// activity reuses the same views.
 		/// </summary>
 		static readonly Lazy<XAlertView> lazy = new Lazy<XAlertView> (() => new XAlertView ());
 		internal static XAlertView Instance => lazy.Value;
@@ -171,13 +171,25 @@ namespace WelbeBex.Xplat.UI.Droid
 
 			// Back-press handling only works for these two activity types.
 			if (fromActivity is XActivity xActivity) {
+				xActivity.BackPressed -= HandleBackPressed;
 				xActivity.BackPressed += HandleBackPressed;
 			} else if (fromActivity is XAppCompatActivity xAppCompatActivity) {
+				xAppCompatActivity.BackPressed -= HandleBackPressed;
 				xAppCompatActivity.BackPressed += HandleBackPressed;
 			}
 
-			// Views are built once and reused. Later opens only re-run Update.
-			if (container == null) {
+			// Views are built once per activity and reused. Later opens from the same activity only
+			// re-run Update.
+			if (container == null || container.Context != fromActivity) {
+				if (container != null) {
+					((ViewGroup)container.Parent)?.RemoveView (container);
+					if (maskedContentView != null) {
+						maskedContentView.ImportantForAccessibility = maskedContentViewDefaultAccessiblity;
+					}
+					topCustomViewSection.RemoveAllViews ();
+					bottomCustomViewSection.RemoveAllViews ();
+					buttonSection.RemoveAllViews ();
+				}
 				CreateView (fromActivity);
 			}
 
@@ -335,6 +347,7 @@ namespace WelbeBex.Xplat.UI.Droid
 						modalConfig.SetPadding (DroidExtensions.dp (10), 0, DroidExtensions.dp (10), 0);
 						button = modalConfig;
 					}
+					button.Actioned -= ButtonActioned;
 					button.Actioned += ButtonActioned;
 					button.AsNative ((view) => {
 						// Tag holds the index into buttons, not the child position. Moving the
@@ -437,8 +450,10 @@ namespace WelbeBex.Xplat.UI.Droid
 					// Focus moves after a short delay, once the open animation has finished.
 					Async.DoAfter (0.25, () => {
 						var view = topCustomViewSection.GetChildAt (0);
-						view.PerformAccessibilityAction (Android.Views.Accessibility.Action.AccessibilityFocus, null);
-						AccessibilityService.SetAccessibilityFocusNative (view);
+						if (view != null) {
+							view.PerformAccessibilityAction (Android.Views.Accessibility.Action.AccessibilityFocus, null);
+							AccessibilityService.SetAccessibilityFocusNative (view);
+						}
 					});
 				} else {
 					Async.DoAfter (0.25, () => {
