@@ -166,7 +166,7 @@ namespace WelbeBex.Xplat.UI.Droid
 
                     // Actioned is raised only on Up. Cancel, Outside and hover exit just restore
                     // the normal look.
-                    if (e.Action == MotionEventActions.Up)
+                    if (e.Action == MotionEventActions.Up && this.Enabled)
                     {
                         ButtonActioned(this, EventArgs.Empty);
                     }
@@ -269,8 +269,8 @@ namespace WelbeBex.Xplat.UI.Droid
 
         public virtual bool IsEnabled
         {
-            get { return fillButton.IsEnabled; }
-            set { fillButton.IsEnabled = value; }
+            get { return this.Enabled; }
+            set { this.Enabled = value; }
         }
 
         public event EventHandler Actioned;
