@@ -23,12 +23,15 @@ namespace WelbeBex.Xplat.UI.Droid
 			{
 				case MotionEventActions.Down:
 				case MotionEventActions.PointerDown:
+					if (base.Image != highlightedImage)
+						image = base.Image;
 					// With no highlighted image set, pressing leaves the normal image in place.
 					if (highlightedImage != null)
 						base.Image = highlightedImage;
 					break;
 				case MotionEventActions.Up:
 				case MotionEventActions.PointerUp:
+				case MotionEventActions.Cancel:
 					base.Image = image;
 					break;
 			}
