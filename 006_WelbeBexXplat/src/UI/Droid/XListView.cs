@@ -250,8 +250,8 @@ namespace WelbeBex.Xplat.UI.Droid {
 								rootView.AddView(header, ViewGroup.LayoutParams.MatchParent, header.LayoutParameters?.Height ?? ViewGroup.LayoutParams.MatchParent);
 							}
 						}
-						// Header and footer holders keep View null and are not touched in
-						// OnBindViewHolder, so their height is never adjusted there.
+						// Header and footer holders keep View null, so OnBindViewHolder never
+						// adjusts their height.
 						holder = new TypedViewHolder<View>(rootView);
 						break;
 					}
@@ -306,6 +306,17 @@ namespace WelbeBex.Xplat.UI.Droid {
 
 						height = binder.GetSectionHeaderHeight(rowPath.Section);
 						view = typedHolder.View;
+						break;
+					}
+					case ItemType.Header: {
+						var container = holder.ItemView as XContainerView;
+						var header = GetListView()?.HeaderView as View;
+						// A reused header holder may still show an earlier header; keep only the current one.
+						if(header != null && header.Parent != container) {
+							container.RemoveAllViews();
+							(header.Parent as ViewGroup)?.RemoveView(header);
+							container.AddView(header, ViewGroup.LayoutParams.MatchParent, header.LayoutParameters?.Height ?? ViewGroup.LayoutParams.MatchParent);
+						}
 						break;
 					}
 				}
