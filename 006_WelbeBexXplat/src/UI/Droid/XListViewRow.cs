@@ -213,6 +213,12 @@ namespace WelbeBex.Xplat.UI.Droid
 			get => this.accessoryView as IView;
 			set
 			{
+				// The same view already shown in this row needs no change
+				if (this.accessoryView != null && ReferenceEquals(this.accessoryView, value) && this.accessoryView.Parent == this.layout)
+				{
+					return;
+				}
+
                 // If a accessory view was already set and is viewing on the current row, remove it
 				if (this.accessoryView != null && this.accessoryView != value)
                 {
