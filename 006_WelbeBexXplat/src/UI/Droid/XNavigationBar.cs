@@ -337,9 +337,9 @@ namespace WelbeBex.Xplat.UI.Droid
 						}
 						else
 						{
-							// The name of the bundled AppCompat back drawable differs by API
-							// level, so it is looked up by name at run time.
-							var resName = APILevel.AtLeast(23) ? "abc_ic_ab_back_material" : "abc_ic_ab_back_mtrl_am_alpha";
+							// The bundled AppCompat back drawable is looked up by name at run
+							// time.
+							var resName = "abc_ic_ab_back_material";
 							var resId = Context.Resources.GetIdentifier(resName, "drawable", Context.PackageName);
 							icon = ContextCompat.GetDrawable(Context, resId);
 						}
