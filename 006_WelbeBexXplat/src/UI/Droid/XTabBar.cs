@@ -142,9 +142,9 @@ namespace WelbeBex.Xplat.UI.Droid
                 // per item in menu order; the cast throws if that layout differs.
                 var view = (FrameLayout)((ViewGroup)nativeBar.GetChildAt(0)).GetChildAt(index);
 
-                // SelectedItemId is an item id, and ids equal indices, so this compares an index
-                // with an id.
-                this.BindIcon(index, index == nativeBar.SelectedItemId);
+                // SelectedItemId is an item id, and ids equal indices, so it names the selected
+                // index; BindIcon recolours every item with that one selected.
+                this.BindIcon(nativeBar.SelectedItemId, true);
 
                 // Bind text.
                 foreach (TextView textView in view.FindDescendants<TextView>().Where(view => view is not Badge))
