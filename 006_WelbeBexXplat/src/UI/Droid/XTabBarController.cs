@@ -93,9 +93,9 @@ namespace WelbeBex.Xplat.UI.Droid
             if (newControllers.SequenceEqual(ChildControllers) == false)
             {
                 var removedControllers = new List<XViewController>(ChildControllers);
-                // Despite the name, after RemoveAll this list holds the current children that are
-                // also in the new set, so only those get the removal calls.
-                removedControllers.RemoveAll(controller => newControllers.Contains(controller) == false);
+                // After RemoveAll this list holds the current children that are not in the new
+                // set, so only those get the removal calls.
+                removedControllers.RemoveAll(controller => newControllers.Contains(controller));
 
                 foreach (var controller in removedControllers)
                 {
@@ -116,6 +116,7 @@ namespace WelbeBex.Xplat.UI.Droid
                 BindTabs();
 
                 // Any real change resets the selection to the first tab.
+                this.selectedIndex = -1;
                 SelectViewController(0);
             }
         }
