@@ -247,20 +247,20 @@ namespace WelbeBex.Xplat.UI.Droid
         {
             get
             {
-                // True only when InputType is exactly the password variation; any other flag
+                // True only when InputType is exactly the text password type; any other flag
                 // combined with it reads as unmasked.
-                return InputType == InputTypes.TextVariationPassword;
+                return InputType == (InputTypes.ClassText | InputTypes.TextVariationPassword);
             }
             set
             {
                 if (value)
                 {
-                    InputType = InputTypes.TextVariationPassword;
+                    InputType = InputTypes.ClassText | InputTypes.TextVariationPassword;
                     TransformationMethod = new PasswordTransformationMethod();
                 }
                 else
                 {
-                    InputType = InputTypes.Null;
+                    InputType = InputTypes.ClassText | (isMultiLine ? InputTypes.TextFlagMultiLine : (InputTypes)0);
                     TransformationMethod = null;
                 }
             }
