@@ -22,7 +22,7 @@ namespace WelbeBex.Xplat.UI.Droid
 
         private void Notify(bool on, bool isFromUserInteraction)
         {
-            foreach (var handler in valueChangedHandlers)
+            foreach (var handler in valueChangedHandlers.ToArray())
             {
                 // Each handler gets its own event args object.
                 handler(this, new ToggleSwitchValueChangedEventArgs(on, isFromUserInteraction));
@@ -82,18 +82,19 @@ namespace WelbeBex.Xplat.UI.Droid
             add
             {
                 valueChangedHandlers.Add(value);
-                // This check runs after Add, so Count is never zero here; the handler attached in
-                // the constructor is what delivers changes.
-                if (valueChangedHandlers.Count == 0)
+                // When this is the only handler, CheckedChange is reattached in case removing the
+                // last handler detached it; detaching first keeps it attached only once.
+                if (valueChangedHandlers.Count == 1)
                 {
+                    CheckedChange -= OnCheckedChange;
                     CheckedChange += OnCheckedChange;
                 }
             }
 
             remove
             {
-                // Removing the last handler detaches CheckedChange, so later user changes are no
-                // longer reported, even after a new handler is added.
+                // Removing the last handler detaches CheckedChange, so user changes are not
+                // reported until a handler is added again.
                 valueChangedHandlers.Remove(value);
                 if (valueChangedHandlers.Count == 0)
                 {
