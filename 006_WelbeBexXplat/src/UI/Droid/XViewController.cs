@@ -778,6 +778,8 @@ namespace WelbeBex.Xplat.UI.Droid
             }
             else
             {
+                controllerView.Alpha = 1f;
+                controllerView.TranslationY = 0;
                 complete();
             }
 
