@@ -38,12 +38,14 @@ namespace WelbeBex.Graphics {
             Exception exception = null;
 
             Stream seekableStream = stream;
+            string tempPath = null;
             Matrix autoOrientationMatrix = null;
 
             // Orientation parsing and bounds decoding both read the stream more than once, so a
             // non-seekable source is first copied into a temporary file that can be rewound.
             if (!stream.CanSeek && (approximateTargetSize != null || adjustOrientation)) {
-                seekableStream = File.Open(System.IO.Path.GetTempFileName(), FileMode.OpenOrCreate);
+                tempPath = System.IO.Path.GetTempFileName();
+                seekableStream = File.Open(tempPath, FileMode.OpenOrCreate);
                 stream.CopyTo(seekableStream);
                 seekableStream.Position = 0;
             }
@@ -135,10 +137,9 @@ namespace WelbeBex.Graphics {
                             var widthRatio = bitmapOptions.OutWidth / 2;
                             var heightRatio = bitmapOptions.OutHeight / 2;
 
-                            // The height ratio is tested against the target width and the width
-                            // ratio against the target height, so for non-square targets the axes
-                            // are crossed.
-                            while (heightRatio / bitmapOptions.InSampleSize >= sz.Width && widthRatio / bitmapOptions.InSampleSize >= sz.Height) {
+                            // The width ratio is tested against the target width and the height
+                            // ratio against the target height.
+                            while (widthRatio / bitmapOptions.InSampleSize >= sz.Width && heightRatio / bitmapOptions.InSampleSize >= sz.Height) {
                                 bitmapOptions.InSampleSize *= 2;
                             }
                         }
@@ -158,6 +159,9 @@ namespace WelbeBex.Graphics {
             // the caller's to close.
             if (seekableStream != stream) {
                 seekableStream.Dispose();
+                if (tempPath != null) {
+                    File.Delete(tempPath);
+                }
             }
 
             if (bitmap == null) {
