@@ -3,6 +3,7 @@ using System.IO;
 using System.Threading.Tasks;
 using SkiaSharp;
 using Android.Graphics;
+using Android.OS;
 using Android.Views;
 
 namespace WelbeBex.Graphics
@@ -196,11 +197,11 @@ namespace WelbeBex.Graphics
         }
 
         /// <summary>
-        /// The view is read on a thread pool thread, not on the caller's thread.
+        /// The view is read on the UI thread, whichever thread the caller is on.
         /// </summary>
         public static async Task<XBitmap> CreateSnapshotAsync(this View view)
         {
-            var task = Task.Run(() =>
+            var task = RunOnMainThreadAsync(() =>
             {
                 var bitmapProcessor = new BitmapProcessor();
                 var xBitmap = bitmapProcessor.CreateSnapshotFromView(view);
@@ -209,6 +210,28 @@ namespace WelbeBex.Graphics
 
             var bitmap = await task.ConfigureAwait(false);
             return bitmap;
+        }
+
+        private static Task<T> RunOnMainThreadAsync<T>(Func<T> func)
+        {
+            if (Looper.MyLooper() == Looper.MainLooper)
+            {
+                return Task.FromResult(func());
+            }
+
+            var tcs = new TaskCompletionSource<T>();
+            new Handler(Looper.MainLooper).Post(() =>
+            {
+                try
+                {
+                    tcs.SetResult(func());
+                }
+                catch (Exception ex)
+                {
+                    tcs.SetException(ex);
+                }
+            });
+            return tcs.Task;
         }
     }
 }
