@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml.Linq;
 
 namespace WelbeBex.Graphics.Icons
@@ -44,10 +45,10 @@ namespace WelbeBex.Graphics.Icons
             // tabs or repeated spaces make the count or the parse fail, and the method throws.
             var viewBoxParams = viewBoxAttr.Split(' ');
             if (viewBoxParams != null && viewBoxParams.Length == 4 &&
-                float.TryParse(viewBoxParams[0], out var x) &&
-                float.TryParse(viewBoxParams[1], out var y) &&
-                float.TryParse(viewBoxParams[2], out var width) &&
-                float.TryParse(viewBoxParams[3], out var height))
+                float.TryParse(viewBoxParams[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var x) &&
+                float.TryParse(viewBoxParams[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var y) &&
+                float.TryParse(viewBoxParams[2], NumberStyles.Float, CultureInfo.InvariantCulture, out var width) &&
+                float.TryParse(viewBoxParams[3], NumberStyles.Float, CultureInfo.InvariantCulture, out var height))
             {
                 // The values are returned as given. A zero or negative width or height is not
                 // rejected here.
