@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
@@ -113,6 +114,8 @@ namespace WelbeBex.Graphics.Icons
                 throw new Exception("SVG <path> data invalid.");
             }
 
+            Transform(svgPathElement, skiaPath);
+
             XIconPath path = new XIconPath(skiaPath, Style(svgPathElement));
             SetFillType(path, svgPathElement);
             return path;
@@ -126,15 +129,15 @@ namespace WelbeBex.Graphics.Icons
             }
 
             // Missing cx, cy or r default to "0". Attributes that are present but unparsable make
-            // TryParse fail, which throws below. float.TryParse uses the current culture, so the
-            // decimal separator depends on the device.
+            // TryParse fail, which throws below. The values are parsed with the invariant culture,
+            // so '.' is the decimal separator on every device.
             var cx = svgCircleElement.Attribute("cx")?.Value ?? "0";
             var cy = svgCircleElement.Attribute("cy")?.Value ?? "0";
             var r = svgCircleElement.Attribute("r")?.Value ?? "0";
 
-            var parseSuccess = float.TryParse(cx, out var x);
-            parseSuccess &= float.TryParse(cy, out var y);
-            parseSuccess &= float.TryParse(r, out var radius);
+            var parseSuccess = float.TryParse(cx, NumberStyles.Float, CultureInfo.InvariantCulture, out var x);
+            parseSuccess &= float.TryParse(cy, NumberStyles.Float, CultureInfo.InvariantCulture, out var y);
+            parseSuccess &= float.TryParse(r, NumberStyles.Float, CultureInfo.InvariantCulture, out var radius);
 
             if (parseSuccess)
             {
@@ -164,10 +167,10 @@ namespace WelbeBex.Graphics.Icons
             var rx = svgEllipseElement.Attribute("rx")?.Value ?? "0";
             var ry = svgEllipseElement.Attribute("ry")?.Value ?? "0";
 
-            var parseSuccess = float.TryParse(cx, out var x);
-            parseSuccess &= float.TryParse(cy, out var y);
-            parseSuccess &= float.TryParse(rx, out var width);
-            parseSuccess &= float.TryParse(ry, out var height);
+            var parseSuccess = float.TryParse(cx, NumberStyles.Float, CultureInfo.InvariantCulture, out var x);
+            parseSuccess &= float.TryParse(cy, NumberStyles.Float, CultureInfo.InvariantCulture, out var y);
+            parseSuccess &= float.TryParse(rx, NumberStyles.Float, CultureInfo.InvariantCulture, out var width);
+            parseSuccess &= float.TryParse(ry, NumberStyles.Float, CultureInfo.InvariantCulture, out var height);
 
             if (parseSuccess)
             {
@@ -201,12 +204,12 @@ namespace WelbeBex.Graphics.Icons
             var rx = svgRectElement.Attribute("rx")?.Value ?? "0";
             var ry = svgRectElement.Attribute("ry")?.Value ?? "0";
 
-            var parseSuccess = float.TryParse(width, out var sWidth);
-            parseSuccess &= float.TryParse(height, out var sHeight);
-            parseSuccess &= float.TryParse(x, out var sX);
-            parseSuccess &= float.TryParse(y, out var sY);
-            parseSuccess &= float.TryParse(rx, out var rX);
-            parseSuccess &= float.TryParse(ry, out var rY);
+            var parseSuccess = float.TryParse(width, NumberStyles.Float, CultureInfo.InvariantCulture, out var sWidth);
+            parseSuccess &= float.TryParse(height, NumberStyles.Float, CultureInfo.InvariantCulture, out var sHeight);
+            parseSuccess &= float.TryParse(x, NumberStyles.Float, CultureInfo.InvariantCulture, out var sX);
+            parseSuccess &= float.TryParse(y, NumberStyles.Float, CultureInfo.InvariantCulture, out var sY);
+            parseSuccess &= float.TryParse(rx, NumberStyles.Float, CultureInfo.InvariantCulture, out var rX);
+            parseSuccess &= float.TryParse(ry, NumberStyles.Float, CultureInfo.InvariantCulture, out var rY);
 
 
             if (parseSuccess)
@@ -248,15 +251,15 @@ namespace WelbeBex.Graphics.Icons
 
             var pointsValue = svgPolygonElement.Attribute("points")?.Value ?? "";
 
-            // Points are split on spaces only. A token such as "10,20" makes float.Parse throw a
-            // FormatException, not the "data invalid" exception.
-            var pointStrings = pointsValue.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            // Points are split on spaces and commas, so "10,20" and "10 20" give the same pair.
+            // A token that is not a number makes float.Parse throw a FormatException.
+            var pointStrings = pointsValue.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
 
             // At least three coordinate pairs are needed, and the count must be even. For example,
             // "0 0 10 0 10 10" gives three points and "0 0 10 0" throws.
             if (pointStrings.Length >= 6 && pointStrings.Length % 2 == 0)
             {
-                var pointFloats = pointStrings.Select(i => float.Parse(i)).ToArray();
+                var pointFloats = pointStrings.Select(i => float.Parse(i, CultureInfo.InvariantCulture)).ToArray();
                 (float x, float y)[] pointTuples = new(float, float)[pointFloats.Length / 2];
                 var index = 0;
                 for (var i = 0; i < pointFloats.Length; i+=2)
@@ -294,10 +297,10 @@ namespace WelbeBex.Graphics.Icons
             var y2 = svgLineElement.Attribute("y2")?.Value ?? "0";
 
 
-            var parseSuccess = float.TryParse(x1, out var fX1);
-            parseSuccess &= float.TryParse(y1, out var fY1);
-            parseSuccess &= float.TryParse(x2, out var fX2);
-            parseSuccess &= float.TryParse(y2, out var fY2);
+            var parseSuccess = float.TryParse(x1, NumberStyles.Float, CultureInfo.InvariantCulture, out var fX1);
+            parseSuccess &= float.TryParse(y1, NumberStyles.Float, CultureInfo.InvariantCulture, out var fY1);
+            parseSuccess &= float.TryParse(x2, NumberStyles.Float, CultureInfo.InvariantCulture, out var fX2);
+            parseSuccess &= float.TryParse(y2, NumberStyles.Float, CultureInfo.InvariantCulture, out var fY2);
 
 
             if (parseSuccess)
@@ -325,13 +328,13 @@ namespace WelbeBex.Graphics.Icons
 
             var pointsValue = svgPolylineElement.Attribute("points")?.Value ?? "";
 
-            var pointStrings = pointsValue.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            var pointStrings = pointsValue.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
 
             // The rule is the same as for polygon: an even count of at least six numbers, meaning
             // three or more points.
             if (pointStrings.Length >= 6 && pointStrings.Length % 2 == 0)
             {
-                var pointFloats = pointStrings.Select(i => float.Parse(i)).ToArray();
+                var pointFloats = pointStrings.Select(i => float.Parse(i, CultureInfo.InvariantCulture)).ToArray();
                 (float x, float y)[] pointTuples = new(float, float)[pointFloats.Length / 2];
                 var index = 0;
                 for (var i = 0; i < pointFloats.Length; i += 2)
@@ -404,6 +407,7 @@ namespace WelbeBex.Graphics.Icons
             }
             foreach (var container in hierarchy)
             {
+                var inherited = new HashSet<string>(styles.Keys);
                 //element and all parents
                 foreach (var attribute in container.Attributes())
                 {
@@ -414,8 +418,9 @@ namespace WelbeBex.Graphics.Icons
                     }
 
                 }
-                // Entries from a style attribute are written with the indexer, so they replace any
-                // value already stored for that key. A pair with no colon gives the same text for
+                // Entries from a style attribute are written with the indexer, so they replace a
+                // value stored from the same element's attributes, but not one from a nearer
+                // element. A pair with no colon gives the same text for
                 // key and value.
                 foreach (var pairString in (container.Attribute("style")?.Value?.Trim().Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries) ?? new string[0]))
                 {
@@ -423,7 +428,7 @@ namespace WelbeBex.Graphics.Icons
                     
                     // The key is compared before lower-casing, so only lower-case names inside
                     // style are picked up.
-                    if(stylableProperties.Contains(pair.Key))
+                    if(stylableProperties.Contains(pair.Key) && !inherited.Contains(pair.Key))
                     {
                         styles[pair.Key.ToLower()] = pair.Value;
                     }
@@ -477,7 +482,7 @@ namespace WelbeBex.Graphics.Icons
                             // A "px" suffix is removed before parsing, so "2px" gives 2. Other
                             // units such as "1em" throw.
                             var s = pair.Value.Replace("px", "");
-                            if (float.TryParse(s, out var strokeWidth))
+                            if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out var strokeWidth))
                             {
                                 paint.StrokeWidth = strokeWidth;
                             }
@@ -521,7 +526,7 @@ namespace WelbeBex.Graphics.Icons
                         if (pair.Value != null)
                         {
                             var s = pair.Value.Replace("px", "");
-                            if (float.TryParse(s, out var strokeMiter))
+                            if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out var strokeMiter))
                             {
                                 paint.StrokeMiter = strokeMiter;
                             }
@@ -552,10 +557,10 @@ namespace WelbeBex.Graphics.Icons
         }
 
         /// <summary>
-        /// The values group accepts only digits, whitespace, '.' and '-'. A function written with
-        /// commas or exponents does not match and is skipped without an error.
+        /// The values group accepts only digits, whitespace, ',', '.' and '-'. A function written
+        /// with exponents does not match and is skipped without an error.
         /// </summary>
-        private static readonly Regex transformRegex = new Regex(@"(?<function>(matrix|rotate|translate|scale|skewX|skewY))\s?\((?<values>[\d\s.-]+)\)");
+        private static readonly Regex transformRegex = new Regex(@"(?<function>(matrix|rotate|translate|scale|skewX|skewY))\s?\((?<values>[\d\s.,-]+)\)");
 
 
         /// <summary>
@@ -576,9 +581,9 @@ namespace WelbeBex.Graphics.Icons
                     try
                     {
                         var name = function.Groups["function"].Value;
-                        // Arguments are split on spaces and parsed with float.Parse. Any parse
-                        // failure is caught below and rethrown with the function text.
-                        var arguments = function.Groups["values"].Value.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(i => float.Parse(i)).ToArray();
+                        // Arguments are split on spaces and commas and parsed with float.Parse. Any
+                        // parse failure is caught below and rethrown with the function text.
+                        var arguments = function.Groups["values"].Value.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries).Select(i => float.Parse(i, CultureInfo.InvariantCulture)).ToArray();
                         switch (name)
                         {
                             case "rotate":

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml.Linq;
 using Android.Graphics;
 using WelbeBex.Graphics;
@@ -52,6 +53,28 @@ namespace CultureWalks.Tests.Graphics
         }
 
         [Fact]
+        public void ShapesReadCommaPairsTransformsAndDecimalPointsInAnyCulture()
+        {
+            var service = new XIconService(new IXIconSource[] { new HalfSquareIcons() });
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var polygon = service.Get<HalfSquareIcons>("polygon", 64, XColour.Black);
+                var moved = service.Get<HalfSquareIcons>("moved", 64, XColour.Black);
+
+                Assert.Equal(unchecked((int)0xFF000000), polygon.Native.GetPixel(10, 32));
+                Assert.Equal(0, polygon.Native.GetPixel(54, 32));
+                Assert.Equal(0, moved.Native.GetPixel(10, 32));
+                Assert.Equal(unchecked((int)0xFF000000), moved.Native.GetPixel(54, 32));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void UnknownIconOrSourceThrows()
         {
             var service = new XIconService(new IXIconSource[] { new HalfSquareIcons() });
@@ -67,12 +90,19 @@ namespace CultureWalks.Tests.Graphics
         {
             public string DisplayName => "Test";
             public string DisplayVersion => "1";
-            public string[] GetIconNames() => new[] { "half" };
+            public string[] GetIconNames() => new[] { "half", "polygon", "moved" };
 
-            public XIconData GetIconData(string iconName) => iconName != "half" ? null : new XIconData
+            public XIconData GetIconData(string iconName) => System.Array.IndexOf(GetIconNames(), iconName) < 0 ? null : new XIconData
             {
                 CanvasSize = new XSizeF(512, 512),
-                Paths = new[] { XIconPath.ParseFromSvgPathElement(XElement.Parse("<path d=\"M0 0 H256 V512 H0 Z\" />")) },
+                Paths = iconName switch
+                {
+                    "half" => new[] { XIconPath.ParseFromSvgPathElement(XElement.Parse("<path d=\"M0 0 H256 V512 H0 Z\" />")) },
+                    // The left half again, as comma pairs with decimal points, and moved to the right half.
+                    "polygon" => new[] { XIconPath.ParseFromSvgPolygonElement(XElement.Parse("<polygon points=\"0,0 255.5,0 255.5,512 0,512\" />")) },
+                    "moved" => new[] { XIconPath.ParseFromSvgPathElement(XElement.Parse("<path d=\"M0 0 H256 V512 H0 Z\" transform=\"translate(256, 0)\" />")) },
+                    _ => null,
+                },
             };
         }
     }
