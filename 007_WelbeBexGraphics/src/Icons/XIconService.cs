@@ -344,8 +344,8 @@ namespace WelbeBex.Graphics.Icons
             var iconPositionX = (canvasSize.Width - iconSize.Width) / 2;
             var iconPositionY = (canvasSize.Height - iconSize.Height) / 2;
 
-            var bitmap = new SKBitmap(canvasSize.Width, canvasSize.Height, isOpaque: false);
-            var canvas = new SKCanvas(bitmap);
+            using var bitmap = new SKBitmap(canvasSize.Width, canvasSize.Height, isOpaque: false);
+            using var canvas = new SKCanvas(bitmap);
 
             foreach (var path in iconData.Paths)
             {
