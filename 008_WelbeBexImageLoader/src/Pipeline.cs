@@ -130,13 +130,11 @@ namespace WelbeBex.ImageLoader
                         // LoadResult, not as an exception.
                         await existingTask;
 
-                        if (existingTask.Status == TaskStatus.RanToCompletion)
+                        if (existingTask.Status == TaskStatus.RanToCompletion && !existingTask.Result.Cancelled)
                             // Successfully completed.
                             return await existingTask;
 
                         LogMessage("Re-used task for this source was cancelled, so creating a new one.");
-
-                        return await existingTask;
                     }
 
 #pragma warning disable 4014
@@ -149,7 +147,8 @@ namespace WelbeBex.ImageLoader
                     // The entry is removed again by Result, Cancelled or Error, so every exit path
                     // of Task must go through one of them or later requests would keep joining a
                     // finished task.
-                    loader.RunningTasks.TryAdd(cacheKey, loadTask);
+                    if (loader.RunningTasks.TryAdd(cacheKey, loadTask) && loadTask.IsCompleted)
+                        loader.RunningTasks.TryRemove(cacheKey, out var _);
 
                     return await loadTask;
 
@@ -267,7 +266,15 @@ namespace WelbeBex.ImageLoader
                                             // image is fetched again.
                                             Log.LogWarning(ex,
                                                 "Disk cache file failed to load as an image. Purging it. Check exception for more information.");
-                                            File.Delete(cacheFile);
+                                            fileStream.Dispose();
+                                            try
+                                            {
+                                                File.Delete(cacheFile);
+                                            }
+                                            catch (Exception deleteEx)
+                                            {
+                                                Log.LogWarning(deleteEx, "Failed to remove disk-cached file.");
+                                            }
 
                                             if (cancellationToken.IsCancellationRequested)
                                                 return Cancelled();
@@ -425,6 +432,7 @@ namespace WelbeBex.ImageLoader
         private string ResolveDiskCacheFileName()
         {
             var cacheDir = new DirectoryInfo(loader.GetResolvedDiskCacheDirectory());
+            cacheDir.Create();
 
             var matchingFiles = new List<FileInfo>();
 

@@ -117,6 +117,15 @@ namespace CultureWalks.Tests.ImageLoader
 
             Assert.All(results, r => Assert.NotNull(r.Image));
             Assert.Equal(1, server.RequestCount("/photo.png"));
+
+            // A shared load that its first caller cancels is started again for the second one.
+            using var cancel = new CancellationTokenSource(100);
+            var dropped = loader.Load(Url("/photo.png?late")).ExecuteAsync(cancel.Token);
+            await Task.Delay(50);
+            var kept = await loader.Load(Url("/photo.png?late")).ExecuteAsync();
+
+            Assert.True((await dropped).Cancelled);
+            Assert.NotNull(kept.Image);
         }
 
         [Fact]
