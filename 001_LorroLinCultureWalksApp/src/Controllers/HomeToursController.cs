@@ -150,8 +150,7 @@ namespace LorroLin.CultureWalks.App.Controllers
                     Orientation = Orientation.Vertical
                 };
 
-                // -2 is the value of WrapContent.
-                scrollView.AddView(tourGridContain, LinearLayout.LayoutParams.MatchParent, -2);
+                scrollView.AddView(tourGridContain, LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.WrapContent);
 
                 tourGridContain.AddView(featureTourCard,
                     LinearLayout.LayoutParams.MatchParent,
