@@ -1,6 +1,6 @@
 // Stand-in for the Java side of the GeoJSON library (com.mapbox.geojson): the geometries,
 // features, feature collections and bounding boxes, made from coordinates or GeoJSON text and
-// written back as GeoJSON. The binding in 003 reaches these members through the JNI stand-in by
+// written back as GeoJSON. The GeoJSON binding reaches these members through the JNI stand-in by
 // their Java method ids.
 using System;
 using System.Collections;
