@@ -348,17 +348,6 @@ namespace WelbeBex.Xplat.HTTP
 					else
 						resultHandler(new HTTPResult<T>(this, response, responseBody, error));
 				}
-				else
-				{
-					if (operation == null)
-					{
-						var stack = "null";
-						try { stack = Environment.StackTrace; }
-						catch { }
-
-						Log.Warning($"HTTPRequest operation is null. URL: {URL}\nStack trace:\n{stack}");
-					}
-				}
 			});
 
 			return operation;

@@ -114,7 +114,8 @@ namespace CultureWalks.Tests.App
             try
             {
                 OpenPlace("Old Wharf");
-                TapOn(Find<Android.Widget.ImageView>(v => v.Clickable && Find<AndroidX.ViewPager2.Widget.ViewPager2>() == v.Parent?.Parent));
+                pager = Find<AndroidX.ViewPager2.Widget.ViewPager2>();
+                TapOn(Find<Android.Widget.ImageView>(v => v.Clickable && pager == v.Parent?.Parent));
                 Assert.True(Device.WaitUntil(() => Device.TopActivity is not LorroLin.CultureWalks.App.ApplicationActivity, Patience));
                 Assert.True(Shows("Bond store facade."));
                 Assert.DoesNotContain("The wharf in 1870.", Device.Screen());
