@@ -142,9 +142,10 @@ namespace LorroLin.CultureWalks.App.Controllers
             Application.MapView.MapActioned += OnMapViewMapActioned;
 
             Async.DoAfter(0.3, () => BindMapAsync());
-            // First throws if the tour has no points of interest. This always records the first
-            // card, even when the pager starts at a later index.
-            TrackPointOfInterestCardView(PointsOfInterest.First());
+            // A tour with no points of interest has no card to record. This always records the
+            // first card, even when the pager starts at a later index.
+            if (PointsOfInterest.Any())
+                TrackPointOfInterestCardView(PointsOfInterest.First());
         }
 
         public override void OnViewDisappearingShared(bool animated)

@@ -161,6 +161,22 @@ namespace CultureWalks.Tests.App
             Assert.True(Highlighted(walk, stop[2].Id));
             Assert.True(Device.WaitUntil(() => LorroLin.CultureWalks.App.Application.Instance.MapView.Style.GetLayer($"CultureWalks-tour-{walk.Id}-points-ordinal-layer-large").Visible, TimeSpan.FromSeconds(20)));
             BackFrom("[Toggle the walk viewer size. Currently maximised.]");
+
+            // A walk that lists no stops still opens.
+            var stops = walk.PointsOfInterest;
+            try
+            {
+                walk.PointsOfInterest = Array.Empty<TourPointOfInterest>();
+                Assert.True(Device.Tap(StartLabel));
+                Assert.True(Device.WaitUntil(() => !Device.Screen().Contains(StartLabel) && Device.Screen().Contains("[Navigate up.]"), TimeSpan.FromSeconds(20)));
+                Device.WaitUntilSettled(TimeSpan.FromSeconds(5));
+                Device.Back();
+                Assert.True(Shows(StartLabel));
+            }
+            finally
+            {
+                walk.PointsOfInterest = stops;
+            }
             CloseIntro(HarbourIntroduction);
         }
 
